@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+ 
+/// <summary>
+/// Parental gate dialog. Unlocks parental controls when held for 3 seconds.
+/// </summary>
+public class ParentalGateDialog : Dialog
+{
+    [HideInInspector]
+    public Action ParentalGatePassedAction;
+    [HideInInspector]
+    public Action CloseButtonClickedAction;
+ 
+    public override void Activate()
+    {
+        // The hold-to-pass timing is handled outside this class, and OnParentalGatePassed must be
+        // called when the hold completes.
+        SetLabel(Framework.Localizer.Localize("LABEL_PRESS_TO_PROCEED"), "ParentalGateButtonLabel");
+        Message = Framework.Localizer.Localize("LABEL_PRESS_FOR_3_SECONDS");
+        Title = Framework.Localizer.Localize("LABEL_TITLE_PARENT_GATE");
+
+        // Only the close button is wired here. The pass path depends on outside code calling
+        // OnParentalGatePassed.
+        EventDelegate.Add(transform.FindChildRecursive("CloseButton").GetComponent<UIButton>().onClick, OnCloseButtonClicked);
+
+        base.Activate();
+    }
+ 
+    public void OnCloseButtonClicked()
+    {
+        if (CloseButtonClickedAction != null)
+        {
+            CloseButtonClickedAction();
+        }
+ 
+        Close();
+    }
+ 
+    public void OnParentalGatePassed()
+    {
+        if (ParentalGatePassedAction != null)
+        {
+            ParentalGatePassedAction();
+        }
+ 
+        // Both outcomes close the dialog after their own callback, so a callback must not close it
+        // again.
+        Close();
+    }
+}

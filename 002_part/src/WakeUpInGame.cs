@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class WakeUpInGame : MonoBehaviour {
+
+    void Awake()
+    {
+        // Same framework start-up, but marked as running inside a game scene.
+        FrameworkSelector.InitFramework(FrameworkType.BunnyRun, IsInGameScene: true);
+    }
+    
+}
