@@ -1,6 +1,4 @@
 using GA;
-using GA.Utilities;
-using Framework;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -52,14 +50,14 @@ public class AdvertMenu : IMenu
 			handStartPosition = handSprite.transform.localPosition; 
         }
 
-		loadingLabel.text = Localizer.Localize("LABEL_GETTING_FROM_SERVER");
-        downloadLabel.text = Localizer.Localize("LABEL_DOWNLOAD");
+		loadingLabel.text = Framework.Localizer.Localize("LABEL_GETTING_FROM_SERVER");
+        downloadLabel.text = Framework.Localizer.Localize("LABEL_DOWNLOAD");
 
         imageObject.SetActive(false);
         NGUITools.SetActive(handSprite.gameObject, true);
         NGUITools.SetActive(clickToViewLabel.gameObject, true);
 
-        clickToViewLabel.text = Localizer.Localize("LABEL_CLICK_TO_VIEW").Replace("\\n", "\n");
+        clickToViewLabel.text = Framework.Localizer.Localize("LABEL_CLICK_TO_VIEW").Replace("\\n", "\n");
 
         // Set replaces rather than adds, so repeated Initialise calls do not stack OnHandTweenOver
         // handlers.
@@ -73,9 +71,9 @@ public class AdvertMenu : IMenu
         ClearCrossPromoGrid(iconGrid.gameObject);
 
         // Guarantees Back has somewhere to return when this screen is the first menu opened.
-        if (MenuManager.PeekLastActiveMenu == null)
+        if (Framework.MenuManager.PeekLastActiveMenu == null)
         {
-            MenuManager.PushToMenuStack("MainMenu");
+            Framework.MenuManager.PushToMenuStack("MainMenu");
         }
 
         // Only gives up when offline and nothing is cached; with a cache the list can still be
@@ -113,7 +111,7 @@ public class AdvertMenu : IMenu
 
     void ShowFailedText()
     {
-		loadingLabel.text = Localizer.Localize("LABEL_NO_INTERNET").Replace("\\n", "\n");
+		loadingLabel.text = Framework.Localizer.Localize("LABEL_NO_INTERNET").Replace("\\n", "\n");
 		NGUITools.SetActive(handSprite.gameObject, false);
         NGUITools.SetActive(clickToViewLabel.gameObject, false);
 		NGUITools.SetActive(imageObject.gameObject, false);
@@ -274,7 +272,7 @@ public class AdvertMenu : IMenu
         {
             imageObject.SetActive(false);
             loadingLabel.gameObject.SetActive(true);
-            loadingLabel.text = Localizer.Localize("LABEL_GETTING_FROM_SERVER");
+            loadingLabel.text = Framework.Localizer.Localize("LABEL_GETTING_FROM_SERVER");
  
             GameManager.Instance.StopGettingCrossPromoImages();
             StopCoroutine("DownloadImageAndSet");
@@ -433,15 +431,15 @@ public class AdvertMenu : IMenu
     {
         GA.API.Design.NewEvent("CrossPromotion:Close");
 
-        SoundManager.Play("MenuBack");
-        MenuManager.ActivateLastMenu(false);
+        Framework.SoundManager.Play("MenuBack");
+        Framework.MenuManager.ActivateLastMenu(false);
     }
 
     void OnDownloadButtonClick(GameObject sender)
     {
         GA.API.Design.NewEvent("CrossPromotion:Download");
 
-        SoundManager.Play("MenuClick");
+        Framework.SoundManager.Play("MenuClick");
         StartCoroutine(DownloadWithParentalGate(sender));
     }
 
@@ -449,8 +447,8 @@ public class AdvertMenu : IMenu
     {
         GA.API.Design.NewEvent("CrossPromotion:BackButton");
 
-        SoundManager.Play("MenuBack");
-        MenuManager.ActivateLastMenu(false);
+        Framework.SoundManager.Play("MenuBack");
+        Framework.MenuManager.ActivateLastMenu(false);
 
         ClearCrossPromoGrid(iconGrid.gameObject);
 
@@ -490,7 +488,7 @@ public class AdvertMenu : IMenu
 
 				imageObject.SetActive(false);
 				loadingLabel.gameObject.SetActive(true);			
-				loadingLabel.text = Localizer.Localize("LABEL_GETTING_FROM_SERVER");
+				loadingLabel.text = Framework.Localizer.Localize("LABEL_GETTING_FROM_SERVER");
 
                 GameManager.Instance.StopGettingCrossPromoImages();
                 StopCoroutine("DownloadImageAndSet");
@@ -570,7 +568,7 @@ public class AdvertMenu : IMenu
 			SaveDataManager.Instance.OnApplicationPause(true);
 
 			EngineExtensions.OpenURL(_storeUrl);
-			MenuManager.ActivateLastMenu(false);
+			Framework.MenuManager.ActivateLastMenu(false);
 		}
 	}
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Facebook;
-using Framework;
 using SimpleJSON;
 using UnityEngine;
 
@@ -59,8 +58,8 @@ public class DiplomaMenu : IMenu
 	/// </summary>
 	public void DecideOnShareToUnlock ()
 	{
-		awardText = string.Format(Localizer.Localize("LABEL_DIPLOMA_TEXT_UNLOCK"), GameManager.GetNicelyFormattedGameFullTitle());
-		awardMessage = string.Format(Localizer.Localize("LABEL_DIPLOMA_MSG_UNLOCK"), GameManager.GetGameFullTitle());
+		awardText = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_TEXT_UNLOCK"), Framework.GameManager.GetNicelyFormattedGameFullTitle());
+		awardMessage = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_MSG_UNLOCK"), Framework.GameManager.GetGameFullTitle());
 		awardSkill = string.Empty;
 		awardStarCount = -1;
 		activeTheme = diplomaThemes[2];
@@ -76,9 +75,9 @@ public class DiplomaMenu : IMenu
 		// it, default unlock texts and theme 0 are shown.
 		if (awardText == string.Empty)
 		{
-			awardText = Localizer.Localize("LABEL_DIPLOMA_TEXT_UNLOCK");
-            awardMessage = Localizer.Localize("LABEL_DIPLOMA_MSG_UNLOCK");
-            awardSkill = Localizer.Localize("FIRST_GRADE_SKILL_1_TITLE");
+			awardText = Framework.Localizer.Localize("LABEL_DIPLOMA_TEXT_UNLOCK");
+            awardMessage = Framework.Localizer.Localize("LABEL_DIPLOMA_MSG_UNLOCK");
+            awardSkill = Framework.Localizer.Localize("FIRST_GRADE_SKILL_1_TITLE");
 			activeTheme = diplomaThemes[0];
 		}
 
@@ -123,7 +122,7 @@ public class DiplomaMenu : IMenu
 
 			List<string> _stringsList = new List<string>();
 			_stringsList.AddRange(diplomaTitleLanguages);
-			string _currentLanguage = Localizer.GetCurrentLanguage();
+			string _currentLanguage = Framework.Localizer.GetCurrentLanguage();
 			// Language names are matched in lowercase, so entries in diplomaTitleLanguages must
 			// line up by index with diplomaTitleTextures.
 			int _currentIndex = _stringsList.FindIndex(item => item.ToLower() == _currentLanguage);
@@ -156,8 +155,8 @@ public class DiplomaMenu : IMenu
 
 		// The placeholder text holds "<", which EnsureUserNameIsSet uses to tell it apart from a
 		// real name.
-		SetInputText("User Name Input", SaveDataManager.CurrentProfile.UserName, "<Your first name>");
-		Debug.Log("DiplomaMenu: username = " + SaveDataManager.CurrentProfile.UserName);
+		SetInputText("User Name Input", Framework.SaveDataManager.CurrentProfile.UserName, "<Your first name>");
+		Debug.Log("DiplomaMenu: username = " + Framework.SaveDataManager.CurrentProfile.UserName);
 		gameObject.FindChildRecursive("Play Button").SetActive(false);
         
         // The flag is static, so listeners are added and both SDKs are set up only once per run,
@@ -277,7 +276,7 @@ public class DiplomaMenu : IMenu
     /// </summary>
     static void DoRewarding ()
     {
-		GameObject objDiploma = MenuManager.FindMenuGameObject("DiplomaMenu", false);
+		GameObject objDiploma = Framework.MenuManager.FindMenuGameObject("DiplomaMenu", false);
 		DiplomaMenu _diplomaMenu = objDiploma != null ? objDiploma.GetComponent<DiplomaMenu>() : null;
 
 		Debug.Log("DiplomaMenu: Facebook post successful! " + objDiploma + ", " + _diplomaMenu + ", " + (_diplomaMenu != null && _diplomaMenu.gameObject.activeInHierarchy));
@@ -287,11 +286,11 @@ public class DiplomaMenu : IMenu
 			objDiploma.FindChildRecursive("Please Wait").SetActive(false);
 			objDiploma.FindChildRecursive("Thank You").SetActive(true);
 			if( _diplomaMenu.shareToUnlock )
-	             GameManager.Instance.RewardPlayer(RewardID.FacebookShareLevelsReward);
+	             GameManager.Instance.RewardPlayer(RewardID.ShareScore);
 			else
-				 GameManager.Instance.RewardPlayer(RewardID.FacebookShareCarrotReward);
+				 GameManager.Instance.RewardPlayer(RewardID.ShareApp);
 
-            SaveDataManager.SaveAll();
+            Framework.SaveDataManager.SaveAll();
 		}
 	}
 
@@ -307,7 +306,7 @@ public class DiplomaMenu : IMenu
 
 	public void OnCloseButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		// Clearing the award text makes the next Initialise fall back to its defaults unless a
 		// Decide method runs first.
 		awardText = string.Empty;
@@ -319,30 +318,30 @@ public class DiplomaMenu : IMenu
 			// Inside the "menu" scene the screen goes back to the map. From anywhere else it goes
 			// back to the end screen.
 			if( Application.loadedLevelName == "menu" )
-				MenuManager.ActivateMenu("MapMenu", false);
+				Framework.MenuManager.ActivateMenu("MapMenu", false);
 			else
-				MenuManager.ActivateMenu("EndScreenMenu", false);
+				Framework.MenuManager.ActivateMenu("EndScreenMenu", false);
 		}
 		else if (returnToMapMenu)
 		{
 			// StartWithMenu tells the reloaded "menu" scene which menu to open first.
-			MenuManager.StartWithMenu = "MapMenu";
+			Framework.MenuManager.StartWithMenu = "MapMenu";
 			
-			MenuManager.ActivateMenu("LoadingScreen", false);
+			Framework.MenuManager.ActivateMenu("LoadingScreen", false);
 			Application.LoadLevel("menu");
 		}
 		else
 		{
-			MenuManager.StartWithMenu = "ShopMenu";
-			MenuManager.StartWithParams = new object[] { "ThemesWindow" };
-			MenuManager.ActivateMenu("LoadingScreen", false);
+			Framework.MenuManager.StartWithMenu = "ShopMenu";
+			Framework.MenuManager.StartWithParams = new object[] { "ThemesWindow" };
+			Framework.MenuManager.ActivateMenu("LoadingScreen", false);
 			Application.LoadLevel("menu");
 		}
 	}
 
 	public void OnFacebookButtonClicked()
 	{
-        SoundManager.Play("MenuClick");
+        Framework.SoundManager.Play("MenuClick");
         
         EnsureUserNameIsSet();
 
@@ -355,7 +354,7 @@ public class DiplomaMenu : IMenu
 
 	public void OnTwitterButtonClicked()
 	{
-        SoundManager.Play("MenuClick");
+        Framework.SoundManager.Play("MenuClick");
         
         EnsureUserNameIsSet();
 
@@ -530,7 +529,7 @@ public class DiplomaMenu : IMenu
         if( obj == null )
 			obj = gameObject.FindChildRecursive(p_Name);
 		// A literal backslash-n in a localized string becomes a real line break.
-		obj.GetComponent<UILabel>().text = p_Id != string.Empty ? string.Format(Localizer.Localize(p_Id), p_Param1).Replace("\\n", "\n").Replace("\\N", "\n") : string.Empty;
+		obj.GetComponent<UILabel>().text = p_Id != string.Empty ? string.Format(Framework.Localizer.Localize(p_Id), p_Param1).Replace("\\n", "\n").Replace("\\N", "\n") : string.Empty;
 	}
 
     private void SetLabelTextSimple(string p_Name, string p_Text, string p_Param1 = "")
@@ -570,15 +569,15 @@ public class DiplomaMenu : IMenu
 	{
 		// A name is saved only when the profile has none yet, and only if the typed text is not
 		// empty and holds no "<".
-		if (SaveDataManager.CurrentProfile.UserName == string.Empty
+		if (Framework.SaveDataManager.CurrentProfile.UserName == string.Empty
 			&& GetInputText("User Name Input") != string.Empty
 			&& !GetInputText("User Name Input").Contains("<"))
 		{
-			SaveDataManager.CurrentProfile.UserName = GetInputText("User Name Input");
+			Framework.SaveDataManager.CurrentProfile.UserName = GetInputText("User Name Input");
             
-            SaveDataManager.SaveAll();
+            Framework.SaveDataManager.SaveAll();
             
-			Debug.Log("DiplomaMenu: saving username: " + SaveDataManager.CurrentProfile.UserName);			
+			Debug.Log("DiplomaMenu: saving username: " + Framework.SaveDataManager.CurrentProfile.UserName);			
 		}
 	}
 

@@ -218,7 +218,7 @@ public static class FrameworkSelector
 
             // Instance is assigned before Initialise, so Initialise can use the singleton.
             // Initialise must be public, and p_Params must match its parameters.
-            t.InvokeMember("Initialise", BindingFlags.Public | BindingFlags.InvokeMethod, null, comp, p_Params ?? new object[0]);
+            t.InvokeMember("Initialise", BindingFlags.Public | BindingFlags.Instance | BindingFlags.InvokeMethod, null, comp, p_Params ?? new object[0]);
 
             if (p_Persistent)
             {

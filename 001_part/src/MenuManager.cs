@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Manages displaying (showing and hiding) menus.
 /// </summary>
-public class MenuManager : IMenuManager
+public partial class MenuManager : IMenuManager
 {
     #region Singleton
 

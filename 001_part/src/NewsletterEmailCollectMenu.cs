@@ -52,7 +52,7 @@ public class NewsletterEmailCollectMenu : IMenu
 			// give nothing.
 			if(!Framework.SaveDataManager.GlobalData.HasSubscribed)
 			{
-				GameManager.Instance.RewardPlayer(RewardID.SubscribeReward);
+				GameManager.Instance.RewardPlayer(RewardID.SubscribeNewsletter);
 				Framework.SaveDataManager.GlobalData.HasSubscribed = true;
 			}
 			

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 
 /// <summary>
 /// Parents area menu: localizes its labels and routes to newsletter, progress, credits, store and
@@ -25,49 +24,49 @@ public class ParentsMenu : IMenu
 	{
 		if (parentsMenuTitleLabel)
 		{
-			parentsMenuTitleLabel.text = Localizer.Localize("TITLE_PARENTS_MENU");
+			parentsMenuTitleLabel.text = Framework.Localizer.Localize("TITLE_PARENTS_MENU");
 		}
 
 		if (newsletterButtonLabel)
 		{
-			newsletterButtonLabel.text = Localizer.Localize("BUTTON_NEWSLETTER_YES_PLEASE");
+			newsletterButtonLabel.text = Framework.Localizer.Localize("BUTTON_NEWSLETTER_YES_PLEASE");
 		}
 
 		if (progressButtonLabel)
 		{
-			progressButtonLabel.text = Localizer.Localize("BUTTON_QUICK_PROGRESS_REPORT");
+			progressButtonLabel.text = Framework.Localizer.Localize("BUTTON_QUICK_PROGRESS_REPORT");
 		}
 
 		if (childsQuickReportLabel)
 		{
-			childsQuickReportLabel.text = Localizer.Localize("LABEL_QUICK_PROGRESS");
+			childsQuickReportLabel.text = Framework.Localizer.Localize("LABEL_QUICK_PROGRESS");
 		}
 
 		if (newsletterTextLabel)
 		{
-			newsletterTextLabel.text = Localizer.Localize("LABEL_NEWSLETTER");
+			newsletterTextLabel.text = Framework.Localizer.Localize("LABEL_NEWSLETTER");
 		}
 
 		if (followLabel)
 		{
-			followLabel.text = Localizer.Localize("LABEL_FOLLOW_WONDER_BUNNY");
+			followLabel.text = Framework.Localizer.Localize("LABEL_FOLLOW_WONDER_BUNNY");
 		}
 
 		if (wonderBunnyGamesLabel)
 		{
 			// Localized strings hold a literal backslash-n, which is turned into a real line break
 			// for the label.
-			wonderBunnyGamesLabel.text = Localizer.Localize("LABEL_WONDER_BUNNY").Replace("\\n", "\n");
+			wonderBunnyGamesLabel.text = Framework.Localizer.Localize("LABEL_WONDER_BUNNY").Replace("\\n", "\n");
 		}
 
 		if (moreGamesLabel)
 		{
-			moreGamesLabel.text = Localizer.Localize("LABEL_MORE_GAMES").Replace("\\n", "\n");
+			moreGamesLabel.text = Framework.Localizer.Localize("LABEL_MORE_GAMES").Replace("\\n", "\n");
 		}
 
 		if (aboutCompanyButtonLabel)
 		{
-			aboutCompanyButtonLabel.text = Localizer.Localize("LABEL_COMPANY_BUTTON");
+			aboutCompanyButtonLabel.text = Framework.Localizer.Localize("LABEL_COMPANY_BUTTON");
 		}
 	}
 
@@ -79,19 +78,19 @@ public class ParentsMenu : IMenu
 	public void OnNewsletterClicked()
 	{
 		GA.API.Design.NewEvent("Parents:Registration:Start");
-		SoundManager.Play("MenuClick");
-		MenuManager.ActivateMenu("NewsletterEmailCollectMenu");
+		Framework.SoundManager.Play("MenuClick");
+		Framework.MenuManager.ActivateMenu("NewsletterEmailCollectMenu");
 	}
 
 	public void OnFacebookClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		// The reward flag is set before paying out, so the reward is granted once per save,
 		// however often the button is pressed; the page itself opens every time.
-		if (!SaveDataManager.GlobalData.HasLikedFacebook)
+		if (!Framework.SaveDataManager.GlobalData.HasLikedFacebook)
 		{
-			SaveDataManager.GlobalData.HasLikedFacebook = true;
-			GameManager.Instance.RewardPlayer(RewardID.FacebookReward);
+			Framework.SaveDataManager.GlobalData.HasLikedFacebook = true;
+			GameManager.Instance.RewardPlayer(RewardID.LinkFacebook);
 			GA.API.Design.NewEvent("Parents:Facebook");
 		}
 		EngineExtensions.OpenURL("https://www.facebook.com/wonderbunnygame/");
@@ -99,13 +98,13 @@ public class ParentsMenu : IMenu
 
 	public void OnTwitterClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 
 		// Same one-time rule as the Facebook button, kept in a separate flag.
-		if (!SaveDataManager.GlobalData.HasFollowedTwitter)
+		if (!Framework.SaveDataManager.GlobalData.HasFollowedTwitter)
 		{
-			SaveDataManager.GlobalData.HasFollowedTwitter = true;
-			GameManager.Instance.RewardPlayer(RewardID.TwitterReward);
+			Framework.SaveDataManager.GlobalData.HasFollowedTwitter = true;
+			GameManager.Instance.RewardPlayer(RewardID.LinkTwitter);
 			GA.API.Design.NewEvent("Parents:Twitter");
 		}
 		EngineExtensions.OpenURL("https://twitter.com/WonderBunnyGame/");
@@ -113,29 +112,29 @@ public class ParentsMenu : IMenu
 
 	public void OnProgressButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		// Two events are sent for one click, one under the Parents category and one under
 		// PlayerProgress.
 		GA.API.Design.NewEvent("Parents:PlayerProgress");
 		GA.API.Design.NewEvent("PlayerProgress:Parents");
-		MenuManager.ActivateMenu("ProgressMenu");
+		Framework.MenuManager.ActivateMenu("ProgressMenu");
 	}
 
 	public void OnCreditsButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
-		MenuManager.ActivateMenu("CreditsMenu");
+		Framework.SoundManager.Play("MenuClick");
+		Framework.MenuManager.ActivateMenu("CreditsMenu");
 	}
 
 	public void OnBriverioButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		EngineExtensions.OpenURL("https://play.google.com/store/apps/developer?id=Briverio+Oy");
 	}
 
 	public void OnMoreGamesButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
-		MenuManager.ActivateMenu("AdvertMenu");
+		Framework.SoundManager.Play("MenuClick");
+		Framework.MenuManager.ActivateMenu("AdvertMenu");
 	}
 }

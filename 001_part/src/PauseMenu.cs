@@ -1,4 +1,3 @@
-using Framework;
 using UnityEngine;
 
 /// <summary>
@@ -11,10 +10,10 @@ public class PauseMenu: IMenu
 
 	public override void Initialise()
 	{
-		pauseMenuTitleLabel.text = Localizer.Localize("TITLE_GAME_PAUSED");
+		pauseMenuTitleLabel.text = Framework.Localizer.Localize("TITLE_GAME_PAUSED");
 
 		// The button sprite mirrors the current mute state each time the menu opens.
-		if (ThemeManager.IsMusicMuted())
+		if (Framework.ThemeManager.IsMusicMuted())
 		{
 			musicButtonSprite.spriteName = "KN_RoundButton_SoundsOff";
 		}
@@ -26,13 +25,13 @@ public class PauseMenu: IMenu
 
 	public virtual void OnMusicButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 
 		// Toggles first and then reads the state back, so the saved flag, event and sprite all
 		// match what ThemeManager actually applied.
-		ThemeManager.MuteMusic(!ThemeManager.IsMusicMuted());
-		SaveDataManager.GlobalData.HasMutedMusic = ThemeManager.IsMusicMuted();
-		if (ThemeManager.IsMusicMuted())
+		Framework.ThemeManager.MuteMusic(!Framework.ThemeManager.IsMusicMuted());
+		Framework.SaveDataManager.GlobalData.HasMutedMusic = Framework.ThemeManager.IsMusicMuted();
+		if (Framework.ThemeManager.IsMusicMuted())
 		{
 			GA.API.Design.NewEvent("PauseMenu:Mute");
 			musicButtonSprite.spriteName = "KN_RoundButton_SoundsOff";
@@ -47,7 +46,7 @@ public class PauseMenu: IMenu
 	public virtual void OnContinueButtonClicked()
 	{
 		GA.API.Design.NewEvent("PauseMenu:Continue");
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 
 		// Resets time scale to normal speed; each exit path does this so the game does not stay
 		// frozen after leaving pause.
@@ -57,7 +56,7 @@ public class PauseMenu: IMenu
 	public virtual void OnRestartButtonClicked()
 	{
 		GA.API.Design.NewEvent("PauseMenu:Retry");
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 
 		Time.timeScale = 1;
 	}
@@ -65,7 +64,7 @@ public class PauseMenu: IMenu
 	public virtual void OnMainMenuButtonClicked()
 	{
 		GA.API.Design.NewEvent("PauseMenu:MainMenu");
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 
 		Time.timeScale = 1;
 	}

@@ -1,4 +1,3 @@
-using Framework;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +11,7 @@ public class ProgressMenu : IMenu
 	{
 		GA.API.Design.NewEvent("PlayerProgress:Opened");
 		StopWatchSingleton.Instance.StartTimer("ProgressMenu");
-		progressMenuLabel.text = Localizer.Localize("TITLE_PROGRESS");
+		progressMenuLabel.text = Framework.Localizer.Localize("TITLE_PROGRESS");
 	}
 
 	public override void OnBackButtonClicked()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 
 public class PurchasingScreen : IMenu
 {

@@ -1,4 +1,3 @@
-using Framework;
 using System.Collections;
 using UnityEngine;
 
@@ -61,8 +60,8 @@ public class RateAppMenu: IMenu
 
 	private void Awake()
 	{
-		FrameworkSelector.InitFramework(FrameworkType.FrameworkBMR2);
-		MenuManager.ActivateMenu("RateAppMenu", false);
+		FrameworkSelector.InitFramework(FrameworkType.FrameworkBMR2, false);
+		Framework.MenuManager.ActivateMenu("RateAppMenu", false);
 	}
 
 	/// <summary>
@@ -74,8 +73,8 @@ public class RateAppMenu: IMenu
 		if (ratingDone && !doingStoreRating)
 		{
 			Debug.Log("ooldan");
-			MenuManager.DeactivateMenu("RateAppMenu");
-			MenuManager.ActivateLastMenu(false);
+			Framework.MenuManager.DeactivateMenu("RateAppMenu");
+			Framework.MenuManager.ActivateLastMenu(false);
 		}
 	}
 
@@ -85,13 +84,13 @@ public class RateAppMenu: IMenu
 		commentWindow.gameObject.SetActive(false);
 		pleaseWaitElement.SetActive(false);
 		releaseID = GameManager.Instance.GetReleaseID();
-		headerlabel.text = Localizer.Localize("TITLE_RATE_APP");
-		headerlabel2.text = Localizer.Localize("TITLE_RATE_APP_COMMENT");
-		secondarylabel.text = Localizer.Localize("LABEL_RATE_APP");
-		commentCancelButton.text = Localizer.Localize("BUTTON_LATER");
-		yesButtonLabel.text = Localizer.Localize("YES");
-		noButtonLabel.text = Localizer.Localize("NO");
-		submitButtonLabel.text = Localizer.Localize("BUTTON_RATE_NOW_COMMENT");
+		headerlabel.text = Framework.Localizer.Localize("TITLE_RATE_APP");
+		headerlabel2.text = Framework.Localizer.Localize("TITLE_RATE_APP_COMMENT");
+		secondarylabel.text = Framework.Localizer.Localize("LABEL_RATE_APP");
+		commentCancelButton.text = Framework.Localizer.Localize("BUTTON_LATER");
+		yesButtonLabel.text = Framework.Localizer.Localize("YES");
+		noButtonLabel.text = Framework.Localizer.Localize("NO");
+		submitButtonLabel.text = Framework.Localizer.Localize("BUTTON_RATE_NOW_COMMENT");
 	}
 
 	private void openRating()
@@ -147,7 +146,7 @@ public class RateAppMenu: IMenu
 			commentCancel = true;
 		}
 		finish();
-		SaveDataManager.GlobalData.numberOfRateCancels++;
+		Framework.SaveDataManager.GlobalData.numberOfRateCancels++;
 	}
 
 	public void OnCloseButtonClicked()
@@ -237,7 +236,7 @@ public class RateAppMenu: IMenu
 		{
 			Debug.Log("IsParentResult");
 			
-			SaveDataManager.GlobalData.HasRated = true;
+			Framework.SaveDataManager.GlobalData.HasRated = true;
 			starRateWindow.gameObject.SetActive(false);
 
 			if (www != null)

@@ -1,4 +1,3 @@
-using S3.Framework;
 using UnityEngine;
 
 /// <summary>

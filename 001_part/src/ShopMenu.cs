@@ -1,5 +1,4 @@
 using System;
-using Framework;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -15,19 +15,6 @@ public interface ISoundManager
 	void GetClip(string p_clipName, ref AudioClip p_clip, ref float p_volume);
 }
 
-[System.Serializable]
-public class AudioClipInfo
-{
-	public AudioClip AudioClip;
-	public string[] Aliases = new string[] {};
-	public bool Looping;
-	public float Volume = 1.0f;
-	[System.NonSerialized]
-	public AudioClip LocalizedAudioClip; // only ever set at run time
-	[System.NonSerialized]
-	public AudioClip VOAudioClip; // voice over
-}
-
 /// <summary>
 /// Keeps a pool of AudioSources on this object, starting at 20 and growing on demand to at most
 /// 100; a clip plays on the first source that is not already playing.

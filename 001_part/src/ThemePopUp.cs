@@ -17,7 +17,7 @@ public class ThemePopUp : MonoBehaviour
 	/// </summary>
 	void OnBuyMapPackFromPopUpClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		
 		// Do Mappack purchase !!
 		IAPManager.Instance.Purchase(IAPItemID);
@@ -41,7 +41,7 @@ public class ThemePopUp : MonoBehaviour
 	
 	void OnCloseMapPackFromPopUpClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		
 		// Disable popup
 		foreach (Transform child in this.gameObject.transform)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 
 /// <summary>
 /// Skin picker that hides the lock icon and carrot price once a skin is owned or was never for
@@ -33,7 +32,7 @@ public class BMR2_BunnyCreateSkinMenu : BunnyCreateSkinMenu
 		else
 		{
             // Just play a sound effect to signal that this skin is unclickable
-            SoundManager.Play("AccessoryChange");
+            Framework.SoundManager.Play("AccessoryChange");
 		}
 	}
 	
@@ -70,7 +69,7 @@ public class BMR2_BunnyCreateSkinMenu : BunnyCreateSkinMenu
 			// The text is written even while the label is hidden, and is empty when no price asset
 			// exists.
 			EngineExtensions.FindChildRecursive(skin.gameObject,"PriceLabel").GetComponent<UILabel>().text = priceSO != null ? priceSO.GetPriceInCarrots().ToString() : string.Empty;
-			EngineExtensions.FindChildRecursive(skin.gameObject,"UnlocksLabel").GetComponent<UILabel>().text = Localizer.Localize("LABEL_UNLOCKS_IN_SHOP");
+			EngineExtensions.FindChildRecursive(skin.gameObject,"UnlocksLabel").GetComponent<UILabel>().text = Framework.Localizer.Localize("LABEL_UNLOCKS_IN_SHOP");
 		}
 	}
 
@@ -96,7 +95,7 @@ public class BMR2_BunnyCreateSkinMenu : BunnyCreateSkinMenu
 		p_isPurchasable = hasIAPPurchase || hasSoftCurrencyPurchase;
 
 		// Check isPurchased		
-		p_isPurchased = !hasSoftCurrencyPurchase ? (hasIAPPurchase ? !GameManager.IsIAPItemBought(iapItem) : true) : !BMR2_GameManager.Instance.IsSoftCurrencyItemPurchasable(softCurrencyItemID, iapItem);
+		p_isPurchased = !hasSoftCurrencyPurchase ? (hasIAPPurchase ? !Framework.GameManager.IsIAPItemBought(iapItem) : true) : !BMR2_GameManager.Instance.IsSoftCurrencyItemPurchasable(softCurrencyItemID, iapItem);
 	}
     #endregion
 }

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Framework;
 
 /// <summary>
 /// Game manager for this edition: maps, levels, bosses, portraits, shop unlocks, rewards and
@@ -95,32 +94,32 @@ public class BMR2_GameManager : GameManager {
 
             // On first launch, profile 1 is created, made current and opened in the new-bunny
             // story flow instead of the main menu.
-            if (SaveDataManager.GlobalData.NumberOfProfiles == 0) {
+            if (Framework.SaveDataManager.GlobalData.NumberOfProfiles == 0) {
                 Debug.Log("BMR2_GameManager: First launch!");
 
                 SpecialStoryMenuFlow = true;
-                SaveDataManager.CreateProfile(firstProfileId);
-                SaveDataManager.GlobalData.NumberOfProfiles++;
-                SaveDataManager.GlobalData.LastUsedPlayerId = firstProfileId;
+                Framework.SaveDataManager.CreateProfile(firstProfileId);
+                Framework.SaveDataManager.GlobalData.NumberOfProfiles++;
+                Framework.SaveDataManager.GlobalData.LastUsedPlayerId = firstProfileId;
 
                 IsCreatingNewBunny = true;
                 IsEditingBunny = false;
 
                 UpdateCharacterPortrait();
 
-                MenuManager.ActivateMenu("TutorialStoryMenu", false);
+                Framework.MenuManager.ActivateMenu("TutorialStoryMenu", false);
             }
             else {
-                MenuManager.ActivateMenu("MainMenu", false);
+                Framework.MenuManager.ActivateMenu("MainMenu", false);
 
                 if (Instance.UserHasInternet || Instance.AreCrossPromoImagesDownloaded()) {
-                    MenuManager.ActivateMenu("AdvertMenu", false);
+                    Framework.MenuManager.ActivateMenu("AdvertMenu", false);
                 }
             }
 
             // hack: fix levels per map value when loading old profile
-            SaveDataManager.GlobalData.NumberOfLevelsPerMap = NumberOfLevels;
-            SaveDataManager.GlobalData.NumberOfMaps = NumberOfMaps;
+            Framework.SaveDataManager.GlobalData.NumberOfLevelsPerMap = NumberOfLevels;
+            Framework.SaveDataManager.GlobalData.NumberOfMaps = NumberOfMaps;
         }
         else {
             if (Application.loadedLevelName != "menu")
@@ -128,12 +127,12 @@ public class BMR2_GameManager : GameManager {
 
             // A pending start menu is used once and then cleared; only when there is none does the
             // main menu open.
-            if (MenuManager.StartWithMenu != null && MenuManager.StartWithMenu.Length > 0) {
-                MenuManager.StartWithParams = null;
-                MenuManager.StartWithMenu = null;
+            if (Framework.MenuManager.StartWithMenu != null && Framework.MenuManager.StartWithMenu.Length > 0) {
+                Framework.MenuManager.StartWithParams = null;
+                Framework.MenuManager.StartWithMenu = null;
             }
             else {
-                MenuManager.ActivateMenu("MainMenu", false);
+                Framework.MenuManager.ActivateMenu("MainMenu", false);
             }
         }
     }
@@ -185,14 +184,14 @@ public class BMR2_GameManager : GameManager {
         }
 
         if (MenuModelChanger.Instance) {
-            if (RuntimeDataStorage.HasSavedValue("VehiclesMenuCharacterModel")) {
+            if (Framework.RuntimeDataStorage.HasSavedValue("VehiclesMenuCharacterModel")) {
                 int vehicleCharacter;
-                RuntimeDataStorage.Retrieve("VehiclesMenuCharacterModel", out vehicleCharacter);
+                Framework.RuntimeDataStorage.Retrieve("VehiclesMenuCharacterModel", out vehicleCharacter);
                 MenuModelChanger.Instance.LoadCharacterModel((CharacterModels)vehicleCharacter);
 
             }
             else
-                MenuModelChanger.Instance.LoadCharacterModel(SaveDataManager.CurrentProfile.BunnyVehicleID);
+                MenuModelChanger.Instance.LoadCharacterModel(Framework.SaveDataManager.CurrentProfile.BunnyVehicleID);
         }
     }
 
@@ -201,18 +200,18 @@ public class BMR2_GameManager : GameManager {
     /// before the render-texture capture, then visibility goes back to how it was.
     /// </summary>
     public override void UpdateCharacterPortrait() {
-        bool characterIsVisible = MenuManager.IsCharacterVisible();
-        MenuManager.ShowHide3DBunny("MainMenu", 0, true);
+        bool characterIsVisible = Framework.MenuManager.IsCharacterVisible();
+        Framework.MenuManager.ShowHide3DBunny("MainMenu", 0, true);
 
         GameObject charactersParent = GameObject.Find("Characters");
         charactersParent.transform.position = Vector3.zero;
         charactersParent.transform.rotation = Quaternion.identity;
         charactersParent.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 
-        int profileId = SaveDataManager.CurrentProfile.PlayerId;
+        int profileId = Framework.SaveDataManager.CurrentProfile.PlayerId;
         BMR2_SaveDataManager.SaveCharacterPortrait(profileId, CreateCharacterPortraitImage());
 
-        MenuManager.ShowHide3DBunny(MenuManager.ActiveMenu, 0, characterIsVisible);
+        Framework.MenuManager.ShowHide3DBunny(Framework.MenuManager.ActiveMenu, 0, characterIsVisible);
     }
 
     /// <summary>
@@ -278,7 +277,7 @@ public class BMR2_GameManager : GameManager {
 
         base.UnlockIAPItem(p_IAPItem, p_Restoring);
 
-        if (MenuManager.ActiveMenu == "ShopMenu")
+        if (Framework.MenuManager.ActiveMenu == "ShopMenu")
             NGUITools.SetActive(GameObject.Find("ShopMenu").GetComponent<ShopMenu>().shopBuyItemButton, false);
 
         // An item is routed by whether its id matches the name of a public static field in one of
@@ -310,7 +309,7 @@ public class BMR2_GameManager : GameManager {
             else
                 this.UnlockLevelPack(p_IAPItem);
 
-            if (MenuManager.ActiveMenu == "ShopMenu")
+            if (Framework.MenuManager.ActiveMenu == "ShopMenu")
                 GameObject.Find("ShopMenu").GetComponent<ShopMenu>().RenderShopGameWorldsWindow();
         }
         else {
@@ -322,20 +321,20 @@ public class BMR2_GameManager : GameManager {
         // A fresh purchase equips the vehicle being previewed; a restore leaves the current choice
         // as it is.
         if (!p_Restoring)
-            SaveDataManager.CurrentProfile.BunnyVehicleID = MenuModelChanger.Instance.currentModel;
+            Framework.SaveDataManager.CurrentProfile.BunnyVehicleID = MenuModelChanger.Instance.currentModel;
 
-        if (MenuManager.ActiveMenu == "ShopMenu" && !p_Restoring)
-            MenuModelChanger.Instance.LoadCharacterModel(SaveDataManager.CurrentProfile.BunnyVehicleID);
+        if (Framework.MenuManager.ActiveMenu == "ShopMenu" && !p_Restoring)
+            MenuModelChanger.Instance.LoadCharacterModel(Framework.SaveDataManager.CurrentProfile.BunnyVehicleID);
 
-        if (MenuManager.ActiveMenu == "ShopMenu")
+        if (Framework.MenuManager.ActiveMenu == "ShopMenu")
             GameObject.Find("ShopMenu").GetComponent<ShopMenu>().RenderShopVehiclesWindow();
     }
 
     private void UnlockItem(IAPItem p_IAPItem, bool p_Restoring) {
         if (!p_Restoring)
-            SaveDataManager.CurrentProfile.BunnySkinID = MenuModelChanger.Instance.currentSkin;
+            Framework.SaveDataManager.CurrentProfile.BunnySkinID = MenuModelChanger.Instance.currentSkin;
 
-        if (MenuManager.ActiveMenu == "ShopMenu")
+        if (Framework.MenuManager.ActiveMenu == "ShopMenu")
             GameObject.Find("ShopMenu").GetComponent<ShopMenu>().RenderShopItemsWindow();
     }
 
@@ -345,7 +344,7 @@ public class BMR2_GameManager : GameManager {
         // the value is only logged.
         int slotNumber = int.Parse(p_IAPItem.ToString().Substring(p_IAPItem.ToString().Length - 1, 1));
         Debug.Log("Profile unlocked locally with ID: " + slotNumber);
-        if (MenuManager.ActiveMenu == "ShopMenu")
+        if (Framework.MenuManager.ActiveMenu == "ShopMenu")
             GameObject.Find("ShopMenu").GetComponent<ShopMenu>().RenderShopBunniesWindow();
     }
 
@@ -407,22 +406,22 @@ public class BMR2_GameManager : GameManager {
     public override void RewardPlayer(RewardID p_Reward) {
         switch (p_Reward) {
             case RewardID.SubscribeNewsletter:
-                SaveDataManager.GlobalData.CoinsCount += subscribeReward;
+                Framework.SaveDataManager.GlobalData.CoinsCount += subscribeReward;
                 break;
             case RewardID.LinkFacebook:
-                SaveDataManager.GlobalData.CoinsCount += facebookReward;
+                Framework.SaveDataManager.GlobalData.CoinsCount += facebookReward;
                 break;
             case RewardID.LinkTwitter:
-                SaveDataManager.GlobalData.CoinsCount += twitterReward;
+                Framework.SaveDataManager.GlobalData.CoinsCount += twitterReward;
                 break;
             case RewardID.LinkGooglePlus:
-                SaveDataManager.GlobalData.CoinsCount += googlePlusReward;
+                Framework.SaveDataManager.GlobalData.CoinsCount += googlePlusReward;
                 break;
             case RewardID.ShareApp:
-                SaveDataManager.GlobalData.CoinsCount += 50;
+                Framework.SaveDataManager.GlobalData.CoinsCount += 50;
                 break;
             case RewardID.ShareScore:
-                SaveDataManager.GlobalData.LevelsUnlockedBySharing = CurrentLevelNumber;
+                Framework.SaveDataManager.GlobalData.LevelsUnlockedBySharing = CurrentLevelNumber;
                 Debug.Log("RewardPlayer: Unlocking Levels by sharing: " + CurrentLevelNumber);
                 
                 break;
@@ -442,7 +441,7 @@ public class BMR2_GameManager : GameManager {
         for (int i = 0; i < skills.Count; i++) {
             SO_SkillDefinition currSkill = skills[i];
 
-            if (currSkill.Levels.Contains(CurrentLevelNumber) && currSkill.OperatorGroup == (ArithmeticOperatorName)CurrentMapNumber) {
+            if (currSkill.Levels.Contains(CurrentLevelNumber) && currSkill.OperatorGroup == (OperatorType)CurrentMapNumber) {
                 leveledUpSkill = currSkill;
                 break;
             }
@@ -468,30 +467,30 @@ public class BMR2_GameManager : GameManager {
         // played.
         if (levelNum == 0 && BMR2_SaveDataManager.BMR2_ProfileData.DiplomaCheckedFromStart[mapNum][levelNum] == 1) {
             starCount = 3;
-            awardText = string.Format(Localizer.Localize("LABEL_DIPLOMA_TEXT_FIRST_LESSON"), gameTitle);
-            awardMessage = string.Format(Localizer.Localize("LABEL_DIPLOMA_MSG_FIRST_LESSON"), gameTitle);
+            awardText = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_TEXT_FIRST_LESSON"), gameTitle);
+            awardMessage = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_MSG_FIRST_LESSON"), gameTitle);
             awardSkill = string.Empty;
             return true;
         }
         else if (levelNum == 1 && BMR2_SaveDataManager.BMR2_ProfileData.DiplomaCheckedFromStart[mapNum][levelNum] == 1 && !DiplomaMenu.diplomaWasShared) {
             starCount = 3;
-            awardText = string.Format(Localizer.Localize("LABEL_DIPLOMA_TEXT_SECOND_LESSON"), gameTitle);
-            awardMessage = string.Format(Localizer.Localize("LABEL_DIPLOMA_MSG_SECOND_LESSON"), gameTitle);
+            awardText = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_TEXT_SECOND_LESSON"), gameTitle);
+            awardMessage = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_MSG_SECOND_LESSON"), gameTitle);
             awardSkill = string.Empty;
             return true;
         }
         else if (levelNum + 1 == Instance.NumberOfLevels) {
             starCount = 3;
-            awardText = string.Format(Localizer.Localize("LABEL_DIPLOMA_TEXT_LASTLEVEL"), gameTitle);
-            awardMessage = string.Format(Localizer.Localize("LABEL_DIPLOMA_MSG_LASTLEVEL"), gameTitle);
+            awardText = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_TEXT_LASTLEVEL"), gameTitle);
+            awardMessage = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_MSG_LASTLEVEL"), gameTitle);
             awardSkill = string.Empty;
             return true;
         }
         else if (leveledUpSkill != null && hasPlayedAllLevelsForSkill) {
             starCount = 3;
-            awardText = Localizer.Localize("LABEL_DIPLOMA_TEXT_SKILL");
-            awardMessage = string.Format(Localizer.Localize("LABEL_DIPLOMA_MSG_SKILL"), Localizer.Localize(leveledUpSkill.SkillNameID), gameTitle);
-            awardSkill = Localizer.Localize(leveledUpSkill.SkillNameID);
+            awardText = Framework.Localizer.Localize("LABEL_DIPLOMA_TEXT_SKILL");
+            awardMessage = string.Format(Framework.Localizer.Localize("LABEL_DIPLOMA_MSG_SKILL"), Framework.Localizer.Localize(leveledUpSkill.SkillNameID), gameTitle);
+            awardSkill = Framework.Localizer.Localize(leveledUpSkill.SkillNameID);
             return true;
         }
 
@@ -501,13 +500,13 @@ public class BMR2_GameManager : GameManager {
     public override string GetGameFullTitle() {
         int mapNum = CurrentMapNumber;
         string gameTitle = "WONDER BUNNY "
-        + Localizer.Localize("LABEL_SPLASHSCREEN_TITLE__" + GetGameID()).Replace("\\n", " ").ToUpper() + " "
+        + Framework.Localizer.Localize("LABEL_SPLASHSCREEN_TITLE__" + GetGameID()).Replace("\\n", " ").ToUpper() + " "
         + (
-                mapNum == 0 ? Localizer.Localize("LABEL_Plus") + " & " + Localizer.Localize("LABEL_Minus") :
-            mapNum == 1 ? Localizer.Localize("LABEL_Multiply") :
-            mapNum == 2 ? Localizer.Localize("LABEL_Divide") :
-            mapNum == 3 ? Localizer.Localize("LABEL_Fraction") :
-            mapNum == 4 ? Localizer.Localize("LABEL_Equation") :
+                mapNum == 0 ? Framework.Localizer.Localize("LABEL_Plus") + " & " + Framework.Localizer.Localize("LABEL_Minus") :
+            mapNum == 1 ? Framework.Localizer.Localize("LABEL_Multiply") :
+            mapNum == 2 ? Framework.Localizer.Localize("LABEL_Divide") :
+            mapNum == 3 ? Framework.Localizer.Localize("LABEL_Fraction") :
+            mapNum == 4 ? Framework.Localizer.Localize("LABEL_Equation") :
             string.Empty).ToUpper();
 
         return gameTitle;

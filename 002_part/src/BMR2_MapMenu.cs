@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Framework;
-using Framework.LitJson;
 
 public class BMR2_MapMenu : MapMenu
 {

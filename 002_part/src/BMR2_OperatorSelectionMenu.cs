@@ -1,7 +1,5 @@
-using Framework;
 using UnityEngine;
 
-using LevelIAPItems = BMR2_IAPManager.LevelIAPItems;
 
 public class BMR2_OperatorSelectionMenu : IMenu
 {
@@ -27,11 +25,11 @@ public class BMR2_OperatorSelectionMenu : IMenu
 		NGUITools.SetActive (normalButtons, true);
 		NGUITools.SetActive (sylvanButtons, false);
 
-		titleLabel.text = Localizer.Localize("TITLE_OPERATORS");
-		moreLevelsLabel.text = Localizer.Localize("LABEL_OPERATORS_MORE_LEVELS");
+		titleLabel.text = Framework.Localizer.Localize("TITLE_OPERATORS");
+		moreLevelsLabel.text = Framework.Localizer.Localize("LABEL_OPERATORS_MORE_LEVELS");
 
 		if(advancedLabel != null)
-			advancedLabel.text = Localizer.Localize("LABEL_ADVANCED").Replace("\\n", "\n");
+			advancedLabel.text = Framework.Localizer.Localize("LABEL_ADVANCED").Replace("\\n", "\n");
 		
 		//If All operations have been bought, turn off the label and move the buttons
 		bool allOpsNotPurchased = IsAllOperationsPackPurchasable () ? true : false;
@@ -60,7 +58,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:Back");
 		
-		SoundManager.Play ("MenuClick");
+		Framework.SoundManager.Play ("MenuClick");
 		
 		if (Framework.MenuManager.PeekLastActiveMenu == "MapMenu" || Framework.MenuManager.PeekLastActiveMenu == null)
 		{
@@ -76,7 +74,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:MoreLevels");
 		
-		SoundManager.Play ("MenuClick");
+		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("ShopMenu", false, new object[] { "ThemesWindow" }, true);
 	}
 
@@ -86,7 +84,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 
 		BMR2_GameManager.Instance.CurrentMapNumber = 0;
 
-		SoundManager.Play ("MenuClick");
+		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
 	}
 
@@ -96,7 +94,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 
 		BMR2_GameManager.Instance.CurrentMapNumber = 1;
 
-		SoundManager.Play ("MenuClick");
+		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
 	}
 
@@ -106,7 +104,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 
 		BMR2_GameManager.Instance.CurrentMapNumber = 2;
 
-		SoundManager.Play ("MenuClick");
+		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
 	}
 
@@ -118,7 +116,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 		// the buttons appear in.
 		BMR2_GameManager.Instance.CurrentMapNumber = 4;
 
-		SoundManager.Play ("MenuClick");
+		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
 	}
 
@@ -128,7 +126,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 
 		BMR2_GameManager.Instance.CurrentMapNumber = 3;
 
-		SoundManager.Play ("MenuClick");
+		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
 	}
 	
@@ -138,15 +136,15 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	/// </summary>
 	private bool IsAllOperationsPackPurchasable()
 	{
-		if (GameManager.IsIAPItemBought(LevelIAPItems.alloperationlevels.IAPId))
+		if (Framework.GameManager.IsIAPItemBought(LevelIAPItems.alloperationlevels.IAPId))
 		{
 			return false;
 		}
-		if (GameManager.IsIAPItemBought(LevelIAPItems.plusandminuslevels.IAPId) &&
-			    GameManager.IsIAPItemBought(LevelIAPItems.multiplicationlevels.IAPId) &&
-			    GameManager.IsIAPItemBought(LevelIAPItems.divisionlevels.IAPId) &&
-			    GameManager.IsIAPItemBought(LevelIAPItems.equationlevels.IAPId) &&
-			    GameManager.IsIAPItemBought(LevelIAPItems.fractionlevels.IAPId))
+		if (Framework.GameManager.IsIAPItemBought(LevelIAPItems.plusandminuslevels.IAPId) &&
+			    Framework.GameManager.IsIAPItemBought(LevelIAPItems.multiplicationlevels.IAPId) &&
+			    Framework.GameManager.IsIAPItemBought(LevelIAPItems.divisionlevels.IAPId) &&
+			    Framework.GameManager.IsIAPItemBought(LevelIAPItems.equationlevels.IAPId) &&
+			    Framework.GameManager.IsIAPItemBought(LevelIAPItems.fractionlevels.IAPId))
 		{
 			return false;
 		}

@@ -1,4 +1,3 @@
-using Framework;
 using UnityEngine;
 
 public class BMR2_PauseMenu : PauseMenu

@@ -10,7 +10,10 @@ public enum LevelTheme
 	FARM = 1,
 	OUTBACK = 2,
 	TRADESHOW = 3,
-	FUTURE = 4
+	FUTURE = 4,
+	Candyland,
+	PolarHeroes,
+	Asia
 }
 
 public class BMR2_ThemeManager : ThemeManager

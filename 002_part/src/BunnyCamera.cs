@@ -8,7 +8,9 @@ public enum CameraAngles
 	LEFT,
 	RIGHT,
 	BEHIND,
-	FURTHEST
+	FURTHEST,
+	Auto,
+	Center = FRONT
 }
 
 public enum CameraElevations
@@ -16,7 +18,9 @@ public enum CameraElevations
 	ELEVATION_UNINITIALIZED,
 	DEFAULT=1,
 	HIGH,
-	LOW
+	LOW,
+	Auto,
+	Normal = DEFAULT
 }
 
 public enum CameraStates
@@ -24,7 +28,9 @@ public enum CameraStates
 	CAMERA_STATE_UNINITIALIZED,
 	INTRO,
 	RACE,
-	FINISH
+	FINISH,
+	StartRoll = INTRO,
+	Player_Won = FINISH
 }
 
 /// <summary>

@@ -95,22 +95,22 @@ public class BunnyStepSound : MonoBehaviour {
         switch (_vehicleModel)
         {
             case CharacterModels.BMV2_Rabbit_Broom:
-                Framework.SoundManager.GetClip("BroomSwoosh", out _repeatSound, out _volume);
+                Framework.SoundManager.GetClip("BroomSwoosh", ref _repeatSound, ref _volume);
                 break;
             case CharacterModels.BMV2_Rabbit_Rocket:
-                Framework.SoundManager.GetClip("RocketEngine", out _repeatSound, out _volume);
+                Framework.SoundManager.GetClip("RocketEngine", ref _repeatSound, ref _volume);
                 break;
             case CharacterModels.BMV2_Rabbit_Jetpack:
-                Framework.SoundManager.GetClip("Helicopter", out _repeatSound, out _volume);
+                Framework.SoundManager.GetClip("Helicopter", ref _repeatSound, ref _volume);
                 break;
             case CharacterModels.BMV2_Rabbit_MagicCarpet:
-                Framework.SoundManager.GetClip("CarpetFlying", out _repeatSound, out _volume);
+                Framework.SoundManager.GetClip("CarpetFlying", ref _repeatSound, ref _volume);
                 break;
             case CharacterModels.BMV2_Rabbit_MagicBook:
-                Framework.SoundManager.GetClip("Sound_Book", out _repeatSound, out _volume);
+                Framework.SoundManager.GetClip("Sound_Book", ref _repeatSound, ref _volume);
                 break;
             case CharacterModels.BMV2_Rabbit_FlyingCushion:
-                Framework.SoundManager.GetClip("CarpetFlying", out _repeatSound, out _volume);
+                Framework.SoundManager.GetClip("CarpetFlying", ref _repeatSound, ref _volume);
                 break;
             default:
                 break;

@@ -63,7 +63,7 @@ public class ClockGame : MonoBehaviour {
 
         m_Instance = this;
         // setup the framework
-        FrameworkSelector.InitFramework(FrameworkType.COGLE, true);
+        FrameworkSelector.InitFramework(FrameworkType.FrameworkBMR2, true);
         LoadStrings();
     }
 
@@ -230,7 +230,7 @@ public class ClockGame : MonoBehaviour {
         }
 
         // Half-hour rounds only need the two fields 0 and 30, so the extra minute field is hidden.
-        if (TimeGranularity == ClockTimeGranularity.ThirtyMinutes) {
+        if (TimeGranularity == ClockTimeGranularity.HalfHour) {
             ClockGameMenuScript.SetExtraDraggableFieldState(false);
             DraggableTimeField[] MinuteFields = ClockGameMenuScript.GetMinuteFields();
             MinuteFields[0].SetTime(0);

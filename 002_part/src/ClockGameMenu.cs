@@ -1,6 +1,3 @@
-using BMR2_LevelData;
-using BMR2_SaveData;
-using Framework;
 using UnityEngine;
 
 /// <summary>
@@ -105,7 +102,7 @@ public class ClockGameMenu : IMenu
 		m_CheckButtonLabel = m_ActiveGameGUIRoot.FindChildRecursive("Button").transform.Find("Label").GetComponent<UILabel>();
 		m_CheckButtonScript = m_ActiveGameGUIRoot.FindChildRecursive("Button").transform.Find("Sprite")
 			.GetComponent<UIButton>();
-		m_CheckButtonLabel.text = Localizer.Localize("LABEL_CHECK_BUTTON");
+		m_CheckButtonLabel.text = Framework.Localizer.Localize("LABEL_CHECK_BUTTON");
 		// The question label, the drop targets and the answer label are optional per layout. When
 		// absent they are set to null, and the setters below then do nothing.
 		if (m_ActiveGameGUIRoot.FindChildRecursive("QuestionDisplay") != null)
@@ -153,31 +150,31 @@ public class ClockGameMenu : IMenu
 
 	public void OnPauseButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		// Epsilon rather than zero keeps time nearly stopped while still positive.
 		Time.timeScale = float.Epsilon;
 		m_IsPaused = true;
-		MenuManager.ActivateMenu("ClockGamePauseMenu", false);
+		Framework.MenuManager.ActivateMenu("ClockGamePauseMenu", false);
 	}
 
 	public void OnShowTutorialButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		Time.timeScale = float.Epsilon;
 		m_IsPaused = true;
-		MenuManager.ActivateMenu("ClockGameTutorialScreen", false);
+		Framework.MenuManager.ActivateMenu("ClockGameTutorialScreen", false);
 	}
 
 	public override void OnBackButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		// Back acts as pause. The click sound is played again inside OnPauseButtonClicked.
 		OnPauseButtonClicked();
 	}
 
 	public void OnCheckButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		// This stays null until ActivateQuestionTypeGUI has set a question type.
 		if (m_CheckAnswerMethod != null)
 		{

@@ -1,4 +1,3 @@
-using Framework;
 using UnityEngine;
 
 /// <summary>
@@ -9,7 +8,7 @@ public class ClockGamePauseMenu : PauseMenu
 {
 	public override void Initialise()
 	{
-		pauseMenuTitleLabel.text = Localizer.Localize("TITLE_GAME_PAUSED");
+		pauseMenuTitleLabel.text = Framework.Localizer.Localize("TITLE_GAME_PAUSED");
 	}
 
 	/// <summary>
@@ -23,15 +22,15 @@ public class ClockGamePauseMenu : PauseMenu
 	public override void OnContinueButtonClicked()
 	{
 		base.OnContinueButtonClicked();
-		MenuManager.ActivateMenu("ClockGameMenu", false);
+		Framework.MenuManager.ActivateMenu("ClockGameMenu", false);
 	}
 
 	public override void OnMainMenuButtonClicked()
 	{
 		base.OnMainMenuButtonClicked();
 		// This must be set before the menu scene loads so that it opens on the map.
-		MenuManager.StartWithMenu = "MapMenu";
-		MenuManager.ActivateMenu("LoadingScreen", false);
+		Framework.MenuManager.StartWithMenu = "MapMenu";
+		Framework.MenuManager.ActivateMenu("LoadingScreen", false);
 		Application.LoadLevel("menu");
 	}
 

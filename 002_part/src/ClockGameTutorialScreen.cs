@@ -1,5 +1,3 @@
-using BMR2_SaveData;
-using Framework;
 using UnityEngine;
 
 /// <summary>
@@ -23,23 +21,23 @@ public class ClockGameTutorialScreen : IMenu
 	{
 		DigitalToClockFaceTutorial.SetActive(true);
 		ClockFaceToDigitalTutorial.SetActive(false);
-		m_TitleLabelFormat = Localizer.Localize("LABEL_CLOCK_GAME_TUTORIAL_TITLE");
+		m_TitleLabelFormat = Framework.Localizer.Localize("LABEL_CLOCK_GAME_TUTORIAL_TITLE");
 		// The title format takes page number and page count, e.g. "1", "2" for page one of two.
 		TitleLabel.text = string.Format(m_TitleLabelFormat, "1", "2");
-		DigitalToClockFaceTutorialLabel.text = Localizer.Localize("LABEL_CLOCK_GAME_TUTORIAL_DIGITAL_TO_CLOCK_FACE");
+		DigitalToClockFaceTutorialLabel.text = Framework.Localizer.Localize("LABEL_CLOCK_GAME_TUTORIAL_DIGITAL_TO_CLOCK_FACE");
 		BMR2_SaveDataManager.BMR2_ProfileData.HasSeenClockGameTutorial = true;
 	}
 
 	public void OnBackwardButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		// With only two pages, back and forward both just toggle the page.
 		SwitchPage();
 	}
 
 	public void OnForwardButtonClicked()
 	{
-		SoundManager.Play("MenuClick");
+		Framework.SoundManager.Play("MenuClick");
 		SwitchPage();
 	}
 
@@ -49,31 +47,31 @@ public class ClockGameTutorialScreen : IMenu
 		{
 			DigitalToClockFaceTutorial.SetActive(false);
 			ClockFaceToDigitalTutorial.SetActive(true);
-			ClockFaceToDigitalTutorialLabel.text = Localizer.Localize("LABEL_CLOCK_GAME_TUTORIAL_CLOCK_FACE_TO_DIGITAL");
+			ClockFaceToDigitalTutorialLabel.text = Framework.Localizer.Localize("LABEL_CLOCK_GAME_TUTORIAL_CLOCK_FACE_TO_DIGITAL");
 			TitleLabel.text = string.Format(m_TitleLabelFormat, "2", "2");
 		}
 		else
 		{
 			DigitalToClockFaceTutorial.SetActive(true);
 			ClockFaceToDigitalTutorial.SetActive(false);
-			DigitalToClockFaceTutorialLabel.text = Localizer.Localize("LABEL_CLOCK_GAME_TUTORIAL_DIGITAL_TO_CLOCK_FACE");
+			DigitalToClockFaceTutorialLabel.text = Framework.Localizer.Localize("LABEL_CLOCK_GAME_TUTORIAL_DIGITAL_TO_CLOCK_FACE");
 			TitleLabel.text = string.Format(m_TitleLabelFormat, "1", "2");
 		}
 	}
 
 	public override void OnBackButtonClicked()
 	{
-		SoundManager.Play("MenuBack");
+		Framework.SoundManager.Play("MenuBack");
 		// It returns to ClockGameMenu, whose Initialise resumes without restarting because the
 		// pause flag was set.
-		MenuManager.DeactivateMenu("ClockGameTutorialScreen");
-		MenuManager.ActivateMenu("ClockGameMenu", false);
+		Framework.MenuManager.DeactivateMenu("ClockGameTutorialScreen");
+		Framework.MenuManager.ActivateMenu("ClockGameMenu", false);
 	}
 
 	public void OnCloseButtonClicked()
 	{
-		SoundManager.Play("MenuBack");
-		MenuManager.DeactivateMenu("ClockGameTutorialScreen");
-		MenuManager.ActivateMenu("ClockGameMenu", false);
+		Framework.SoundManager.Play("MenuBack");
+		Framework.MenuManager.DeactivateMenu("ClockGameTutorialScreen");
+		Framework.MenuManager.ActivateMenu("ClockGameMenu", false);
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Framework;
 using UnityEngine;
 
 /// <summary>
@@ -317,7 +316,7 @@ public class LevelStatus : MonoBehaviour
 			NGUITools.SetActive(questionLabels[1].FindChildRecursive("SimplifyOneFraction"), true);
 			NGUITools.SetActive(questionLabels[1].FindChildRecursive("OneFraction"), false);
 
-			fractionQuestion.FindChildRecursive("SimplifyLabel").GetComponent<UILabel>().text = Localizer.Localize("LABEL_SIMPLIFY_VALUE");
+			fractionQuestion.FindChildRecursive("SimplifyLabel").GetComponent<UILabel>().text = Framework.Localizer.Localize("LABEL_SIMPLIFY_VALUE");
             
 			fractionQuestion.FindChildRecursive("Numerator1").GetComponent<UILabel>().text = questionParts[1];
             fractionQuestion.FindChildRecursive("Denumerator1").GetComponent<UILabel>().text = questionParts[2];
@@ -522,7 +521,7 @@ public class LevelStatus : MonoBehaviour
 		{
 			addedCarrots++;
 
-			SoundManager.Play("CarrotToSack");
+			Framework.SoundManager.Play("CarrotToSack");
 			carrotSackLabel.text = (p_CarrotsCount + addedCarrots).ToString();
 			collectedCarrotsLabel.text = (p_CarrotsCollected - addedCarrots).ToString();
 
@@ -576,18 +575,18 @@ public class LevelStatus : MonoBehaviour
 		}
 
 		// Vehicle i needs 1 + 2i levels played, so 1, 3 and 5 for the three rewards.
-		if (vehicleIndex != -1 && SaveDataManager.CurrentProfile.TotalLevelsPlayed >= 1 + vehicleIndex * 2)
+		if (vehicleIndex != -1 && Framework.SaveDataManager.CurrentProfile.TotalLevelsPlayed >= 1 + vehicleIndex * 2)
 		{
 			SoftCurrencyItem vehicleItem = SoftCurrencyMapping.GetVehicleCurrencyItem(vehiclesToUnlockAsReward[vehicleIndex]);
 			BMR2_GameManager.Instance.UnlockSoftCurrencyItem(vehicleItem);
 
-			MenuManager.CloseDialog();
+			Framework.MenuManager.CloseDialog();
 
-			ItemUnlockedDialog itemUnlockedDialog = MenuManager.CreateDialog(DialogType.ItemUnlockedMenuDialog, "BMR2_") as ItemUnlockedDialog;
+			ItemUnlockedDialog itemUnlockedDialog = Framework.MenuManager.CreateDialog(DialogType.ItemUnlockedMenuDialog, "BMR2_") as ItemUnlockedDialog;
 			itemUnlockedDialog.unlockedVehicle = vehiclesToUnlockAsReward[vehicleIndex];
 
-			SoundManager.Play("Badge");
-			MenuManager.ShowDialog(itemUnlockedDialog);
+			Framework.SoundManager.Play("Badge");
+			Framework.MenuManager.ShowDialog(itemUnlockedDialog);
 
 			vehicleCurrencyItemPurchased = true;
 		}
@@ -616,7 +615,7 @@ public class LevelStatus : MonoBehaviour
 	public void StopTrackingPlayTime()
 	{
 		trackedTime = StopWatchSingleton.Instance.StopTimer("PlayTime"); 
-		SaveDataManager.CurrentProfile.TotalPlayTime += trackedTime;
+		Framework.SaveDataManager.CurrentProfile.TotalPlayTime += trackedTime;
 	}
 
 	OperatorType operatorType;

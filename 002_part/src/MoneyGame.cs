@@ -85,7 +85,7 @@ public class MoneyGame : MonoBehaviour {
 				
 		m_Instance = this;
 		
-		FrameworkSelector.InitFramework(FrameworkType.MoneyGame, true);
+		FrameworkSelector.InitFramework(FrameworkType.FrameworkBMR2, true);
 	}
 	
 	void Start() {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalbeLix;
 
 public class MoneyGameEndScreenMenu : IMenu {
 

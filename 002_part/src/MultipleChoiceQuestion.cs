@@ -31,7 +31,7 @@ public class MultipleChoiceQuestion
 	/// <param name="p_WrongAnswer2">The second wrong answer among wrong answers.</param>
 	/// <param name="p_OperationType">The type of operation.</param>
 	/// <param name="p_PrintAsFraction">If set to <c>true</c> print as fraction.</param>
-	public MultipleChoiceQuestion(string p_Question, string p_CorrectAnswer, string p_WrongAnswer1, string p_WrongAnswer2, OperationType p_OperationType, bool p_PrintAsFraction)
+	public MultipleChoiceQuestion(string p_Question, string p_CorrectAnswer, string p_WrongAnswer1, string p_WrongAnswer2, OperationType p_OperationType, bool p_PrintAsFraction = false)
 	{
 		m_PrintAsFraction = p_PrintAsFraction;
 

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Libraries;
-using Extensions;
-using Framework;
 using System.Reflection;
 
 public class QuestionGenerator : MonoBehaviour
@@ -1666,7 +1663,7 @@ public class QuestionGenerator : MonoBehaviour
 			//If this is fixed type we simply store question and answers directly from the file
 			
 			if (p_QuestionDefinition.LocalizeFixedQuestionString)
-				p_QuestionDefinition.FixedQuestion = Localizer.Localize(tokens[3]);
+				p_QuestionDefinition.FixedQuestion = Framework.Localizer.Localize(tokens[3]);
 			else
 				p_QuestionDefinition.FixedQuestion = tokens[3];
 			

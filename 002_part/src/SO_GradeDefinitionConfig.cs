@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 
 /// <summary>
 /// Configuration file for the grade definitions

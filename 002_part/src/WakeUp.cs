@@ -6,6 +6,6 @@ public class WakeUp : MonoBehaviour {
 	void Awake () {
         // Starts the BunnyRun framework for a scene that is not a game scene, in Awake so it runs
         // before Start.
-        FrameworkSelector.InitFramework(FrameworkType.BunnyRun, IsInGameScene:false);	
+        FrameworkSelector.InitFramework(FrameworkType.FrameworkBMR2, isGame:false);	
 	}
 }

@@ -5,7 +5,7 @@ public class WakeUpInGame : MonoBehaviour {
     void Awake()
     {
         // Same framework start-up, but marked as running inside a game scene.
-        FrameworkSelector.InitFramework(FrameworkType.BunnyRun, IsInGameScene: true);
+        FrameworkSelector.InitFramework(FrameworkType.FrameworkBMR2, isGame: true);
     }
     
 }

@@ -1,0 +1,14 @@
+/// <summary>
+/// Bunny animation clips; the lowercased name is the clip name.
+/// </summary>
+public enum BunnyAnimations
+{
+	NULL,
+	Hop,
+	Jump,
+	Leap,
+	Fence,
+	FailRun,
+	Win00,
+	Lose00
+}

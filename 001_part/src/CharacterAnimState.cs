@@ -1,0 +1,6 @@
+public enum CharacterAnimState
+{
+	Idle,
+	CorrectAnswer,
+	WrongAnswer
+}

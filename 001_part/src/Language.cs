@@ -1,0 +1,7 @@
+/// <summary>
+/// Attribute names in the localization XML files.
+/// </summary>
+public enum Language
+{
+	enUS
+}

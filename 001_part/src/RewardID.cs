@@ -1,0 +1,12 @@
+/// <summary>
+/// Rewards handed out by GameManager.RewardPlayer.
+/// </summary>
+public enum RewardID
+{
+	SubscribeNewsletter,
+	LinkFacebook,
+	LinkTwitter,
+	LinkGooglePlus,
+	ShareApp,
+	ShareScore
+}

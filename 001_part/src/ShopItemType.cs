@@ -1,0 +1,6 @@
+public enum ShopItemType
+{
+	INVALID_TYPE,
+	Skin,
+	Vehicle
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// What a profile slot button in the shop does when pressed.
+/// </summary>
+public enum SlotButtonAction
+{
+	Create,
+	Edit,
+	Buy
+}

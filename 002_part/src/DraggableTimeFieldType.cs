@@ -1,0 +1,8 @@
+/// <summary>
+/// What a draggable time field holds.
+/// </summary>
+public enum DraggableTimeFieldType
+{
+	Hours,
+	Minutes
+}

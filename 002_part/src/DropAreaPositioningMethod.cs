@@ -1,0 +1,8 @@
+/// <summary>
+/// How a drop area places an object snapped to it.
+/// </summary>
+public enum DropAreaPositioningMethod
+{
+	None,
+	Center
+}

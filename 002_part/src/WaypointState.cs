@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of waypoint; NULL marks one left unset, Normal an ordinary point of the track.
+/// </summary>
+public enum WaypointState
+{
+	NULL,
+	Normal,
+	Fence
+}

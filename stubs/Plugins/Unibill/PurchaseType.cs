@@ -1,0 +1,2 @@
+// Stand-in for Unibill's PurchaseType.
+public enum PurchaseType { Consumable, NonConsumable, Subscription }

@@ -1,0 +1,11 @@
+// Stand-in for Unity's AudioClip: a named sound with a length in seconds (no samples).
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        [SerializeField] float m_Length;
+        internal AudioClip(string name, float length) { this.name = name; m_Length = length; }
+        public AudioClip() { }
+        public float length => m_Length;
+    }
+}

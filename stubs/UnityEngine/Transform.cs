@@ -1,0 +1,143 @@
+// Stand-in for Unity's Transform: the hierarchy and local/world position, rotation and scale.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentTf;
+        public Vector3 localPosition { get; set; } = Vector3.zero;
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Vector3 localScale { get; set; } = Vector3.one;
+
+        internal Transform() { }
+
+        public Vector3 position
+        {
+            get => parentTf == null ? localPosition : parentTf.TransformPoint(localPosition);
+            set => localPosition = parentTf == null ? value : parentTf.InverseTransformPoint(value);
+        }
+        public Quaternion rotation
+        {
+            get => parentTf == null ? localRotation : parentTf.rotation * localRotation;
+            set => localRotation = parentTf == null ? value : Quaternion.Inverse(parentTf.rotation) * value;
+        }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => parentTf == null ? localScale : Vector3.Scale(parentTf.lossyScale, localScale);
+        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+
+        public Transform parent { get => parentTf; set => SetParent(value, true); }
+        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == parentTf) return;
+            for (var t = p; t != null; t = t.parentTf) if (t == this) return;
+            Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
+            bool before = go.activeInHierarchy;
+            parentTf?.children.Remove(this);
+            parentTf = p;
+            p?.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = pos; rotation = rot;
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            EngineHost.ActivationChanged(go, before);
+        }
+        internal void DetachForDestroy() { parentTf?.children.Remove(this); parentTf = null; }
+
+        public Transform root { get { var t = this; while (t.parentTf != null) t = t.parentTf; return t; } }
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTf) if (t == p) return true; return false; }
+        public int GetSiblingIndex() => parentTf == null ? 0 : parentTf.children.IndexOf(this);
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTf == null) return;
+            var list = parentTf.children; list.Remove(this);
+            list.Insert(System.Math.Clamp(index, 0, list.Count), this);
+        }
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void DetachChildren() { foreach (var c in children.ToArray()) c.parent = null; }
+
+        public Transform Find(string name)
+        {
+            Transform cur = this;
+            foreach (var part in name.Split('/'))
+            {
+                Transform next = null;
+                foreach (var c in cur.children) if (c.go.name == part) { next = c; break; }
+                if (next == null) return null;
+                cur = next;
+            }
+            return cur;
+        }
+        public Transform FindChild(string name) => Find(name);
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var local = localRotation * Vector3.Scale(localScale, p) + localPosition;
+            return parentTf == null ? local : parentTf.TransformPoint(local);
+        }
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            var local = parentTf == null ? p : parentTf.InverseTransformPoint(p);
+            var v = Quaternion.Inverse(localRotation) * (local - localPosition);
+            return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+        }
+        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+        static float Div(float a, float b) => b == 0f ? 0f : a / b;
+
+        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+        public void Translate(Vector3 translation, Space relativeTo) =>
+            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
+        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
+        public void Translate(Vector3 translation, Transform relativeTo) =>
+            position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
+
+        public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
+        public void Rotate(Vector3 eulerAngles, Space relativeTo)
+        {
+            var q = Quaternion.Euler(eulerAngles);
+            if (relativeTo == Space.Self) localRotation = localRotation * q;
+            else rotation = q * rotation;
+        }
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
+        public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
+        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            var q = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = localRotation * q;
+            else rotation = q * rotation;
+        }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            var q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
+        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            var d = worldPosition - position;
+            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+        }
+    }
+}

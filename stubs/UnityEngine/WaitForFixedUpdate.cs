@@ -1,0 +1,5 @@
+// Stand-in for Unity's WaitForFixedUpdate: resumes a coroutine at the next fixed step.
+namespace UnityEngine
+{
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+}

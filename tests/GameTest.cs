@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+// The game keeps static state: tests run one at a time, each from a reset stand-in and its own data folder.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected static readonly string Root = FindRoot();
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+        EngineHost.Reset();
+        Unibiller.ResetForTest();
+        EngineHost.ResourceRoots.Clear();
+        EngineHost.ResourceRoots.Add(Path.Combine(Root, "001_part", "Resources"));
+        EngineHost.ResourceRoots.Add(Path.Combine(Root, "002_part", "Resources"));
+    }
+
+    public virtual void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+    }
+
+    static string FindRoot([CallerFilePath] string here = "") => Path.GetDirectoryName(Path.GetDirectoryName(here));
+}
