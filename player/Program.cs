@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     static int Main(string[] args)
     {
@@ -15,17 +15,19 @@ static class Program
         EngineHost.ResourceRoots.Add(Path.Combine(root, "001_part", "Resources"));
         EngineHost.ResourceRoots.Add(Path.Combine(root, "002_part", "Resources"));
         EngineHost.SceneLoader = LoadScene;
+        if (Environment.GetEnvironmentVariable("GAME_ONLINE") == "1")   // the device has a connection (only file:// and loopback answer)
+            EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         EngineHost.LoadLevelNow(args.Length > 0 ? args[0] : "menu");
         EngineHost.Frame();
 
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) continue;
             Console.WriteLine("> " + line.Trim());
             if (words[0] == "quit") break;
-            try { Run(words); }
+            try { Run(words[0], words.Length > 1 ? words[1] : ""); }
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
         }
         EngineHost.Quit();
@@ -35,7 +37,7 @@ static class Program
     static string SourcePath([CallerFilePath] string path = "") => path;
 
     // Unity's part of loading a scene: the scene's objects, then its start object, which starts the framework.
-    static void LoadScene(string scene)
+    public static void LoadScene(string scene)
     {
         foreach (GameObject prefab in Resources.LoadAll("Scenes/" + scene).OfType<GameObject>().OrderBy(p => p.name))
             UnityEngine.Object.Instantiate(prefab).name = prefab.name;
@@ -45,45 +47,53 @@ static class Program
             new GameObject(start).AddComponent(type);
     }
 
-    // PATH is a GameObject.Find path ("2D GUI/Interactive/MainMenu/StartButton") or an object's name.
-    static GameObject Find(string path)
+    // PATH is a GameObject.Find path ("2D GUI/Interactive/MainMenu/StartButton") or an object's name; it may hold
+    // spaces: the shortest run of words that names an active object is taken, the rest of the line is returned.
+    static GameObject Find(string text, out string rest)
     {
-        GameObject go = GameObject.Find(path);
-        if (go == null) throw new ArgumentException("no active object " + path);
-        return go;
-    }
-
-    static void Run(string[] w)
-    {
-        switch (w[0])
+        string[] w = text.Split(' ');
+        for (int n = 1; n <= w.Length; n++)
         {
-            case "click": if (!UICamera.Click(Find(w[1]))) Console.WriteLine("! cannot be pressed: " + w[1]); break;
-            case "drag": UICamera.Drag(Find(w[1]), Find(w[2])); break;
+            GameObject go = GameObject.Find(string.Join(" ", w.Take(n)));
+            if (go != null) { rest = string.Join(" ", w.Skip(n)); return go; }
+        }
+        throw new ArgumentException("no active object " + text);
+    }
+    static GameObject Find(string text) => Find(text, out _);
+
+    static void Run(string command, string args)
+    {
+        string rest;
+        switch (command)
+        {
+            case "click": if (!UICamera.Click(Find(args))) Console.WriteLine("! cannot be pressed: " + args); break;
+            case "drag": UICamera.Drag(Find(args, out rest), Find(rest)); break;
+            case "press": if (!UICamera.Press(Find(args))) Console.WriteLine("! cannot be pressed: " + args); break;   // hold: press, wait, release
+            case "release": UICamera.Release(); EngineHost.Frame(); break;
             case "tap":
-                EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(Find(w[1]).transform.position));
+                EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(Find(args).transform.position));
                 EngineHost.PressMouse(); EngineHost.Frame();
                 EngineHost.ReleaseMouse(); EngineHost.Frame();
                 break;
-            case "type": Find(w[1]).GetComponent<UIInput>().value = w.Length > 2 ? w[2] : ""; EngineHost.Frame(); break;
+            case "type": Find(args, out rest).GetComponent<UIInput>().value = rest; EngineHost.Frame(); break;
             case "back": EngineHost.PressKey(KeyCode.Escape); EngineHost.RunFrames(2); break;
-            case "wait": EngineHost.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "wait": EngineHost.RunSeconds(float.Parse(args, System.Globalization.CultureInfo.InvariantCulture)); break;
             case "show": Show(); break;
-            default: Console.WriteLine("! commands: click PATH, tap PATH, drag PATH TO, type PATH TEXT, back, wait SECONDS, show, quit"); break;
+            default: Console.WriteLine("! commands: click PATH, tap PATH, drag PATH TO, press PATH, release, type PATH TEXT, back, wait SECONDS, show, quit"); break;
         }
     }
 
     // Prints the active GUI objects with their label texts and sprite names.
     static void Show()
     {
-        foreach (GameObject go in EngineHost.AllObjects.Where(g => g.activeInHierarchy && g.GetComponent<UIWidget>() != null || g.GetComponent<UIButton>() != null))
+        foreach (GameObject go in EngineHost.AllObjects.Where(g => g.activeInHierarchy && (g.GetComponent<UIWidget>() != null || g.GetComponent<UIButton>() != null || g.GetComponent<UIButtonMessage>() != null)))
         {
-            if (!go.activeInHierarchy) continue;
             var s = new StringBuilder(PathOf(go.transform));
             UILabel label = go.GetComponent<UILabel>();
             UISprite sprite = go.GetComponent<UISprite>();
             if (label != null) s.Append("  \"" + label.text + "\"");
             if (sprite != null) s.Append("  [" + sprite.spriteName + "]");
-            if (go.GetComponent<UIButton>() != null) s.Append("  (button)");
+            if (go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null) s.Append("  (button)");
             Console.WriteLine(s);
         }
     }

@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
         EngineHost.Reset();
         Unibiller.ResetForTest();
+        BMR2_SaveDataManager.BMR2_ProfileData = null;
         EngineHost.ResourceRoots.Clear();
         EngineHost.ResourceRoots.Add(Path.Combine(Root, "001_part", "Resources"));
         EngineHost.ResourceRoots.Add(Path.Combine(Root, "002_part", "Resources"));

@@ -156,7 +156,7 @@ public class GlobalSaveData : SaveData
             //We need to check how many profiles were created by the user if the NumberOfProfiles field is 0, at least we need to be sure	
             for(int i = 1; i <= 8; i++)
             {
-                if(ES2.Exists(i + "IsCreated"))
+                if(ES2.Exists(i + "isCreated"))
                 {
                     bool l_IsCreated = false;
                     // Defaults to locked, so a slot missing the isLocked key is not counted.
@@ -165,7 +165,7 @@ public class GlobalSaveData : SaveData
 
                     ES2Helper.LoadElement<string>(ref l_Name, i + "bunnyName");
                     Debug.Log("Old profile " + i + " name " + l_Name);
-                    ES2Helper.LoadElement<bool>(ref l_IsCreated, i + "IsCreated");
+                    ES2Helper.LoadElement<bool>(ref l_IsCreated, i + "isCreated");
                     ES2Helper.LoadElement<bool>(ref l_isLocked, i + "isLocked");
 
                     if(l_IsCreated && !l_isLocked)

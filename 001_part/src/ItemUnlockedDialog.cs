@@ -14,12 +14,12 @@ public class ItemUnlockedDialog : Dialog
         {
             CharacterModels.Bunny, CharacterModels.BunnyWings, CharacterModels.BunnyBook, CharacterModels.BunnyCarpet,
             CharacterModels.BunnyHelicopter, CharacterModels.BroomBunny, CharacterModels.BunnyHoverboard,
-            CharacterModels.RocketBunny, CharacterModels.DragonBunny
+            CharacterModels.RocketBunny, CharacterModels.DragonBunny, CharacterModels.ATV, CharacterModels.JetPack, CharacterModels.TimeMachine
         };
         string[] vehicleReference = new[]
         {
             "basicBunny", "wingsBunny", "bookBunny", "carpetBunny", "helicopterBunny", "broomBunny", "hoverBunny",
-            "rocketBunny", "dragonBunny"
+            "rocketBunny", "dragonBunny", "atvBunny", "jetpackBunny", "timemachineBunny"
         };
         //manually set the sprite's size, otherwise it will scale up to 2048 x 2048 atlas size
         UISprite vehicleSprite = gameObject.FindChildRecursive("Sprite").GetComponent<UISprite>();

@@ -103,6 +103,6 @@ public class ProfileSaveData : SaveData
         ES2Helper.LoadElement<Color>(ref BunnyColor, PlayerId + "bunnyColor");
         ES2Helper.LoadElement<string>(ref BunnyName, PlayerId + "bunnyName");
         // UserName did not exist in the old format and stays empty.
-        ES2Helper.LoadElement<bool>(ref IsCreated, PlayerId + "IsCreated");
+        ES2Helper.LoadElement<bool>(ref IsCreated, PlayerId + "isCreated");
     }
 }

@@ -209,9 +209,10 @@ public class SaveDataManager : MonoBehaviour, ISaveDataManager
 
         if (!p_saveChangesAfterLock)
         {
-            // The restored snapshot is not re-registered here; the copy loaded at lock time stays
-            // registered under the same prefix.
+            // The restored snapshot is registered again, so SaveAll no longer writes the copy
+            // loaded at lock time.
             currentProfile = lockedProfile;
+            Register(currentProfile);
         }
         else
         {

@@ -19,5 +19,8 @@ public enum SoftCurrencyItem
 	SpotsSkin,
 	StripeSkin,
 	VillainMaskSkin,
-	WindSuitSkin
+	WindSuitSkin,
+	ATV,
+	JetPack,
+	TimeMachine
 }

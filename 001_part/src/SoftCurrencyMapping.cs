@@ -57,6 +57,12 @@ public static class SoftCurrencyMapping
 			return SoftCurrencyItem.BunnyBook;
 		case CharacterModels.BunnyCarpet:
 			return SoftCurrencyItem.BunnyCarpet;
+		case CharacterModels.ATV:
+			return SoftCurrencyItem.ATV;
+		case CharacterModels.JetPack:
+			return SoftCurrencyItem.JetPack;
+		case CharacterModels.TimeMachine:
+			return SoftCurrencyItem.TimeMachine;
 		default:
 			break;
 		}

@@ -89,7 +89,7 @@ public class BMR2_BunnyCreateSkinMenu : BunnyCreateSkinMenu
 		IAPItem iapItem = SkinIAPItems.GetCharacterSkinIAPIItem(p_skin);
 		
 		bool hasIAPPurchase = iapItem.IAPId != IAPItem.IAP_NO_ITEM.IAPId;
-		bool hasSoftCurrencyPurchase = softCurrencyItemID != SoftCurrencyItem.NONE;
+		bool hasSoftCurrencyPurchase = softCurrencyItemID != SoftCurrencyItem.INVALID_ITEM;
 		
 		// Check isPurchasable
 		p_isPurchasable = hasIAPPurchase || hasSoftCurrencyPurchase;

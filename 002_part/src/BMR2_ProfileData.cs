@@ -469,8 +469,8 @@ public class BMR2_ProfileData : SaveData
         // level are used as indexes exactly as given, with no offset.
         StarsPerLevel[p_MapNumber][p_LevelNumber] = Mathf.Max(StarsPerLevel[p_MapNumber][p_LevelNumber], p_Stars);
         // The skill score is overwritten by the latest attempt. Example: 6 right and 2 wrong give
-        // 75. With zero answers in total the float division gives NaN.
-        SkillPercentagePerLevel[p_MapNumber][p_LevelNumber] = p_rightAnswers / (float)(p_rightAnswers + p_wrongAnswers) * 100f;
+        // 75. With zero answers it is 100, as the race scores it.
+        SkillPercentagePerLevel[p_MapNumber][p_LevelNumber] = (p_rightAnswers + p_wrongAnswers) > 0 ? p_rightAnswers / (float)(p_rightAnswers + p_wrongAnswers) * 100f : 100f;
     }
 
     public static string CharacterPortraitPath(int p_ProfileId)
@@ -607,18 +607,18 @@ public class BMR2_ProfileData : SaveData
         // entries.
         List<int> starsPerLevel = new List<int>();
         ES2Helper.LoadElementsList<int>(ref starsPerLevel, ProfileId + "levelStarData");
-        // Each map gets every entry still left, then the first 30 are dropped from the source.
-        // Example: 75 stored entries give map 0 all 75, map 1 the last 45 and map 2 the last 15.
-        // EnsureListLengths pads the lists afterwards but does not trim them.
+        // Each map gets the next 30 entries, which are then dropped from the source.
+        // Example: 75 stored entries give map 0 the first 30, map 1 the next 30 and map 2 the last 15.
+        // EnsureListLengths pads the lists afterwards.
         StarsPerLevel[0] = new List<int>();
-        StarsPerLevel[0].AddRange(starsPerLevel);
+        StarsPerLevel[0].AddRange(starsPerLevel.GetRange(0, Mathf.Min(starsPerLevel.Count, 30)));
         starsPerLevel.RemoveRange(0, Mathf.Min(starsPerLevel.Count, 30));
         // Stops when the old entries run out or there are no more maps. Leftover entries beyond
         // the last map are dropped.
         for (int i = 1; starsPerLevel.Count > 0 && i < StarsPerLevel.Count; ++i)
         {
             StarsPerLevel[i] = new List<int>();
-            StarsPerLevel[i].AddRange(starsPerLevel);
+            StarsPerLevel[i].AddRange(starsPerLevel.GetRange(0, Mathf.Min(starsPerLevel.Count, 30)));
             starsPerLevel.RemoveRange(0, Mathf.Min(starsPerLevel.Count, 30));
         }
     }
@@ -632,9 +632,9 @@ public class BMR2_ProfileData : SaveData
 
     public float GetClockGameSkillPercentage()
     {
-        // When totalClockGameAnswers is 0, the float division gives NaN. HasPlayedClockGame tells
+        // Gives 0 when nothing has been answered. HasPlayedClockGame tells
         // whether any answers have been recorded.
-        return correctClockGameAnswers / (float)totalClockGameAnswers * 100f;
+        return totalClockGameAnswers > 0 ? correctClockGameAnswers / (float)totalClockGameAnswers * 100f : 0f;
     }
 
     public void SaveAnsweredClockGameQuestions(int p_TotalAnswers, int p_CorrectAnswers)
@@ -652,9 +652,9 @@ public class BMR2_ProfileData : SaveData
 
     public float GetMoneyGameSkillPercentage()
     {
-        // When totalMoneyGameAnswers is 0, the float division gives NaN. HasPlayedMoneyGame tells
+        // Gives 0 when nothing has been answered. HasPlayedMoneyGame tells
         // whether any answers have been recorded.
-        return correctMoneyGameAnswers / (float)totalMoneyGameAnswers * 100f;
+        return totalMoneyGameAnswers > 0 ? correctMoneyGameAnswers / (float)totalMoneyGameAnswers * 100f : 0f;
     }
 
     public void SaveAnsweredMoneyGameQuestions(int p_TotalAnswers, int p_CorrectAnswers)

@@ -650,7 +650,7 @@ public class BMR2_ProgressMenu : ProgressMenu
 
 		// The operator group is used as the map number for both the lock check and the level
 		// launch.
-		if(!BMR2_GameManager.Instance.IsLevelLocked((int)skillSO.OperatorGroup,levelNumber))
+		if(!BMR2_GameManager.Instance.IsLevelLocked((int)skillSO.OperatorGroup,levelNumber - 1))
 		{
 			int duration = StopWatchSingleton.Instance.StopTimer("ProgressMenu");
 			GA.API.Design.NewEvent("PlayerProgress:TimeSpent", duration);

@@ -4,7 +4,7 @@ using UnityEngine;
 public enum LevelTheme
 {
 	/// <summary>
-	/// 0 marks no theme chosen; Initialise replaces it with FARM.
+	/// 0 marks no theme chosen; Initialise replaces it with Candyland, the first race theme.
 	/// </summary>
 	UNDEFINED,
 	FARM = 1,
@@ -53,7 +53,7 @@ public class BMR2_ThemeManager : ThemeManager
 	{
 		if (CurrentTheme == 0)
 		{
-			SetTheme(1);
+			SetTheme((int)LevelTheme.Candyland);
 		}
 
 		StartCoroutine(DelayedInitialise());

@@ -144,11 +144,13 @@ public class Clock : MonoBehaviour {
         float minuteHandRotationDegrees = MinuteHand.transform.localRotation.eulerAngles.z;
         // Minutes are snapped to 5-minute steps, 30 degrees each, e.g. a hand at 10 minutes plus a
         // little snaps to 10.
-        int minuteTicks = Mathf.RoundToInt((360 - minuteHandRotationDegrees) / 30);
+        int minuteTicks = Mathf.RoundToInt(((360 - minuteHandRotationDegrees) % 360) / 30);
         MinuteHand.transform.localRotation = Quaternion.Euler(0f, 0f, (12 - minuteTicks) * 30);
         // calc hour hand
         float hourHandRotationDegrees = HourHand.transform.localRotation.eulerAngles.z;
-        int hourTicks = Mathf.FloorToInt((360 - hourHandRotationDegrees) / 30);
+        // The hour is the hour hand's angle less the minute hand's share, rounded, so that a hand at 12
+        // (0 or 360 degrees) or a little float error at a mark does not gain or lose an hour.
+        int hourTicks = Mathf.RoundToInt((360 - hourHandRotationDegrees - ((360 - minuteHandRotationDegrees) % 360) / 12) / 30);
         // Hour hand is offset 2.5 degrees per minute step so it matches the snapped minute hand.
         HourHand.transform.localRotation = Quaternion.Euler(0f, 0f, (12 - hourTicks) * 30 - (minuteTicks * 2.5f));
         SetTimeFromHandRotations();

@@ -81,6 +81,7 @@ public class ClockGame : MonoBehaviour {
     public void StartGame() {
         Debug.Log("StartGame");
         m_RoundsPlayed = 0;
+        m_CorrectAnswers = 0;
 
         if (QuestionType != ClockGameQuestionType.NoQuestion) {
             SetupRound();
@@ -274,11 +275,12 @@ public class ClockGame : MonoBehaviour {
             // an answer yet.
             if (m_CorrectTime != null) {
                 // The hands carry no AM/PM, so the half of the day is taken from the correct time:
-                // an afternoon answer of 3:00 becomes 15:00.
+                // an afternoon answer of 3:00 becomes 15:00. The hands give 12 for 0 o'clock outside
+                // 24-hour mode, so hours are taken modulo 12 first.
                 if(m_CorrectTime.IsAM) {
-                    m_AnswerTime = p_Time; // from 0 to 11
+                    m_AnswerTime = new ClockTime(p_Time.Hours % 12, p_Time.Minutes); // from 0 to 11
                 } else {
-                    m_AnswerTime = p_Time + new ClockTime(12, 0); // from 12 to 23
+                    m_AnswerTime = new ClockTime(p_Time.Hours % 12, p_Time.Minutes) + new ClockTime(12, 0); // from 12 to 23
                 }
                 ClockGameMenuScript.SetAnswerDisplayText(m_AnswerTime.ToString());
             }
@@ -589,8 +591,8 @@ public class ClockGame : MonoBehaviour {
         ClockGameMenuScript.ActivateQuestionTypeGUI(ClockGameQuestionType.AnswerByDigitalClock);
         ClockGameMenuScript.SetAnswerDisplayVisibility(false);
 
-        // Random.Range(1, 5) only yields 1 to 4, so cases 5 to 8 are never chosen.
-        int ChosenQuestion = Random.Range(1, 5);
+        // Random.Range(1, 9) yields 1 to 8, matching the eight cases.
+        int ChosenQuestion = Random.Range(1, 9);
 
         string QuestionText = Framework.Localizer.Localize("CLOCK_GAME_QUESTION_3_" + ChosenQuestion);
 

@@ -42,7 +42,7 @@ public class ClockGameMenu : IMenu
 
 	/// <summary>
 	/// On return from the pause or tutorial menu, m_IsPaused is set, so the game is not restarted.
-	/// Only the flag is cleared.
+	/// The flag is cleared and the time scale set near 0 on leaving is restored.
 	/// </summary>
 	public override void Initialise()
 	{
@@ -53,6 +53,7 @@ public class ClockGameMenu : IMenu
 		else
 		{
 			m_IsPaused = false;
+			Time.timeScale = 1;
 		}
 	}
 
@@ -143,6 +144,11 @@ public class ClockGameMenu : IMenu
 		foreach (DraggableTimeField draggableTimeField in componentsInChildren)
 		{
 			draggableTimeField.SnapBack();
+		}
+		// The tiles sent back no longer fill the drop targets.
+		foreach (TimeFieldDropArea dropArea in GameObject.Find("2D GUI").GetComponentsInChildren<TimeFieldDropArea>())
+		{
+			dropArea.Reset();
 		}
 		Clock.Instance.UpdateDigitalDisplay = true;
 		Clock.Instance.ResetHands();

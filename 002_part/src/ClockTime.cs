@@ -25,8 +25,7 @@ public class ClockTime
 	
 	public override string ToString()
 	{
-		// Hours are wrapped to 0-23 for display only; a time from operator + can hold 25 and still
-		// print as "01:mm".
+		// Hours are wrapped to 0-23 for display.
 		return (Hours%24).ToString("D2") + ":" + Minutes.ToString("D2");
 	}
 	
@@ -116,10 +115,11 @@ public class ClockTime
     {
         int hours = p_Left.Hours + p_Right.Hours;
         int minutes = p_Left.Minutes + p_Right.Minutes;
-        // Carries whole hours out of minutes, e.g. 1:50 + 0:20 is 2:10; hours are never wrapped at
-        // 24.
+        // Carries whole hours out of minutes, e.g. 1:50 + 0:20 is 2:10; hours wrap at 24, so
+        // 23:30 + 1:00 is 0:30.
         hours += minutes / 60;
         minutes %= 60;
+        hours %= 24;
 
         return new ClockTime(hours, minutes);
     }

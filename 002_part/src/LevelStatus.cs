@@ -150,9 +150,7 @@ public class LevelStatus : MonoBehaviour
 
 	private void TurnOnFenceParticles()
 	{
-		// Uses rightAnswers as the index, so this stays on the current fence only while every
-		// answer so far is right.
-		foreach (ParticleSystem myParticles in fences[rightAnswers].GetComponentsInChildren<ParticleSystem>())
+		foreach (ParticleSystem myParticles in fences[currentFence].GetComponentsInChildren<ParticleSystem>())
 		{
 			myParticles.Play();
 		}

@@ -114,6 +114,10 @@ public class MoneyGame : MonoBehaviour {
 		
 		// start off by initializing helper structures & setting up logics
 		m_RoundsPlayed = 0;
+		// The check methods count answers, not rounds: a game started again in the same scene
+		// (back from the end screen) starts from none.
+		m_TotalAnswers = 0;
+		m_CorrectAnswers = 0;
 		// Lookup lists are appended to on every StartGame call and never cleared, so a second
 		// start in the same scene holds each note and coin twice; the descending order still
 		// holds.
@@ -454,11 +458,11 @@ public class MoneyGame : MonoBehaviour {
 			int item3Price = 0;
 			
 			// Loop until all three prices differ; with the zero initial values it always runs at
-			// least once. It needs m_MaxItemPrice >= 3 or it never exits.
+			// least once. It needs at least 3 distinct values in the 3rd grade range or it never exits.
 			while (item1Price == item2Price || item2Price == item3Price || item3Price == item1Price) {
-				item1Price = Random.Range(1, m_MaxItemPrice + 1);
-				item2Price = Random.Range(1, m_MaxItemPrice + 1);
-				item3Price = Random.Range(1, m_MaxItemPrice + 1);
+				item1Price = GetRandomItemPrice();
+				item2Price = GetRandomItemPrice();
+				item3Price = GetRandomItemPrice();
 			}
 			
 			SetItem1Price(item1Price);
@@ -716,12 +720,12 @@ public class MoneyGame : MonoBehaviour {
 			
 			Debug.Log("GenerateWrongAnswers " + p_CorrectAnswer + " " + p_WrongAnswer1 + " " + p_WrongAnswer2);
 			
-			if (!skipCheck &&
+			if (!skipCheck && wrongAnswerLimits > 1 &&
 				((p_WrongAnswer1 > p_CorrectAnswer && p_WrongAnswer2 < p_CorrectAnswer) ||
 				(p_WrongAnswer1 < p_CorrectAnswer && p_WrongAnswer2 > p_CorrectAnswer))) {
-				// In a do-while, continue jumps to the condition, which passes for a valid pair,
-				// so this does not actually redraw the straddling case.
-				continue;
+				// Equal wrong answers fail the condition below, so the straddling pair is redrawn. With
+				// a spread of 1 only straddling pairs exist, so they are kept.
+				p_WrongAnswer2 = p_WrongAnswer1;
 				
 			}
 		}

@@ -101,6 +101,8 @@ public class MoneyGameTutorialScreen : IMenu {
 	public override void OnBackButtonClicked()
 	{
 		Framework.SoundManager.Play("MenuBack");
+		// The game menu sets the time scale near 0 when it opens this screen; closing resumes it.
+		Time.timeScale = 1;
 		Framework.MenuManager.DeactivateMenu("MoneyGameTutorialScreen");
 		Framework.MenuManager.ActivateMenu("MoneyGameMenu", false);
 	}
@@ -111,6 +113,7 @@ public class MoneyGameTutorialScreen : IMenu {
 	public void OnCloseButtonClicked()
 	{
 		Framework.SoundManager.Play("MenuBack");
+		Time.timeScale = 1;
 		Framework.MenuManager.DeactivateMenu("MoneyGameTutorialScreen");
 		Framework.MenuManager.ActivateMenu("MoneyGameMenu", false);
 	}

@@ -207,12 +207,12 @@ public class QuestionGenerator : MonoBehaviour
 	private MultipleChoiceQuestion GenerateQuestion_Type2( string subtype, string question, string answer, string wrong1, string wrong2 )
 	{
 		OperationType defaultType = OperationType.Plus;
-		// Tables 6 and 8 are multiplication and table 7 is division. Any other table stays Plus
-		// and is logged.
-		OperationType operationType = this.questionTableNumber == 6 ? OperationType.Multiply :
-									  this.questionTableNumber == 7 ? OperationType.Divide :
-									  this.questionTableNumber == 8 ? OperationType.Multiply :
-									  this.questionTableNumber == 9 ? defaultType :
+		// Tables 4 to 7 are multiplication, division, fractions and equations. Any other table
+		// stays Plus and is logged.
+		OperationType operationType = this.questionTableNumber == 4 ? OperationType.Multiply :
+									  this.questionTableNumber == 5 ? OperationType.Divide :
+									  this.questionTableNumber == 6 ? OperationType.Fraction :
+									  this.questionTableNumber == 7 ? OperationType.Equation :
 									  defaultType;
 		if( operationType == defaultType )
 			Debug.LogError( "QuestionGenerator: Using Type2 function in wrong table! " + this.questionTableNumber + ", " + this.levelNumber );
@@ -227,7 +227,7 @@ public class QuestionGenerator : MonoBehaviour
 		OperationType operationType = question.Contains( "+" ) && question.Contains( "-" ) ? OperationType.MultiOperator :
 									  question.Contains( "-" ) ? OperationType.Minus :
 									  OperationType.Plus;
-		if( this.questionTableNumber != 9 )
+		if( this.questionTableNumber != 3 )
 			Debug.LogError( "QuestionGenerator: Using Type3 function in wrong table! " + this.questionTableNumber + ", " + this.levelNumber );
 		
 		Debug.Log( "GenerateQuestion_Type3 subtype " + subtype + " question " + question + " answer " + answer + " wrong1 " + wrong1 + " wrong2 " + wrong2 );

@@ -1,4 +1,5 @@
-// The stand-in's own helper: turns a Resources file into an asset (text, JSON ScriptableObject, JSON prefab, blank art).
+// The stand-in's own helper: turns a Resources file into an asset (text, JSON ScriptableObject, JSON prefab, blank art;
+// a material may give its fields as JSON).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,6 +42,9 @@ namespace UnityEngine
                 var art = Placeholder(t);
                 art.name = name;
                 if (art is Texture2D tex && new FileInfo(file).Length > 0) tex.LoadImage(File.ReadAllBytes(file));
+                // A material file that is not blank holds its fields as JSON (e.g. {"m_ShaderName": "BunnyShader"}).
+                if (art is Material && new FileInfo(file).Length > 0)
+                    using (var doc = JsonDocument.Parse(File.ReadAllText(file), jsonOptions)) ApplyFields(art, doc.RootElement, new Context { file = file });
                 return art;
             }
             catch (Exception ex) when (ex is JsonException || ex is IOException || ex is FormatException)

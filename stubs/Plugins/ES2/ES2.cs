@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -104,8 +105,8 @@ public static class ES2
             case string s: return JsonValue.Create(s);
             case bool b: return JsonValue.Create(b);
             case Enum e: return JsonValue.Create(e.ToString());
-            case float f: return JsonValue.Create(f);
-            case double d: return JsonValue.Create(d);
+            case float f: return float.IsFinite(f) ? JsonValue.Create(f) : JsonValue.Create(f.ToString(CultureInfo.InvariantCulture));   // NaN/Infinity as text
+            case double d: return double.IsFinite(d) ? JsonValue.Create(d) : JsonValue.Create(d.ToString(CultureInfo.InvariantCulture));
             case IConvertible c when v.GetType().IsPrimitive: return JsonValue.Create(Convert.ToInt64(c));
             case Texture2D t: return new JsonObject { ["png"] = Convert.ToBase64String(t.EncodeToPNG()) };
             case IDictionary dict:
@@ -129,7 +130,7 @@ public static class ES2
         if (t == typeof(string)) return n.GetValue<string>();
         if (t.IsEnum) return n.GetValueKind() == JsonValueKind.String ? Enum.Parse(t, n.GetValue<string>()) : Enum.ToObject(t, n.GetValue<long>());
         if (t == typeof(bool)) return n.GetValue<bool>();
-        if (t.IsPrimitive) return Convert.ChangeType(n.GetValue<double>(), t);
+        if (t.IsPrimitive) return Convert.ChangeType(n.GetValueKind() == JsonValueKind.String ? double.Parse(n.GetValue<string>(), CultureInfo.InvariantCulture) : n.GetValue<double>(), t);
         if (t == typeof(Texture2D))
         {
             var tex = new Texture2D(2, 2);

@@ -38,10 +38,12 @@ public class UICamera : MonoBehaviour
         return c == null || c.enabled;
     }
 
+    // Where a finger lands on go: the centre of its collider (or its position if it has none).
     static Vector3 ScreenPoint(GameObject go)
     {
         Camera cam = mainCamera;
-        return cam != null ? cam.WorldToScreenPoint(go.transform.position) : Vector3.zero;
+        Collider c = go.GetComponent<Collider>();
+        return cam != null ? cam.WorldToScreenPoint(c != null ? c.bounds.center : go.transform.position) : Vector3.zero;
     }
 
     // Stand-in's own: the pointer goes down on go (no frame runs). False if go is inactive or its collider is off.
