@@ -49,17 +49,27 @@ public static class Program
 
     // PATH is a GameObject.Find path ("2D GUI/Interactive/MainMenu/StartButton") or an object's name; it may hold
     // spaces: the shortest run of words that names an active object is taken, the rest of the line is returned.
+    // "PARENT/NAME#K" is the K-th active child called NAME (grid items share one name).
     static GameObject Find(string text, out string rest)
     {
         string[] w = text.Split(' ');
         for (int n = 1; n <= w.Length; n++)
         {
-            GameObject go = GameObject.Find(string.Join(" ", w.Take(n)));
+            GameObject go = FindPath(string.Join(" ", w.Take(n)));
             if (go != null) { rest = string.Join(" ", w.Skip(n)); return go; }
         }
         throw new ArgumentException("no active object " + text);
     }
     static GameObject Find(string text) => Find(text, out _);
+
+    static GameObject FindPath(string path)
+    {
+        int hash = path.LastIndexOf('#'), slash = path.LastIndexOf('/'), k;
+        if (hash < slash || !int.TryParse(path.Substring(hash + 1), out k)) return GameObject.Find(path);
+        GameObject parent = GameObject.Find(path.Substring(0, Math.Max(slash, 0)));
+        string name = path.Substring(slash + 1, hash - slash - 1);
+        return parent?.transform.Cast<Transform>().Where(c => c.name == name && c.gameObject.activeInHierarchy).Skip(k - 1).FirstOrDefault()?.gameObject;
+    }
 
     static void Run(string command, string args)
     {
@@ -83,15 +93,16 @@ public static class Program
         }
     }
 
-    // Prints the active GUI objects with their label texts and sprite names.
+    // Prints the active GUI objects with their label texts and sprite names, and the 3D texts (the answers on fences).
     static void Show()
     {
-        foreach (GameObject go in EngineHost.AllObjects.Where(g => g.activeInHierarchy && (g.GetComponent<UIWidget>() != null || g.GetComponent<UIButton>() != null || g.GetComponent<UIButtonMessage>() != null)))
+        foreach (GameObject go in EngineHost.AllObjects.Where(g => g.activeInHierarchy && (g.GetComponent<UIWidget>() is UIWidget w && w.enabled || g.GetComponent<UIButton>() != null || g.GetComponent<UIButtonMessage>() != null || g.GetComponent<TextMesh>() != null)))
         {
             var s = new StringBuilder(PathOf(go.transform));
             UILabel label = go.GetComponent<UILabel>();
             UISprite sprite = go.GetComponent<UISprite>();
             if (label != null) s.Append("  \"" + label.text + "\"");
+            if (go.GetComponent<TextMesh>() is TextMesh mesh) s.Append("  \"" + mesh.text + "\"");
             if (sprite != null) s.Append("  [" + sprite.spriteName + "]");
             if (go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null) s.Append("  (button)");
             Console.WriteLine(s);

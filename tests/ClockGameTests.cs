@@ -132,6 +132,33 @@ public class ClockGameTests : GameTest
     }
 
     [Fact]
+    public void WordProblemsAnsweredWithTilesAskEveryQuestion()
+    {
+        StartScene(2);
+        ClockGame game = ClockGame.Instance;
+        game.OverrideSettings = true;
+        game.QuestionType = ClockGameQuestionType.AnswerByDigitalClock;
+        game.RoundsToPlay = 16;
+        Click("ClockGameTutorialScreen/CloseButton");
+        var asked = new System.Collections.Generic.List<string>();
+        for (int round = 0; round < 16; round++)
+        {
+            string root = ActiveRoot;
+            asked.Add(Label(Menu + root + "/QuestionDisplay/Label").text);
+            // the answer the game reveals on Check: "hh:mm" or "hh" h "mm" min
+            var a = Regex.Matches(Label(Menu + root + "/AnswerDisplay/Label").text, @"\d+").Select(n => int.Parse(n.Value)).ToArray();
+            Drag(Tile(root, "HourFields", a[0]), Menu + root + "/HourTarget");
+            Drag(Tile(root, "MinuteFields", a[1]), Menu + root + "/MinuteTarget");
+            Click(Menu + root + "/Button/Sprite");
+            Assert.True(Label(Menu + root + "/AnswerDisplay/Label").color == Color.green, asked.Last());
+            game.QuestionType = round % 2 == 0 ? ClockGameQuestionType.AnswerInHoursAndMinutes : ClockGameQuestionType.AnswerByDigitalClock;
+            EngineHost.RunSeconds(2.5f);
+        }
+        Assert.Contains(asked, q => q.EndsWith("What time is it?"));
+        Assert.NotNull(Find("ClockGameEndScreenMenu"));
+    }
+
+    [Fact]
     public void AGamePlayedAgainFromTheEndScreenCountsOnlyItsOwnAnswers()
     {
         StartScene(3);
@@ -165,6 +192,7 @@ public class ClockGameTests : GameTest
         Click(Menu + "PauseButton");
         ClockGame before = ClockGame.Instance;
         Click("ClockGamePauseMenu/RestartButton");
+        EngineHost.Frame();
         Assert.NotSame(before, ClockGame.Instance);
         Assert.Equal("ClockGame", Application.loadedLevelName);
         Assert.NotNull(Find(Menu + ActiveRoot));

@@ -61,7 +61,7 @@ public class MoneyGameTests : GameTest
     }
 
     // One round answered through the cards: the check button enables only when every row holds a card.
-    static void PlayRound(bool right)
+    static string PlayRound(bool right)
     {
         Transform layout = Layout();
         int[] answers = Answers(layout);
@@ -77,6 +77,7 @@ public class MoneyGameTests : GameTest
         UICamera.Click(CheckButton(layout).gameObject);
         Assert.NotNull(Find(right ? "MoneyGameMenu/CorrectFeedback" : "MoneyGameMenu/WrongFeedback"));
         EngineHost.RunSeconds(3.1f);
+        return layout.name;
     }
 
     [Fact]
@@ -85,8 +86,10 @@ public class MoneyGameTests : GameTest
         StartScene();
         Assert.Equal("MoneyGameTutorialScreen", Framework.MenuManager.ActiveMenu);
         Assert.True(BMR2_SaveDataManager.BMR2_ProfileData.HasSeenMoneyGameTutorial);
+        Random.InitState(2);   // a game in which every question type comes up
         Click("MoneyGameTutorialScreen/CloseButton");
-        for (int round = 0; round < 10; round++) PlayRound(round > 0);
+        var layouts = Enumerable.Range(0, 10).Select(round => PlayRound(round > 0)).ToArray();
+        Assert.Equal(Layouts.OrderBy(n => n), layouts.Distinct().OrderBy(n => n));
 
         Assert.Equal("MoneyGameEndScreenMenu", Framework.MenuManager.ActiveMenu);
         Assert.Equal(90, Mathf.CeilToInt(BMR2_SaveDataManager.BMR2_ProfileData.GetMoneyGameSkillPercentage()));

@@ -19,9 +19,7 @@ namespace UnityEngine
         public static Action<string, string> LogWritten;                        // (kind: ""/"Warning"/"Error"/"Exception", text)
 
         // ---- state, cleared by Reset ----
-        // The phone's connection: online when the environment variable GAME_ONLINE is 1 (Reset makes it offline).
-        public static NetworkReachability InternetReachability = Environment.GetEnvironmentVariable("GAME_ONLINE") == "1"
-            ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+        public static NetworkReachability InternetReachability = NetworkReachability.NotReachable;   // the phone's connection
         public static readonly List<Exception> Exceptions = new List<Exception>(); // exceptions thrown by game code in messages/coroutines
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool HasQuit { get; private set; }
