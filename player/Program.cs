@@ -103,6 +103,7 @@ public static class Program
             UISprite sprite = go.GetComponent<UISprite>();
             if (label != null) s.Append("  \"" + label.text + "\"");
             if (go.GetComponent<TextMesh>() is TextMesh mesh) s.Append("  \"" + mesh.text + "\"");
+            if (Mathf.RoundToInt(go.transform.localEulerAngles.z) % 360 != 0) s.Append("  (turned " + Mathf.RoundToInt(go.transform.localEulerAngles.z) + " deg)");
             if (sprite != null) s.Append("  [" + sprite.spriteName + "]");
             if (go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null) s.Append("  (button)");
             Console.WriteLine(s);

@@ -108,7 +108,7 @@ public class ClockGameTests : GameTest
     [Fact]
     public void WordProblemsSetOnTheHandsAreRightAtTwelveAndPastMidnight()
     {
-        StartScene(1);
+        StartScene(7);
         ClockGame.Instance.OverrideSettings = true;
         ClockGame.Instance.QuestionType = ClockGameQuestionType.AnswerByClockFace;
         ClockGame.Instance.RoundsToPlay = 20;
