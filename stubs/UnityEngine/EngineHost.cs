@@ -93,7 +93,7 @@ namespace UnityEngine
             if (!first)   // as in Unity, not for the first scene
                 foreach (var b in ActiveBehaviours(false)) if (b is MonoBehaviour) Call(b, "OnLevelWasLoaded", Application.loadedLevel, true);
         }
-        static bool KeptOnLoad(GameObject g) => g.keepOnLoad || g.transform.children.Any(c => KeptOnLoad(c.go));
+        static bool KeptOnLoad(GameObject g) => g.keepOnLoad;   // as in Unity, only a root object marked DontDestroyOnLoad survives a load
 
         public static void Pause(bool paused) { foreach (var b in ActiveBehaviours(false)) if (b is MonoBehaviour) Call(b, "OnApplicationPause", paused, true); }
         public static void Quit()
