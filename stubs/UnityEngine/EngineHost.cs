@@ -48,7 +48,7 @@ namespace UnityEngine
             Exceptions.Clear(); OpenedUrls.Clear(); HasQuit = false;
             InternetReachability = NetworkReachability.NotReachable;
             Application.loadedLevelName = ""; Application.loadedLevel = 0;
-            Time.Reset(); Input.Reset(); PlayerPrefs.Forget(); Resources.ClearCache();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Forget(); Resources.ClearCache(); Random.seed = 12345;
         }
 
         // ---- running ----
