@@ -21,7 +21,7 @@ public static class Program
         EngineHost.Frame();
 
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!EngineHost.HasQuit && (line = Console.ReadLine()) != null)   // the game may quit itself (back on the main menu)
         {
             string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) continue;
@@ -30,7 +30,7 @@ public static class Program
             try { Run(words[0], words.Length > 1 ? words[1] : ""); }
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
         }
-        EngineHost.Quit();
+        if (!EngineHost.HasQuit) Application.Quit();
         return 0;
     }
 

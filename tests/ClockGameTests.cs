@@ -12,8 +12,6 @@ public class ClockGameTests : GameTest
 
     static void StartScene(int seed)
     {
-        EngineHost.Quiet = true;
-        EngineHost.SceneLoader = Program.LoadScene;
         EngineHost.LoadLevelNow("ClockGame");
         Random.InitState(seed);
         EngineHost.Frame();

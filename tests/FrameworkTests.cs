@@ -12,13 +12,10 @@ public class FrameworkTests : GameTest
 {
     const string Gui = "2D GUI/Interactive/";
     const string Gate = Gui + "ParentalGateDialog(Clone)";
-    readonly List<string> errors = new List<string>();
     readonly string promoUrl = Environment.GetEnvironmentVariable("GAME_CROSS_PROMO_URL");
 
     public FrameworkTests()
     {
-        EngineHost.Quiet = true;
-        EngineHost.LogWritten = (kind, text) => { if (kind == "Error" || kind == "Exception") errors.Add(text); };
         GameManager.rateAppShowCount = 0;
         GameManager.userHasSeenRateAppDialogInThisExecution = false;
         AdvertMenu.gameSelected = -1;
@@ -27,9 +24,6 @@ public class FrameworkTests : GameTest
     public override void Dispose()
     {
         Environment.SetEnvironmentVariable("GAME_CROSS_PROMO_URL", promoUrl);
-        EngineHost.Quiet = false;
-        EngineHost.LogWritten = null;
-        EngineHost.SceneLoader = null;
         base.Dispose();
     }
 
@@ -90,7 +84,7 @@ public class FrameworkTests : GameTest
         Click("PauseMenu/MusicButton");
         Assert.False(Global.HasMutedMusic);
         Assert.True(MenuMusicPlaying());
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -119,7 +113,7 @@ public class FrameworkTests : GameTest
         Assert.Equal(3, EngineHost.OpenedUrls.Count);
         Back();
         Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -152,7 +146,7 @@ public class FrameworkTests : GameTest
         Assert.Equal("MainMenu", menus.ActiveMenu);
         Back();
         Assert.True(EngineHost.HasQuit);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -188,7 +182,7 @@ public class FrameworkTests : GameTest
         Assert.Null(GameObject.Find(Gui + "WonderBookMenu/BadgePopUp"));
         Back();
         Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     // Nothing in this edition opens the story, tutorial and info pages; they page on through their own buttons.
@@ -212,7 +206,7 @@ public class FrameworkTests : GameTest
         Assert.Equal(Framework.Localizer.Localize("TITLE_STORY"), Label("StoryMenu/TitleLabel"));
         Click("StoryMenu/ContinueButton");
         Assert.Equal("BunnyCreateGenderMenu", Framework.MenuManager.ActiveMenu);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -243,7 +237,7 @@ public class FrameworkTests : GameTest
         Assert.Equal(coins + 100, Global.CoinsCount);
         Assert.True(Global.HasSubscribed);
         Assert.Equal(new[] { "parent@example.com", "other@example.com" }, ES2.LoadList<string>("CollectedEmails.txt?tag=Newsletter"));
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     // The try-out, kids-count and phase menus: nothing in this edition opens them.
@@ -284,18 +278,24 @@ public class FrameworkTests : GameTest
     // A loopback server standing in for the rate-app report's homeUrl; it records the query strings it gets.
     sealed class ReportServer : IDisposable
     {
-        readonly HttpListener listener = new HttpListener();
+        readonly HttpListener listener;
         public readonly List<string> Queries = new List<string>();
         public readonly string Url;
         public ReportServer()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = "http://127.0.0.1:" + port + "/report";
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
+            // A free port, found and released, may be taken again before the listener binds it: then another one.
+            for (int tries = 1; ; tries++)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                Url = "http://127.0.0.1:" + port + "/report";
+                listener = new HttpListener();
+                listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                try { listener.Start(); break; }
+                catch (HttpListenerException) when (tries < 5) { listener.Close(); }
+            }
             Serve();
         }
         async void Serve()
@@ -342,7 +342,7 @@ public class FrameworkTests : GameTest
         Assert.NotEqual("RateAppMenu", Framework.MenuManager.ActiveMenu);
         Assert.Contains(server.Queries, q => q.Contains("game=BMR2_THIRDGRADE") && q.Contains("stars=1"));
         Assert.False(EndScreenMenu.ShowRateApp());
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -422,7 +422,7 @@ public class FrameworkTests : GameTest
         Assert.Equal("AdvertMenu", Framework.MenuManager.ActiveMenu);
         EngineHost.RunSeconds(1);
         Assert.NotNull(GameObject.Find(Gui + "AdvertMenu/ScrollView/IconGrid/shapes_icon"));
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -433,7 +433,7 @@ public class FrameworkTests : GameTest
         Assert.Equal("No internet connection.\nPlease try again later.", Label("AdvertMenu/LoadingLabel"));
         Assert.Null(GameObject.Find(Gui + "AdvertMenu/Hand"));
         Assert.Null(GameObject.Find("2D GUI/NonInteractive/SplashScreen/SaleOverlay"));
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -447,7 +447,7 @@ public class FrameworkTests : GameTest
         holder.SetActive(true);
         EngineHost.Frame();
         Assert.False(holder);
-        Assert.Contains(errors, e => e.Contains("Base state type for NoSuch FSM not found"));
+        Assert.Contains(Errors, e => e.Contains("Base state type for NoSuch FSM not found"));
         Assert.Empty(FSMUtils.GetAllFSMStateTypes());
     }
 

@@ -10,19 +10,8 @@ public class MoneyGameTests : GameTest
 {
     static readonly string[] Layouts = { "CalculateTotal", "CalculateTotalSimilar", "HowManyItems", "HowManyItemsHowMuchMoneyLeft", "HowMuchMoneyLeft" };
 
-    public MoneyGameTests()
-    {
-        EngineHost.Quiet = true;
-        // The menu scene is other issues' work: leaving the game stops at loading it.
-        EngineHost.SceneLoader = scene => { if (scene == "MoneyGame") Program.LoadScene(scene); };
-    }
-
-    public override void Dispose()
-    {
-        EngineHost.Quiet = false;
-        EngineHost.SceneLoader = null;
-        base.Dispose();
-    }
+    // The menu scene is other issues' work: leaving the game stops at loading it.
+    public MoneyGameTests() => EngineHost.SceneLoader = scene => { if (scene == "MoneyGame") Program.LoadScene(scene); };
 
     static GameObject Find(string path) => GameObject.Find(path);
     static void Click(string path) => Assert.True(UICamera.Click(Find(path)), path);
@@ -167,14 +156,15 @@ public class MoneyGameTests : GameTest
         Assert.Equal(100f, BMR2_SaveDataManager.BMR2_ProfileData.GetMoneyGameSkillPercentage());
     }
 
-    // New rounds as the menu starts them, until `count` rounds of the given layout have been seen.
+    // New rounds as the menu starts them, until `count` rounds of the given layout have been seen (or 50 per count).
     static List<(int[] answers, int[] cards, int[] prices)> Rounds(string name, int count)
     {
         StartScene();
         Click("MoneyGameTutorialScreen/CloseButton");
         var seen = new List<(int[], int[], int[])>();
-        while (seen.Count < count)
+        for (int tries = 0; seen.Count < count; tries++)
         {
+            Assert.True(tries < count * 50, name + " seldom drawn");
             Transform layout = Layout();
             if (layout.name == name)
                 seen.Add((Answers(layout), Cards(layout, "DraggableFieldsTop").Select(c => c.Value).ToArray(),

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,23 +6,6 @@ using Xunit;
 // The race as the player builds it: scene "Race" through the player's scene loading, taps on fences and carrots.
 public class RaceTests : GameTest
 {
-    readonly List<string> errors = new List<string>();
-
-    public RaceTests()
-    {
-        EngineHost.Quiet = true;
-        EngineHost.LogWritten = (kind, text) => { if (kind == "Error" || kind == "Exception") errors.Add(text); };
-        EngineHost.SceneLoader = Program.LoadScene;
-    }
-
-    public override void Dispose()
-    {
-        EngineHost.Quiet = false;
-        EngineHost.LogWritten = null;
-        EngineHost.SceneLoader = null;
-        base.Dispose();
-    }
-
     // Loads the race, then loads it again for the map and level asked, as the map menu leaves them.
     void StartRace(int map, int level)
     {
@@ -94,7 +76,7 @@ public class RaceTests : GameTest
         int stars = 0; string text = "", message = "", skill = "";
         Assert.True(Game.GetLastRaceDiplomaAchievement(ref stars, ref text, ref message, ref skill));
         Assert.Equal("First lesson of Wonder Bunny Math Race for 3rd Grade done!", text);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -109,7 +91,7 @@ public class RaceTests : GameTest
         EngineHost.RunSeconds(1);
         Assert.Equal(1, LevelStatus.Instance.carrotsCollected);
         Assert.True(Player.normalMaxSpeed < 90 && (bool)typeof(BunnyRun).GetField("isBoostActive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Player));
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -121,7 +103,7 @@ public class RaceTests : GameTest
         Assert.Null(GameObject.Find("World/GameCharacters/AI Bunny1"));
         RunUntil(() => Framework.MenuManager.ActiveMenu == "InGameMenu");
         Assert.Equal("Captain Carrot", GameObject.FindObjectOfType<CreateLevel>().GetLocalizedBossName(15));
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -137,7 +119,7 @@ public class RaceTests : GameTest
                 Assert.Contains(question.GetAnswer1().operationType, expected[table - 3]);
                 Assert.Single(new[] { question.GetAnswer1(), question.GetAnswer2(), question.GetAnswer3() }, a => a.isCorrect);
             }
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
     static GameObject Gui(string path) => GameObject.Find("2D GUI/Interactive/" + path);
 
@@ -163,7 +145,7 @@ public class RaceTests : GameTest
         UICamera.Click(Gui("MapMenu/Torvotor/Level2/Button2"));
         Assert.Equal("Race", Application.loadedLevelName);
         Assert.Equal(2, Game.CurrentLevelNumber);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -185,6 +167,6 @@ public class RaceTests : GameTest
         Assert.Equal("Race", Application.loadedLevelName);
         Assert.Equal(1, Game.CurrentMapNumber);
         Assert.Equal(3, Game.CurrentLevelNumber);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 }

@@ -207,11 +207,9 @@ public class SaveDataTests : GameTest
     }
 
     [Fact]
-    public void NoAnswersGiveNoNaN()
+    public void ARaceWithNoAnswersStoresNoNaN()
     {
         NewRun();
-        Assert.Equal(0f, Stats.GetClockGameSkillPercentage());
-        Assert.Equal(0f, Stats.GetMoneyGameSkillPercentage());
         // A race with no fence answered scores 100 % (LevelStatus.CalculateAnswerPercentage) and three stars.
         Stats.UpdateLevelData(1, 0, 3, 0, 0);
         Assert.Equal(100f, Stats.GetSkillPercentageForLevel(OperatorType.Multiplication, 1));

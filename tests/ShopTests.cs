@@ -19,7 +19,6 @@ public class ShopTests : GameTest
         BMR2_SaveDataManager.BMR2_ProfileData = null;
         ShopMenu.UserHasChangedBunnyOutlook = false;
         EngineHost.InternetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-        EngineHost.SceneLoader = Program.LoadScene;
         EngineHost.LoadLevelNow("menu");
         EngineHost.RunSeconds(4);
         Framework.MenuManager.ActivateMenu("MainMenu", false);
@@ -45,6 +44,14 @@ public class ShopTests : GameTest
         return p;
     }
 
+    // Next through the bunny-create menus from `from` on, then the name typed in (not yet saved).
+    static void NextToName(string name, string from = "BunnyCreateGenderMenu")
+    {
+        foreach (string menu in new[] { "BunnyCreateGenderMenu", "BunnyCreateColorMenu", "BunnyCreateSkinMenu", "BunnyCreateVehicleMenu" }.SkipWhile(m => m != from))
+            Click(Gui + menu + "/NextButton");
+        Find(Gui + "BunnyCreateNameMenu/NameInput").GetComponent<UIInput>().value = name;
+    }
+
     static Material BunnyMaterial() => GameObject.FindWithTag("Player").GetComponentInChildren<Renderer>().material;
 
     [Fact]
@@ -61,10 +68,7 @@ public class ShopTests : GameTest
         Color pink = new Color(1f, 0.4f, 0.6f);
         Assert.Equal(pink, BunnyMaterial().color);
         Assert.Equal("GirlBunny", BunnyMaterial().GetTexture("_SecondTex").name);
-        Click(Gui + "BunnyCreateColorMenu/NextButton");
-        Click(Gui + "BunnyCreateSkinMenu/NextButton");
-        Click(Gui + "BunnyCreateVehicleMenu/NextButton");
-        Find(Gui + "BunnyCreateNameMenu/NameInput").GetComponent<UIInput>().value = "Fluffy";
+        NextToName("Fluffy", "BunnyCreateColorMenu");
         Assert.False(OnDisk(2).IsCreated);
         Assert.Equal(BunnyGender.BoyBunny, OnDisk(2).BunnyGenderID);
 
@@ -101,9 +105,7 @@ public class ShopTests : GameTest
         string name = Saves.CurrentProfile.BunnyName;
         Click(Slots + "1/SlotButton");
         Click(Gui + "BunnyCreateGenderMenu/GirlButton");
-        foreach (string menu in new[] { "BunnyCreateGenderMenu", "BunnyCreateColorMenu", "BunnyCreateSkinMenu", "BunnyCreateVehicleMenu" })
-            Click(Gui + menu + "/NextButton");
-        Find(Gui + "BunnyCreateNameMenu/NameInput").GetComponent<UIInput>().value = "";
+        NextToName("");
 
         Click(Gui + "BunnyCreateNameMenu/SaveButton");
 
@@ -116,11 +118,7 @@ public class ShopTests : GameTest
         StartMenu();
         OpenShop("YourBunny");
         Click(Slots + "2/SlotButton");
-        Click(Gui + "BunnyCreateGenderMenu/NextButton");
-        Click(Gui + "BunnyCreateColorMenu/NextButton");
-        Click(Gui + "BunnyCreateSkinMenu/NextButton");
-        Click(Gui + "BunnyCreateVehicleMenu/NextButton");
-        Find(Gui + "BunnyCreateNameMenu/NameInput").GetComponent<UIInput>().value = "Second";
+        NextToName("Second");
         Click(Gui + "BunnyCreateNameMenu/SaveButton");
         Framework.MenuManager.ActivateMenu("MainMenu", false);
         OpenShop("YourBunny");
@@ -212,7 +210,7 @@ public class ShopTests : GameTest
         Assert.False(Game.IsLevelLocked(1, 2));
         Assert.True(Game.IsLevelLocked(1, 3));
 
-        Saves.GlobalData.PurchasedIAPItemIds.Add(LevelIAPItems.multiplicationlevels.IAPId);
+        Unibiller.CompletePurchaseForTest(Store + "multiplicationlevels");
 
         Assert.False(Game.IsLevelLocked(1, 3));
         Assert.True(Game.IsLevelLocked(2, 3));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -7,15 +6,11 @@ using Xunit;
 public class StartSceneTests : GameTest
 {
     readonly string lang = Environment.GetEnvironmentVariable("LANG"), lcAll = Environment.GetEnvironmentVariable("LC_ALL");
-    readonly List<string> errors = new List<string>();
 
     void StartMenuScene(string language)
     {
         Environment.SetEnvironmentVariable("LC_ALL", null);
         Environment.SetEnvironmentVariable("LANG", language);
-        EngineHost.Quiet = true;
-        EngineHost.LogWritten = (kind, text) => { if (kind == "Error" || kind == "Exception") errors.Add(text); };
-        EngineHost.SceneLoader = Program.LoadScene;
         EngineHost.LoadLevelNow("menu");
         EngineHost.Frame();
     }
@@ -26,9 +21,6 @@ public class StartSceneTests : GameTest
     {
         Environment.SetEnvironmentVariable("LANG", lang);
         Environment.SetEnvironmentVariable("LC_ALL", lcAll);
-        EngineHost.Quiet = false;
-        EngineHost.LogWritten = null;
-        EngineHost.SceneLoader = null;
         base.Dispose();
     }
 
@@ -54,7 +46,7 @@ public class StartSceneTests : GameTest
         EngineHost.RunFrames(2);
         Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
         EngineHost.Quit();
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
 
         EngineHost.Reset();
         StartMenuScene("en_US.UTF-8");
@@ -62,7 +54,7 @@ public class StartSceneTests : GameTest
         Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
         Assert.Equal(1, Framework.SaveDataManager.GlobalData.NumberOfProfiles);
         Assert.Equal(1, Framework.SaveDataManager.CurrentProfile.PlayerId);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]

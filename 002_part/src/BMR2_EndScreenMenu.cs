@@ -267,7 +267,7 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 		// Every exit path first tries the vehicle unlock once. If it does not finish immediately,
 		// the click is ignored and has to be repeated.
 		bool unlockCompleted = true;
-		if (FindObjectOfType(typeof(LevelStatus)) != null)
+		if (LevelStatus.Instance != null)
 		{
 			if( !LevelStatus.Instance.VehicleUnlockAttempted )
 			{
@@ -305,7 +305,7 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 	public override void OnMenuButtonClicked()
 	{
 		bool unlockCompleted = true;
-		if (FindObjectOfType(typeof(LevelStatus)) != null)
+		if (LevelStatus.Instance != null)
 		{
 			if( !LevelStatus.Instance.VehicleUnlockAttempted )
 			{
@@ -336,7 +336,7 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 	public void OnMenuSelected()
 	{
 		bool unlockCompleted = true;
-		if (FindObjectOfType(typeof(LevelStatus)) != null)
+		if (LevelStatus.Instance != null)
 		{
 			if( !LevelStatus.Instance.VehicleUnlockAttempted )
 			{
@@ -364,7 +364,7 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 	public override void OnNextButtonClicked()
 	{
 		bool unlockCompleted = true;
-		if (FindObjectOfType(typeof(LevelStatus)) != null)
+		if (LevelStatus.Instance != null)
 		{
 			if( !LevelStatus.Instance.VehicleUnlockAttempted )
 			{

@@ -120,10 +120,10 @@ public class BMR2_MapMenu : MapMenu
 		}
 		
 		// Lock icon 1 follows level index 3 (level 4), icon 5 follows index 15 and icon 10 follows
-		// index 29, the last level.
+		// index 30.
 		SetLockVisibility (1, BMR2_GameManager.Instance.IsLevelLocked (BMR2_GameManager.Instance.CurrentMapNumber, 3));
 		SetLockVisibility (5, BMR2_GameManager.Instance.IsLevelLocked (BMR2_GameManager.Instance.CurrentMapNumber, 15));
-		SetLockVisibility (10, BMR2_GameManager.Instance.IsLevelLocked (BMR2_GameManager.Instance.CurrentMapNumber, 29));
+		SetLockVisibility (10, BMR2_GameManager.Instance.IsLevelLocked (BMR2_GameManager.Instance.CurrentMapNumber, 30));
 
 		UpdateMapBosses ();
 	}

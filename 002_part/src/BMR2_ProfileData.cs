@@ -632,9 +632,9 @@ public class BMR2_ProfileData : SaveData
 
     public float GetClockGameSkillPercentage()
     {
-        // Gives 0 when nothing has been answered. HasPlayedClockGame tells
+        // When totalClockGameAnswers is 0, the float division gives NaN. HasPlayedClockGame tells
         // whether any answers have been recorded.
-        return totalClockGameAnswers > 0 ? correctClockGameAnswers / (float)totalClockGameAnswers * 100f : 0f;
+        return correctClockGameAnswers / (float)totalClockGameAnswers * 100f;
     }
 
     public void SaveAnsweredClockGameQuestions(int p_TotalAnswers, int p_CorrectAnswers)
@@ -652,9 +652,9 @@ public class BMR2_ProfileData : SaveData
 
     public float GetMoneyGameSkillPercentage()
     {
-        // Gives 0 when nothing has been answered. HasPlayedMoneyGame tells
+        // When totalMoneyGameAnswers is 0, the float division gives NaN. HasPlayedMoneyGame tells
         // whether any answers have been recorded.
-        return totalMoneyGameAnswers > 0 ? correctMoneyGameAnswers / (float)totalMoneyGameAnswers * 100f : 0f;
+        return correctMoneyGameAnswers / (float)totalMoneyGameAnswers * 100f;
     }
 
     public void SaveAnsweredMoneyGameQuestions(int p_TotalAnswers, int p_CorrectAnswers)

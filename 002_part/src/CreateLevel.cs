@@ -244,7 +244,6 @@ public class CreateLevel : MonoBehaviour
         UnityEngine.Random.seed = 100000 + BMR2_GameManager.Instance.QuestionTableNumber*1000 + BMR2_GameManager.Instance.CurrentLevelNumberTotal;
         
         // Get desired track length of current theme, this must set to picked theme
-        // (one entry per race theme, from Candyland on)
         int trackLength = desiredTrackLengths[Framework.ThemeManager.CurrentTheme - (int)LevelTheme.Candyland];
         
         // Array about random indexes which decide actual track length to Unity3D world and blocks order
@@ -496,7 +495,7 @@ public class CreateLevel : MonoBehaviour
         while (mcQuestion == null)
         {
             mcQuestion = QuestionGenerator.Instance.GenerateQuestion(BMR2_GameManager.Instance.CurrentLevelNumber, BMR2_GameManager.Instance.QuestionTableNumber);
-            if (mcQuestion == null || m_UsedQuestionsQueue.Contains(mcQuestion.GetQuestion()))
+            if (mcQuestion != null && m_UsedQuestionsQueue.Contains(mcQuestion.GetQuestion()))
             {
                 if (maxTries >= 100)
                 {

@@ -43,16 +43,10 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { Sync(); return Get(name); } }
         public IEnumerator GetEnumerator() { Sync(); return States.ToArray().GetEnumerator(); }
-        public int GetClipCount() => States.Count;
-        public AnimationClip GetClip(string name) { foreach (var s in States) if (s.name == name) return s.clip; return null; }
-        public void AddClip(AnimationClip c, string newName) { var s = States.Find(x => x.name == newName); if (s != null) states.Remove(s); Add(c, newName); }
-        public void RemoveClip(string name) { var s = States.Find(x => x.name == name); if (s != null) states.Remove(s); }
 
         public bool isPlaying { get { Sync(); foreach (var s in states) if (s.enabled) return true; foreach (var q in queue) if (q.enabled) return true; return false; } }
         public bool IsPlaying(string name) { Sync(); var s = Find(name); if (s != null && s.enabled) return true; foreach (var q in queue) if (q.enabled && q.name == name) return true; return false; }
 
-        public bool Play() => clip != null && Play(clip.name);
-        public bool Play(PlayMode mode) => Play();
         public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
         public bool Play(string animation, PlayMode mode)
         {
@@ -64,11 +58,8 @@ namespace UnityEngine
             Begin(s);
             return true;
         }
-        public void CrossFade(string animation) => Play(animation);
         public void CrossFade(string animation, float fadeLength) => Play(animation);
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) => Play(animation, mode);
         public AnimationState PlayQueued(string animation) => PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-        public AnimationState PlayQueued(string animation, QueueMode queue) => PlayQueued(animation, queue, PlayMode.StopSameLayer);
         public AnimationState PlayQueued(string animation, QueueMode qm, PlayMode mode)
         {
             Sync();
@@ -79,16 +70,10 @@ namespace UnityEngine
             queue.Add(s);
             return s;
         }
-        public AnimationState CrossFadeQueued(string animation) => PlayQueued(animation);
         public AnimationState CrossFadeQueued(string animation, float fadeLength) => PlayQueued(animation);
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode qm) => PlayQueued(animation, qm);
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode qm, PlayMode mode) => PlayQueued(animation, qm, mode);
 
         public void Stop() { Sync(); foreach (var s in states) Stop(s); queue.Clear(); }
         public void Stop(string name) { Sync(); var s = Find(name); if (s != null) Stop(s); }
-        public void Rewind() { foreach (var s in States) s.time = 0f; }
-        public void Rewind(string name) { var s = Find(name); if (s != null) s.time = 0f; }
-        public void Sample() { }
 
         // The engine sends OnEnable to every Behaviour: the default clip starts when the object becomes active.
         void OnEnable() { if (playAutomatically && clip != null) Play(clip.name); }

@@ -7,21 +7,11 @@ namespace UnityEngine
     public static class Application
     {
         public static string loadedLevelName { get; internal set; } = "";
-        public static int loadedLevel { get; internal set; }
-        public static int levelCount => EngineHost.LevelNames.Count;
-        public static bool isLoadingLevel => EngineHost.pendingLevel != null;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static RuntimePlatform platform => EngineHost.Platform;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static NetworkReachability internetReachability => EngineHost.InternetReachability;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string unityVersion => "4.6.9f1";
 
         public static void LoadLevel(string name) => EngineHost.pendingLevel = name;
-        public static void LoadLevel(int index) =>
-            EngineHost.pendingLevel = index >= 0 && index < EngineHost.LevelNames.Count ? EngineHost.LevelNames[index] : index.ToString();
 
         public static string persistentDataPath
         {
@@ -33,16 +23,15 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string temporaryCachePath { get { var p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
-        public static void CaptureScreenshot(string filename) => CaptureScreenshot(filename, 0);
-        public static void CaptureScreenshot(string filename, int superSize)
+        // Writes a PNG of the screen; nothing is rendered, so it reads back as opaque black (as Texture2D.ReadPixels does).
+        public static void CaptureScreenshot(string filename)
         {
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, new byte[0]);
+            var shot = new Texture2D(Screen.width, Screen.height);
+            shot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+            File.WriteAllBytes(path, shot.EncodeToPNG());
         }
         public static void OpenURL(string url)
         {

@@ -32,13 +32,7 @@ namespace UnityEngine
             }
         }
 
-        public Rect pixelRect
-        {
-            get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
-            set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height);
-        }
-        public float pixelWidth => pixelRect.width;
-        public float pixelHeight => pixelRect.height;
+        public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
         public float aspect => pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f;
 
         // Half the view's height at a distance z in front of the camera.

@@ -13,8 +13,6 @@ namespace UnityEngine
         // ---- configuration, kept by Reset ----
         public static readonly List<string> ResourceRoots = new List<string>();
         public static Action<string> SceneLoader;
-        public static readonly List<string> LevelNames = new List<string>();   // build order, for loadedLevel / LoadLevel(int)
-        public static RuntimePlatform Platform = RuntimePlatform.Android;
         public static bool Quiet;                                               // true: Debug.Log* not written to stdout
         public static Action<string, string> LogWritten;                        // (kind: ""/"Warning"/"Error"/"Exception", text)
 
@@ -47,7 +45,7 @@ namespace UnityEngine
             coroutines.Clear(); invokes.Clear(); pendingLevel = null; fixedAccumulator = 0;
             Exceptions.Clear(); OpenedUrls.Clear(); HasQuit = false;
             InternetReachability = NetworkReachability.NotReachable;
-            Application.loadedLevelName = ""; Application.loadedLevel = 0;
+            Application.loadedLevelName = "";
             Time.Reset(); Input.Reset(); PlayerPrefs.Forget(); Resources.ClearCache(); Random.seed = 12345;
         }
 
@@ -83,15 +81,10 @@ namespace UnityEngine
         public static void LoadLevelNow(string name)
         {
             pendingLevel = null;
-            bool first = Application.loadedLevelName == "";
             foreach (var root in RootObjects) if (!KeptOnLoad(root)) DestroyNow(root);
             ProcessDestroys();
             Application.loadedLevelName = name;
-            Application.loadedLevel = Math.Max(0, LevelNames.IndexOf(name));
-            Time.levelLoadTime = Time.scaledTime;
             SceneLoader?.Invoke(name);
-            if (!first)   // as in Unity, not for the first scene
-                foreach (var b in ActiveBehaviours(false)) if (b is MonoBehaviour) Call(b, "OnLevelWasLoaded", Application.loadedLevel, true);
         }
         static bool KeptOnLoad(GameObject g) => g.keepOnLoad;   // as in Unity, only a root object marked DontDestroyOnLoad survives a load
 
@@ -106,7 +99,7 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position) => Input.mouse = position;
         public static void PressMouse() { Input.held[0] = true; Input.down[0] = true; }
         public static void ReleaseMouse() { Input.held[0] = false; Input.up[0] = true; }
-        public static void PressKey(KeyCode key) { Input.keysDown.Add(key); Input.keysHeld.Add(key); }
+        public static void PressKey(KeyCode key) => Input.keysDown.Add(key);
 
         // ---- lifecycle ----
         static bool Runs(Behaviour b) => b.started && !b.destroyed && b.enabled && b.go.activeInHierarchy;

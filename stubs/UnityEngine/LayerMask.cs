@@ -13,7 +13,6 @@ namespace UnityEngine
             names[8] = "Fence"; names[9] = "Carrot";
         }
 
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
 
@@ -21,13 +20,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < 32; i++) if (names[i] != null && names[i] == layerName) return i;
             return -1;
-        }
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
         }
     }
 }

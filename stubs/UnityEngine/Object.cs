@@ -13,8 +13,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => instanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => ReferenceEquals(this, o) || o == null && destroyed;
         public override int GetHashCode() => instanceId;
@@ -41,7 +39,6 @@ namespace UnityEngine
             else EngineHost.delayedDestroys.Add((obj, Time.time + t));
         }
         public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineHost.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        class Store { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, float> floats { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
+        class Store { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
         static Store store;
         static string storePath;
 
@@ -27,24 +27,13 @@ namespace UnityEngine
         internal static void Forget() { store = null; }
 
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetInt(string key, int value) { DeleteKey(key, false); Data.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { DeleteKey(key, false); Data.floats[key] = value; Save(); }
-        public static void SetString(string key, string value) { DeleteKey(key, false); Data.strings[key] = value ?? ""; Save(); }
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-        public static void DeleteKey(string key) => DeleteKey(key, true);
-        static void DeleteKey(string key, bool save)
+        public static void SetInt(string key, int value)
         {
             var d = Data;
-            d.ints.Remove(key); d.floats.Remove(key); d.strings.Remove(key);
-            if (save) Save();
-        }
-        public static void DeleteAll() { store = new Store(); Save(); }
-        public static void Save()
-        {
-            var d = Data;
+            d.strings.Remove(key); d.ints[key] = value;
             File.WriteAllText(storePath, JsonSerializer.Serialize(d));
         }
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
     }
 }

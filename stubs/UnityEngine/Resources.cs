@@ -23,7 +23,6 @@ namespace UnityEngine
         }
 
         public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             path = (path ?? "").Replace('\\', '/').Trim('/');
@@ -39,9 +38,6 @@ namespace UnityEngine
             }
             return result.ToArray();
         }
-
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static Object Accept(Object asset, Type type)
         {

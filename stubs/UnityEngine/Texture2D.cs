@@ -22,14 +22,6 @@ namespace UnityEngine
         public override int width => w;
         public override int height => h;
 
-        public Color GetPixel(int x, int y)
-        {
-            if (w == 0 || h == 0) return Color.clear;
-            x = wrapMode == TextureWrapMode.Clamp ? Mathf.Clamp(x, 0, w - 1) : ((x % w) + w) % w;
-            y = wrapMode == TextureWrapMode.Clamp ? Mathf.Clamp(y, 0, h - 1) : ((y % h) + h) % h;
-            return pixels[y * w + x];
-        }
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors)
         {
@@ -42,7 +34,12 @@ namespace UnityEngine
         // Nothing is rendered, so the screen reads back as opaque black.
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            for (int j = 0; j < (int)source.height; j++) for (int i = 0; i < (int)source.width; i++) SetPixel(destX + i, destY + j, Color.black);
+            for (int j = 0; j < (int)source.height; j++)
+                for (int i = 0; i < (int)source.width; i++)
+                {
+                    int x = destX + i, y = destY + j;
+                    if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = Color.black;
+                }
         }
 
         public byte[] EncodeToPNG()
@@ -67,13 +64,14 @@ namespace UnityEngine
             return png.ToArray();
         }
 
-        // Decodes 8-bit, non-interlaced PNGs (grey, grey+alpha, RGB, RGBA, palette). On failure returns false, as Unity does.
+        // Decodes the PNGs EncodeToPNG writes (8-bit RGBA, unfiltered rows); anything else (e.g. an empty placeholder
+        // file) returns false, as Unity does for data it cannot read.
         public bool LoadImage(byte[] data)
         {
             try
             {
                 if (data == null || data.Length < 8 || data[0] != 137 || data[1] != 80) return false;
-                int pw = 0, ph = 0, ct = 0, pos = 8; byte[] pal = null, trns = null; var idat = new MemoryStream();
+                int pw = 0, ph = 0, pos = 8; var idat = new MemoryStream();
                 while (pos + 8 <= data.Length)
                 {
                     int len = (data[pos] << 24) | (data[pos + 1] << 16) | (data[pos + 2] << 8) | data[pos + 3];
@@ -83,52 +81,30 @@ namespace UnityEngine
                     {
                         pw = (data[d] << 24) | (data[d + 1] << 16) | (data[d + 2] << 8) | data[d + 3];
                         ph = (data[d + 4] << 24) | (data[d + 5] << 16) | (data[d + 6] << 8) | data[d + 7];
-                        ct = data[d + 9];
-                        if (data[d + 8] != 8 || data[d + 12] != 0) return false;
+                        if (data[d + 8] != 8 || data[d + 9] != 6 || data[d + 12] != 0) return false;
                     }
-                    else if (type == "PLTE") pal = data.AsSpan(d, len).ToArray();
-                    else if (type == "tRNS") trns = data.AsSpan(d, len).ToArray();
                     else if (type == "IDAT") idat.Write(data, d, len);
                     else if (type == "IEND") break;
                     pos = d + len + 4;
                 }
-                int bpp = ct switch { 0 => 1, 2 => 3, 3 => 1, 4 => 2, 6 => 4, _ => 0 };
-                if (bpp == 0 || pw <= 0 || ph <= 0) return false;
+                if (pw <= 0 || ph <= 0) return false;
                 idat.Position = 0;
                 var raw = new MemoryStream();
                 using (var zs = new ZLibStream(idat, CompressionMode.Decompress)) zs.CopyTo(raw);
                 byte[] buf = raw.ToArray();
-                int stride = pw * bpp;
-                byte[] prev = new byte[stride], cur = new byte[stride];
+                int stride = pw * 4 + 1;
                 var px = new Color[pw * ph];
                 for (int row = 0; row < ph; row++)
                 {
-                    int f = buf[row * (stride + 1)];
-                    Array.Copy(buf, row * (stride + 1) + 1, cur, 0, stride);
-                    for (int i = 0; i < stride; i++)
-                    {
-                        int a = i >= bpp ? cur[i - bpp] : 0, b = prev[i], c = i >= bpp ? prev[i - bpp] : 0;
-                        int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-                        int pred = f switch { 1 => a, 2 => b, 3 => (a + b) / 2, 4 => pa <= pb && pa <= pc ? a : pb <= pc ? b : c, _ => 0 };
-                        cur[i] = (byte)(cur[i] + pred);
-                    }
+                    if (buf[row * stride] != 0) return false;
                     for (int x = 0; x < pw; x++)
                     {
-                        int o = x * bpp; Color32 c;
-                        switch (ct)
-                        {
-                            case 0: c = new Color32(cur[o], cur[o], cur[o], 255); break;
-                            case 4: c = new Color32(cur[o], cur[o], cur[o], cur[o + 1]); break;
-                            case 2: c = new Color32(cur[o], cur[o + 1], cur[o + 2], 255); break;
-                            case 3: int k = cur[o]; c = new Color32(pal[k * 3], pal[k * 3 + 1], pal[k * 3 + 2], trns != null && k < trns.Length ? trns[k] : (byte)255); break;
-                            default: c = new Color32(cur[o], cur[o + 1], cur[o + 2], cur[o + 3]); break;
-                        }
-                        px[(ph - 1 - row) * pw + x] = c;
+                        int o = row * stride + 1 + x * 4;
+                        px[(ph - 1 - row) * pw + x] = new Color32(buf[o], buf[o + 1], buf[o + 2], buf[o + 3]);
                     }
-                    (prev, cur) = (cur, prev);
                 }
                 w = pw; h = ph; pixels = px;
-                format = ct == 4 || ct == 6 || trns != null ? TextureFormat.ARGB32 : TextureFormat.RGB24;
+                format = TextureFormat.ARGB32;
                 return true;
             }
             catch (Exception) { return false; }

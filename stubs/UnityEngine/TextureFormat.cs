@@ -1,7 +1,5 @@
-// Stand-in for Unity's TextureFormat (with the texture filter/wrap enums).
+// Stand-in for Unity's TextureFormat.
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
 }

@@ -9,22 +9,15 @@ namespace UnityEngine
         static float scale = 1f;
 
         public static float deltaTime => FrameSeconds * scale;
-        public static float smoothDeltaTime => deltaTime;
         public static float unscaledDeltaTime => FrameSeconds;
         public static float time => (float)scaledTime;
-        public static float unscaledTime => (float)realTime;
         public static float realtimeSinceStartup => (float)realTime;
-        public static float timeSinceLevelLoad => (float)(scaledTime - levelLoadTime);
-        internal static double levelLoadTime;
-        public static int frameCount => frames;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => (float)scaledTime;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale
         {
             get => scale;
             set => scale = value < 0f ? 0f : value;
         }
-        internal static void Reset() { scaledTime = realTime = levelLoadTime = 0; frames = 0; scale = 1f; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { scaledTime = realTime = 0; frames = 0; scale = 1f; fixedDeltaTime = 0.02f; }
     }
 }

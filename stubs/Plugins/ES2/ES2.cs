@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -104,23 +102,18 @@ public static class ES2
             case null: return null;
             case string s: return JsonValue.Create(s);
             case bool b: return JsonValue.Create(b);
-            case Enum e: return JsonValue.Create(e.ToString());
+            case int i: return JsonValue.Create(i);
             case float f: return float.IsFinite(f) ? JsonValue.Create(f) : JsonValue.Create(f.ToString(CultureInfo.InvariantCulture));   // NaN/Infinity as text
-            case double d: return double.IsFinite(d) ? JsonValue.Create(d) : JsonValue.Create(d.ToString(CultureInfo.InvariantCulture));
-            case IConvertible c when v.GetType().IsPrimitive: return JsonValue.Create(Convert.ToInt64(c));
+            case Color c: return new JsonObject { ["r"] = ToNode(c.r), ["g"] = ToNode(c.g), ["b"] = ToNode(c.b), ["a"] = ToNode(c.a) };
             case Texture2D t: return new JsonObject { ["png"] = Convert.ToBase64String(t.EncodeToPNG()) };
             case IDictionary dict:
                 var pairs = new JsonArray();
                 foreach (DictionaryEntry kv in dict) pairs.Add(new JsonArray(ToNode(kv.Key), ToNode(kv.Value)));
                 return pairs;
-            case IEnumerable list:
+            default:   // the lists and arrays the game saves
                 var arr = new JsonArray();
-                foreach (object item in list) arr.Add(ToNode(item));
+                foreach (object item in (IEnumerable)v) arr.Add(ToNode(item));
                 return arr;
-            default:
-                var o = new JsonObject();
-                foreach (FieldInfo fi in v.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) o[fi.Name] = ToNode(fi.GetValue(v));
-                return o;
         }
     }
 
@@ -128,7 +121,6 @@ public static class ES2
     {
         if (n == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
         if (t == typeof(string)) return n.GetValue<string>();
-        if (t.IsEnum) return n.GetValueKind() == JsonValueKind.String ? Enum.Parse(t, n.GetValue<string>()) : Enum.ToObject(t, n.GetValue<long>());
         if (t == typeof(bool)) return n.GetValue<bool>();
         if (t.IsPrimitive) return Convert.ChangeType(n.GetValueKind() == JsonValueKind.String ? double.Parse(n.GetValue<string>(), CultureInfo.InvariantCulture) : n.GetValue<double>(), t);
         if (t == typeof(Texture2D))
@@ -157,9 +149,7 @@ public static class ES2
             foreach (JsonNode pair in n.AsArray()) dict[FromNode(pair[0], kv[0])] = FromNode(pair[1], kv[1]);
             return dict;
         }
-        object o = Activator.CreateInstance(t);
-        foreach (FieldInfo fi in t.GetFields(BindingFlags.Public | BindingFlags.Instance))
-            if (n[fi.Name] != null) fi.SetValue(o, FromNode(n[fi.Name], fi.FieldType));
-        return o;
+        float F(string k) => (float)FromNode(n[k], typeof(float));
+        return new Color(F("r"), F("g"), F("b"), F("a"));   // Color, the one struct the game saves
     }
 }

@@ -9,7 +9,6 @@ namespace GA
         {
             public static void NewEvent(string eventName) => Debug.Log("GA design event: " + eventName);
             public static void NewEvent(string eventName, float eventValue) => Debug.Log("GA design event: " + eventName + " = " + eventValue);
-            public static void NewEvent(string eventName, float eventValue, Vector3 trackPosition) => Debug.Log("GA design event: " + eventName + " = " + eventValue + " at " + trackPosition);
         }
 
         public static class Business

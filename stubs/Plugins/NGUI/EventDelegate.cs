@@ -20,7 +20,6 @@ public class EventDelegate
 
     public MonoBehaviour target { get => mTarget; set { mTarget = value; mCallback = null; } }
     public string methodName { get => mMethodName; set { mMethodName = value; mCallback = null; } }
-    public bool isValid => mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName));
 
     public bool Execute()
     {
@@ -93,12 +92,5 @@ public class EventDelegate
         if (list == null || ev == null || list.Exists(d => ev.Same(d))) return;
         ev.oneShot = oneShot;
         list.Add(ev);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        var probe = new EventDelegate(callback);
-        return list.RemoveAll(d => probe.Same(d)) > 0;
     }
 }

@@ -1,15 +1,10 @@
-// Stand-in for NGUI's UIGrid: lays its children out in cells (row by row, or column by column).
+// Stand-in for NGUI's UIGrid: lays its children out in one row of cells.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
     public bool sorted;
     public bool hideInactive = true;
     public bool repositionNow;
@@ -29,14 +24,6 @@ public class UIGrid : MonoBehaviour
         foreach (Transform t in transform)
             if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
         if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        int x = 0, y = 0;
-        foreach (Transform t in list)
-        {
-            float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; y++; }
-        }
+        for (int x = 0; x < list.Count; x++) list[x].localPosition = new Vector3(cellWidth * x, 0f, list[x].localPosition.z);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UITweener: interpolates over (real or scaled) time in Update, then fires its finish callbacks.
+// Stand-in for NGUI's UITweener: interpolates over real time in Update, then fires its finish callbacks.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,17 +7,13 @@ public abstract class UITweener : MonoBehaviour
     public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
     public enum Style { Once, Loop, PingPong }
 
-    public static UITweener current;
-
     public Method method = Method.Linear;
     public Style style = Style.Once;
-    public bool ignoreTimeScale = true;
     public float delay;
     public float duration = 1f;
     public bool steeperCurves;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
-    public GameObject eventReceiver;
-    public string callWhenFinished;
+    public string callWhenFinished;   // NGUI sends it to an eventReceiver, which the game never sets
 
     bool mStarted;
     float mStartTime, mDuration, mAmountPerDelta = 1000f, mFactor;
@@ -35,14 +31,12 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor { get => mFactor; set => mFactor = Mathf.Clamp01(value); }
-
     protected virtual void Start() => Update();
 
     protected virtual void Update()
     {
-        float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-        float time = ignoreTimeScale ? RealTime.time : Time.time;
+        float delta = RealTime.deltaTime;
+        float time = RealTime.time;
         if (!mStarted) { mStarted = true; mStartTime = time + delay; }
         if (time < mStartTime) return;
 
@@ -69,19 +63,11 @@ public abstract class UITweener : MonoBehaviour
 
     void Finished()
     {
-        UITweener before = current;
-        current = this;
-        try
-        {
-            List<EventDelegate> ran = onFinished;
-            onFinished = new List<EventDelegate>();
-            EventDelegate.Execute(ran);
-            foreach (EventDelegate d in ran)
-                if (d != null && !d.oneShot) EventDelegate.Add(onFinished, d, false);
-            if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-                eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-        }
-        finally { current = before; }
+        List<EventDelegate> ran = onFinished;
+        onFinished = new List<EventDelegate>();
+        EventDelegate.Execute(ran);
+        foreach (EventDelegate d in ran)
+            if (d != null && !d.oneShot) EventDelegate.Add(onFinished, d, false);
     }
 
     public void Sample(float factor, bool isFinished)
@@ -155,7 +141,6 @@ public abstract class UITweener : MonoBehaviour
         comp.mFactor = 0f;
         comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
         comp.style = Style.Once;
-        comp.eventReceiver = null;
         comp.callWhenFinished = null;
         comp.enabled = true;
         return comp;
