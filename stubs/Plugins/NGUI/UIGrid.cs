@@ -2,28 +2,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIGrid : MonoBehaviour
+public class UIGrid : UIWidgetContainer
 {
     public float cellWidth = 200f;
-    public bool sorted;
-    public bool hideInactive = true;
-    public bool repositionNow;
 
-    protected virtual void Start() => Reposition();
-
-    protected virtual void Update()
+    public override void Reposition()
     {
-        if (!repositionNow) return;
-        repositionNow = false;
-        Reposition();
-    }
-
-    public void Reposition()
-    {
-        var list = new List<Transform>();
-        foreach (Transform t in transform)
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        List<Transform> list = Children();
         for (int x = 0; x < list.Count; x++) list[x].localPosition = new Vector3(cellWidth * x, 0f, list[x].localPosition.z);
     }
 }

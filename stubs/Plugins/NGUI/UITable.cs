@@ -2,29 +2,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UITable : MonoBehaviour
+public class UITable : UIWidgetContainer
 {
     public int columns;
     public Vector2 padding = Vector2.zero;
-    public bool sorted;
-    public bool hideInactive = true;
-    public bool repositionNow;
 
-    protected virtual void Start() => Reposition();
-
-    protected virtual void Update()
+    public override void Reposition()
     {
-        if (!repositionNow) return;
-        repositionNow = false;
-        Reposition();
-    }
-
-    public void Reposition()
-    {
-        var list = new List<Transform>();
-        foreach (Transform t in transform)
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        List<Transform> list = Children();
         float x = 0f, y = 0f, rowHeight = 0f;
         int col = 0;
         foreach (Transform t in list)
