@@ -93,7 +93,7 @@ public static class Program
         }
     }
 
-    // Prints the active GUI objects with their label texts and sprite names, and the 3D texts (the answers on fences).
+    // Prints the active GUI objects with their label texts, sprite names and colours other than white, and the 3D texts (the answers on fences).
     static void Show()
     {
         foreach (GameObject go in EngineHost.AllObjects.Where(g => g.activeInHierarchy && (g.GetComponent<UIWidget>() is UIWidget w && w.enabled || g.GetComponent<UIButton>() != null || g.GetComponent<UIButtonMessage>() != null || g.GetComponent<TextMesh>() != null)))
@@ -105,6 +105,7 @@ public static class Program
             if (go.GetComponent<TextMesh>() is TextMesh mesh) s.Append("  \"" + mesh.text + "\"");
             if (Mathf.RoundToInt(go.transform.localEulerAngles.z) % 360 != 0) s.Append("  (turned " + Mathf.RoundToInt(go.transform.localEulerAngles.z) + " deg)");
             if (sprite != null) s.Append("  [" + sprite.spriteName + "]");
+            if (go.GetComponent<UIWidget>() is UIWidget widget && widget.color != Color.white) s.Append("  " + widget.color);
             if (go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null) s.Append("  (button)");
             Console.WriteLine(s);
         }

@@ -167,14 +167,14 @@ public class FrameworkTests : GameTest
         StartAtMainMenu();
         ((GameManager)Framework.GameManager).UnlockBadge((Badge)13);
         Click("MainMenu/WonderBookButton");
-        UIButton Badge(int i) => GameObject.Find(Gui + "WonderBookMenu/Badges/Badge" + i)?.GetComponent<UIButton>();
+        UISprite Icon(int i) => GameObject.Find(Gui + "WonderBookMenu/Badges/Badge" + i + "/Icon")?.GetComponent<UISprite>();
         Assert.Equal("Badge 2", Label("WonderBookMenu/Badges/Badge2/Name"));
-        Assert.NotEqual(Color.white, Badge(2).defaultColor);
+        Assert.NotEqual(Color.white, Icon(2).color);
 
         Click("WonderBookMenu/RightButton");
         Assert.Equal("Badge 14", Label("WonderBookMenu/Badges/Badge2/Name"));
-        Assert.Equal(Color.white, Badge(2).defaultColor);
-        Assert.Null(Badge(12));   // badge 24 does not exist
+        Assert.Equal(Color.white, Icon(2).color);
+        Assert.Null(Icon(12));   // badge 24 does not exist
 
         Click("WonderBookMenu/Badges/Badge2");
         Assert.Equal("How to earn badge 14", Label("WonderBookMenu/BadgePopUp/DescriptionLabel"));

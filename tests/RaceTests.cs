@@ -142,6 +142,12 @@ public class RaceTests : GameTest
 
         UICamera.Click(Gui("MapMenu/Torvotor/Level5/Button5"));
         Assert.NotNull(Gui("MapMenu/LockPopUp1"));
+        foreach (Transform icon in Gui("MapMenu/Torvotor").transform)   // each lock icon shown opens its pop-up
+            if (icon.name.StartsWith("LockButton") && icon.gameObject.activeSelf)
+            {
+                UICamera.Click(icon.gameObject);
+                Assert.NotNull(Gui("MapMenu/LockPopUp" + icon.name.Substring("LockButton".Length)));
+            }
         UICamera.Click(Gui("MapMenu/Torvotor/Level2/Button2"));
         Assert.Equal("Race", Application.loadedLevelName);
         Assert.Equal(2, Game.CurrentLevelNumber);

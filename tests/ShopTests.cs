@@ -225,6 +225,14 @@ public class ShopTests : GameTest
 
         Assert.Equal("ShopMenu", Framework.MenuManager.ActiveMenu);
         Assert.Equal(Vector3.zero, Find(Gui + "ShopMenu/ThemesWindow").transform.localPosition);
+
+        // "Read more" on a pack not owned shows its pop-up whole; Close hides it.
+        const string pack = Gui + "ShopMenu/ThemesWindow/ScrollView/Grid/01MapPack/";
+        Click(pack + "InfoButton");
+        Assert.Equal("Plus and Minus Levels", Text(pack + "GameWorldInfoShopElement/PopUpTitle"));
+        Assert.Equal("Buy", Text(pack + "GameWorldInfoShopElement/BuyNowButton/Label"));
+        Click(pack + "GameWorldInfoShopElement/CloseButton");
+        Assert.Null(GameObject.Find(pack + "GameWorldInfoShopElement/PopUpTitle"));
     }
 
     [Fact]

@@ -1288,7 +1288,7 @@ public class ShopMenu : IMenu
                     break;
 
                 // Every part of the popup is deactivated here. OnThemeInfoButtonClicked activates
-                // only the popup root, so any child left inactive stays hidden.
+                // the popup root, and with it the parts, as none of them is active.
                 case "GameWorldInfoShopElement":
                     child.gameObject.GetComponent<ThemePopUp>().IAPItemID = IAPItemID;
 

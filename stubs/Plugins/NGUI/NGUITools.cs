@@ -1,4 +1,5 @@
 // Stand-in for NGUI's NGUITools: child creation, activation, destruction and small helpers.
+using System.Linq;
 using UnityEngine;
 
 public static class NGUITools
@@ -17,9 +18,13 @@ public static class NGUITools
         return go;
     }
 
+    // Activating also activates the children, each in the same way, where none of them is active (as NGUI does).
     public static void SetActive(GameObject go, bool state)
     {
-        if (go != null) go.SetActive(state);
+        if (go == null) return;
+        go.SetActive(state);
+        if (state && !go.transform.Cast<Transform>().Any(child => child.gameObject.activeSelf))
+            foreach (Transform child in go.transform) SetActive(child.gameObject, true);
     }
 
     public static bool GetActive(GameObject go) => go != null && go.activeInHierarchy;
