@@ -76,6 +76,17 @@ public class RaceTests : GameTest
         int stars = 0; string text = "", message = "", skill = "";
         Assert.True(Game.GetLastRaceDiplomaAchievement(ref stars, ref text, ref message, ref skill));
         Assert.Equal("First lesson of Wonder Bunny Math Race for 3rd Grade done!", text);
+
+        // The rosette hands over to the menu scene's progress menu; back walks the end screen, the map, the operations.
+        Assert.True(UICamera.Click(GameObject.Find("BMR2_ItemUnlockedMenuDialogDialog(Clone)/LaterButton")));
+        Assert.True(UICamera.Click(GameObject.Find("EndScreenMenu/RosetteButton")));
+        Assert.NotNull(Gui("ProgressMenu"));
+        foreach (string menu in new[] { "EndScreenMenu", "MapMenu", "OperatorSelectionMenu" })
+        {
+            EngineHost.PressKey(KeyCode.Escape);
+            EngineHost.RunFrames(2);
+            Assert.NotNull(Gui(menu));
+        }
         Assert.Empty(Errors);
     }
 

@@ -30,7 +30,7 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 		base.Initialise();
 		LevelCompletedLabel.text = string.Format(Framework.Localizer.Localize("LABEL_LEVEL_COMPLETED"), BMR2_GameManager.Instance.CurrentLevelNumber);
 		TotalCarrotsLabel.text = Framework.SaveDataManager.GlobalData.CoinsCount.ToString();
-		CollectedCarrotsLabel.text = LevelStatus.Instance.carrotsCollected.ToString();
+		if (Application.loadedLevelName != "menu") CollectedCarrotsLabel.text = LevelStatus.Instance.carrotsCollected.ToString();
 		skillTextLabel.text = Framework.Localizer.Localize("LABEL_SKILL");
 
 		Debug.Log("EndScreenMenu: " + goMenuOnActivate + ", " + goToReplayOnActivate + ", " + goNextLevelOnActivate);
@@ -264,17 +264,17 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 
 	public override void OnRosetteClicked()
 	{
-		// Every exit path first tries the vehicle unlock once. If it does not finish immediately,
-		// the click is ignored and has to be repeated.
+		// In the race scene every exit path first tries the vehicle unlock once. If it unlocks a
+		// vehicle, the click only shows its dialog and has to be repeated.
 		bool unlockCompleted = true;
-		if (LevelStatus.Instance != null)
+		if (Application.loadedLevelName != "menu")
 		{
 			if( !LevelStatus.Instance.VehicleUnlockAttempted )
 			{
 				unlockCompleted = false;
-				if( LevelStatus.Instance.TryToUnlockVehicle( ) )
+				if( !LevelStatus.Instance.TryToUnlockVehicle( ) )
 				{
-					// Unlock completed immediately. 
+					// No vehicle unlocked, so no dialog to wait for.
 					unlockCompleted = true;
 				}
 			}
@@ -305,14 +305,14 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 	public override void OnMenuButtonClicked()
 	{
 		bool unlockCompleted = true;
-		if (LevelStatus.Instance != null)
+		if (Application.loadedLevelName != "menu")
 		{
 			if( !LevelStatus.Instance.VehicleUnlockAttempted )
 			{
 				unlockCompleted = false;
-				if( LevelStatus.Instance.TryToUnlockVehicle( ) )
+				if( !LevelStatus.Instance.TryToUnlockVehicle( ) )
 				{
-					// Unlock completed immediately. 
+					// No vehicle unlocked, so no dialog to wait for.
 					unlockCompleted = true;				
 				}
 			}
@@ -336,14 +336,14 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 	public void OnMenuSelected()
 	{
 		bool unlockCompleted = true;
-		if (LevelStatus.Instance != null)
+		if (Application.loadedLevelName != "menu")
 		{
 			if( !LevelStatus.Instance.VehicleUnlockAttempted )
 			{
 				unlockCompleted = false;
-				if( LevelStatus.Instance.TryToUnlockVehicle( ) )
+				if( !LevelStatus.Instance.TryToUnlockVehicle( ) )
 				{
-					// Unlock completed immediately. 
+					// No vehicle unlocked, so no dialog to wait for.
 					unlockCompleted = true;				
 				}
 			}
@@ -364,14 +364,14 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 	public override void OnNextButtonClicked()
 	{
 		bool unlockCompleted = true;
-		if (LevelStatus.Instance != null)
+		if (Application.loadedLevelName != "menu")
 		{
 			if( !LevelStatus.Instance.VehicleUnlockAttempted )
 			{
 				unlockCompleted = false;
-				if( LevelStatus.Instance.TryToUnlockVehicle( ) )
+				if( !LevelStatus.Instance.TryToUnlockVehicle( ) )
 				{
-					// Unlock completed immediately. 
+					// No vehicle unlocked, so no dialog to wait for.
 					unlockCompleted = true;
 				}
 			}

@@ -383,7 +383,8 @@ public class BMR2_MapMenu : MapMenu
 			Framework.MenuManager.PeekLastActiveMenu == "MapMenu" ||
 			Framework.MenuManager.PeekLastActiveMenu == "LoadingScreen" ||
 			Framework.MenuManager.PeekLastActiveMenu == "EndScreenMenu" ||
-			Framework.MenuManager.PeekLastActiveMenu == null
+			Framework.MenuManager.PeekLastActiveMenu == null ||
+			Framework.MenuManager.FindMenuGameObject (Framework.MenuManager.PeekLastActiveMenu, false) == null
 			)
 		{
 			Framework.MenuManager.ActivateMenu ("OperatorSelectionMenu", false);
