@@ -237,6 +237,9 @@ public class FrameworkTests : GameTest
         Assert.Equal(coins + 100, Global.CoinsCount);
         Assert.True(Global.HasSubscribed);
         Assert.Equal(new[] { "parent@example.com", "other@example.com" }, ES2.LoadList<string>("CollectedEmails.txt?tag=Newsletter"));
+        Click("NewsletterEmailCollectMenu/PopUpDialog/CloseButton");
+        Back();   // the form is not stacked behind ParentsMenu
+        Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
         Assert.Empty(Errors);
     }
 

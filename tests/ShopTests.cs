@@ -79,6 +79,11 @@ public class ShopTests : GameTest
         Assert.Equal(("Fluffy", BunnyGender.GirlBunny, pink), (saved.BunnyName, saved.BunnyGenderID, saved.BunnyColor));
         Assert.Equal(2, Saves.GlobalData.LastUsedPlayerId);
         Assert.Equal("OperatorSelectionMenu", Framework.MenuManager.ActiveMenu);
+
+        Framework.MenuManager.ActivateMenu("MainMenu", false);
+        Click(Gui + "MainMenu/YourBunnyButton");
+        Click(Gui + "BunnyCreateGenderMenu/BackButton");   // back from editing keeps the new bunny active
+        Assert.Equal(2, Saves.CurrentProfile.PlayerId);
     }
 
     [Fact]
@@ -165,6 +170,10 @@ public class ShopTests : GameTest
     public void BuyingWithRealMoneyPassesTheGateButTheStoreAnswersUnpaidAndRestoreFindsNothing()
     {
         StartMenu(online: true);
+        Click(Gui + "MainMenu/ParentsButton");   // a gate left with back runs its close handling
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.RunFrames(2);
+        Assert.False(Menus.IsParentalGateActive);
         OpenShop("Themes");
 
         Click(Gui + "ShopMenu/ThemesWindow/ScrollView/Grid/01MapPack/BuyButton");
@@ -174,6 +183,7 @@ public class ShopTests : GameTest
         EngineHost.RunFrames(2);
 
         Assert.True(Menus.IsParentResult);
+        Assert.Equal("ShopMenu", Framework.MenuManager.ActiveMenu);   // not the left gate's ParentsMenu
         Assert.True(Saves.GlobalData.IsRestoreIAPCalled);
         Assert.Null(GameObject.Find("2D GUI/NonInteractive/PurchasingScreen"));
         Assert.False(Framework.GameManager.IsIAPItemBought(LevelIAPItems.plusandminuslevels));
@@ -220,11 +230,16 @@ public class ShopTests : GameTest
         pleaseBuy.name = "PleaseBuyMenu";
         pleaseBuy.transform.parent = Find("2D GUI/Interactive").transform;
         Framework.MenuManager.ActivateMenu("PleaseBuyMenu", false);
+        var messages = new System.Collections.Generic.List<string>();
+        EngineHost.LogWritten += (kind, text) => { if (text.StartsWith("AndroidMessage: ")) messages.Add(text.Substring(16)); };
         Click(Gui + "PleaseBuyMenu/BuyButton");
         EngineHost.RunSeconds(1);
 
         Assert.Equal("ShopMenu", Framework.MenuManager.ActiveMenu);
         Assert.Equal(Vector3.zero, Find(Gui + "ShopMenu/ThemesWindow").transform.localPosition);
+        Assert.Empty(messages);   // offline, the restore on entry is silent; a Buy says so
+        Click(Gui + "ShopMenu/ThemesWindow/ScrollView/Grid/03MapPack/BuyButton");
+        Assert.Equal(new[] { "No internet: Connect to the internet to make purchases." }, messages);
     }
 
     [Fact]

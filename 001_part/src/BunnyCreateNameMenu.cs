@@ -85,6 +85,8 @@ public class BunnyCreateNameMenu : IMenu
         // far.
         Framework.SaveDataManager.GlobalData.NumberOfProfiles = Mathf.Max(Framework.SaveDataManager.GlobalData.NumberOfProfiles, Framework.SaveDataManager.CurrentProfile.PlayerId);
         Framework.SaveDataManager.GlobalData.LastUsedPlayerId = Framework.SaveDataManager.CurrentProfile.PlayerId;
+        // The bunny is saved, so the profile kept to return to on a cancelled creation is dropped.
+        Framework.RuntimeDataStorage.Remove("LastUsedProfile");
 
         if(!bunnyAlreadyCreated)
         {

@@ -385,11 +385,12 @@ public class IAPManager : MonoBehaviour, IIAPManager
     {
         isPendingPurchase = false;
         isPendingPurchaseItem = IAPItem.IAP_NO_ITEM;
+        // The early returns below and the restore callbacks read this flag to decide whether to
+        // show a message.
+        isRestoreSilent = !p_ShowResult;
         Framework.MenuManager.TogglePopup("PurchasingScreen", true, new object[] { LoadingTextType.LoadingTextRestoring });
         if (GameManager.Instance.IsIAPDisabled)
         {
-            // Reads the silent flag from the previous restore, since p_ShowResult is not applied
-            // until later.
             if (!isRestoreSilent)
             {
                 AndroidMessage.Create(Localizer.Instance.Localize("MESSAGE_IAP_DISABLED"), Localizer.Instance.Localize("MESSAGE_STOREKIT_BILLING_UNAVAILABLE"));
@@ -412,8 +413,6 @@ public class IAPManager : MonoBehaviour, IIAPManager
         int lastError = Unibiller.Errors.Length;
 
         isRestoreActiveCurrently = true;
-        // Restore callbacks read this flag to decide whether to show a result message.
-        isRestoreSilent = !p_ShowResult;
         Framework.SaveDataManager.GlobalData.IsRestoreIAPCalledSinceStart = true;
         Unibiller.restoreTransactions();
         if (lastError < Unibiller.Errors.Length)

@@ -828,8 +828,8 @@ public partial class MenuManager : IMenuManager
     }
 
     /// <summary>
-    /// Both callbacks are one-shot: each is cleared after it runs, and only one of them fires per
-    /// gate.
+    /// Both callbacks are one-shot: each is cleared after it runs, and a closed gate clears the pass
+    /// callback too, so only one of them fires per gate.
     /// </summary>
     public override void ShowParentalGate(System.Action p_onGatePassedAction, System.Action p_onGateClosedAction)
     {
@@ -879,6 +879,7 @@ public partial class MenuManager : IMenuManager
     {
         this.isParentResult = false;
         IsParentalGateActive = false;
+        parentalGatePassedAction = null;
 
         if (parentalGateClosedAction != null)
         {

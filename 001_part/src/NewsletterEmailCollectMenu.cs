@@ -70,12 +70,12 @@ public class NewsletterEmailCollectMenu : IMenu
 	
 	public void OnPopUpDialogCloseButtonClicked()
 	{
-		// After a valid email closing the popup moves on to the parents menu; otherwise the user
+		// After a valid email closing the popup goes back to the parents menu; otherwise the user
 		// stays to retry.
 		if(correctEmail)
 		{
 			NGUITools.SetActive(popUpDialog, false);
-			MenuManager.Instance.ActivateMenu("ParentsMenu", false);
+			MenuManager.Instance.ActivateLastMenu(false);
 		}
 		else
 		{
@@ -85,7 +85,7 @@ public class NewsletterEmailCollectMenu : IMenu
 	
 	
 	/// <summary>
-	/// Without a popup dialog configured, it goes straight to the parents menu whatever the result.
+	/// Without a popup dialog configured, it goes straight back to the parents menu whatever the result.
 	/// </summary>
 	private void ShowPopUpOrExit()
 	{
@@ -106,7 +106,7 @@ public class NewsletterEmailCollectMenu : IMenu
 		}
 		else
 		{
-			MenuManager.Instance.ActivateMenu("ParentsMenu", false);
+			MenuManager.Instance.ActivateLastMenu(false);
 		}
 	}
 }

@@ -21,19 +21,20 @@ public class ParentalGateDialog : Dialog
 
         // Only the close button is wired here. The pass path depends on outside code calling
         // OnParentalGatePassed.
-        EventDelegate.Add(transform.FindChildRecursive("CloseButton").GetComponent<UIButton>().onClick, OnCloseButtonClicked);
+        EventDelegate.Add(transform.FindChildRecursive("CloseButton").GetComponent<UIButton>().onClick, Close);
 
         base.Activate();
     }
  
-    public void OnCloseButtonClicked()
+    // The close button and back (MenuManager) both close the gate here.
+    public override void Close()
     {
         if (CloseButtonClickedAction != null)
         {
             CloseButtonClickedAction();
         }
  
-        Close();
+        base.Close();
     }
  
     public void OnParentalGatePassed()
@@ -45,6 +46,6 @@ public class ParentalGateDialog : Dialog
  
         // Both outcomes close the dialog after their own callback, so a callback must not close it
         // again.
-        Close();
+        base.Close();
     }
 }
