@@ -156,7 +156,7 @@ public class FrameworkTests : GameTest
         Click("MainMenu/OptionsButton");
         Click("OptionsMenu/CreditsButton");
         Assert.Equal("Credits", Label("CreditsMenu/TitleLabel"));
-        Assert.Equal("Made by\nBriverio Oy\n\nMusic\nWonder Bunny band\n\nThanks to all the children who played", Label("CreditsMenu/ScrollView/CreditsLabel"));
+        Assert.Equal("Made by\nThe game team\n\nMusic\nThe studio band\n\nThanks to all the children who played", Label("CreditsMenu/ScrollView/CreditsLabel"));
         Back();
         Assert.Equal("OptionsMenu", Framework.MenuManager.ActiveMenu);
     }
@@ -338,7 +338,7 @@ public class FrameworkTests : GameTest
         HoldGate(3.1f);
         EngineHost.RunSeconds(2.5f);   // the store flow waits 2 s for a cross-promo list before it opens the store
         Assert.True(Global.HasRated);
-        Assert.Equal(new[] { "market://details?id=mathrace3" }, EngineHost.OpenedUrls);
+        Assert.Equal(new[] { "market://details?id=thisgame" }, EngineHost.OpenedUrls);
         Assert.NotEqual("RateAppMenu", Framework.MenuManager.ActiveMenu);
         Assert.Contains(server.Queries, q => q.Contains("game=BMR2_THIRDGRADE") && q.Contains("stars=1"));
         Assert.False(EndScreenMenu.ShowRateApp());
@@ -379,7 +379,7 @@ public class FrameworkTests : GameTest
         foreach (string f in new[] { "clock_icon.png", "clock_image.jpg", "shapes_icon.png", "shapes_image.jpg" })
             File.WriteAllBytes(Path.Combine(dir, f), new byte[0]);
         File.WriteAllText(Path.Combine(dir, "crosspromo.json"), @"[
- {""id"": ""BMR2_THIRDGRADE"", ""marketing"": ""SummerSale50"", ""androidURL"": ""market://details?id=mathrace3""},
+ {""id"": ""BMR2_THIRDGRADE"", ""marketing"": ""SummerSale50"", ""androidURL"": ""market://details?id=thisgame""},
  {""id"": ""CLOCKS"", ""icon"": ""clock_icon.png"", ""imageJpg"": ""clock_image.jpg"", ""orderID"": ""2"", ""androidURL"": ""market://details?id=clocks""},
  {""id"": ""SHAPES"", ""icon"": ""shapes_icon.png"", ""imageJpg"": ""shapes_image.jpg"", ""orderID"": ""1"", ""androidURL"": ""market://details?id=shapes""}]");
         return new Uri(Path.Combine(dir, "crosspromo.json")).AbsoluteUri;

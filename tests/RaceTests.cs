@@ -75,7 +75,7 @@ public class RaceTests : GameTest
 
         int stars = 0; string text = "", message = "", skill = "";
         Assert.True(Game.GetLastRaceDiplomaAchievement(ref stars, ref text, ref message, ref skill));
-        Assert.Equal("First lesson of Wonder Bunny Math Race for 3rd Grade done!", text);
+        Assert.Equal("First lesson of " + Game.GetGameTitleForDiploma() + " done!", text);
         Assert.Empty(Errors);
     }
 

@@ -7,7 +7,7 @@ public class ShopTests : GameTest
 {
     const string Gui = "2D GUI/Interactive/";
     const string Slots = Gui + "ShopMenu/BunnyInfoWindow/BunnySlotsHolder/";
-    const string Store = "com.wonderbunny.mathrace3.";
+    const string Store = "com.example.game.";
 
     static ISaveDataManager Saves => Framework.SaveDataManager;
     static MenuManager Menus => (MenuManager)Framework.MenuManager;
