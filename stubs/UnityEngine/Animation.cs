@@ -72,14 +72,11 @@ namespace UnityEngine
         }
         public AnimationState CrossFadeQueued(string animation, float fadeLength) => PlayQueued(animation);
 
-        public void Stop() { Sync(); foreach (var s in states) Stop(s); queue.Clear(); }
-        public void Stop(string name) { Sync(); var s = Find(name); if (s != null) Stop(s); }
-
         // The engine sends OnEnable to every Behaviour: the default clip starts when the object becomes active.
         void OnEnable() { if (playAutomatically && clip != null) Play(clip.name); }
 
-        void Begin(AnimationState s) { s.enabled = true; s.weight = 1f; s.time = 0f; }
-        static void Stop(AnimationState s) { s.enabled = false; s.weight = 0f; s.time = 0f; }
+        void Begin(AnimationState s) { s.enabled = true; s.time = 0f; }
+        static void Stop(AnimationState s) { s.enabled = false; s.time = 0f; }
         WrapMode ModeOf(AnimationState s) => s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
 
         // Advances playing states by the game time passed since the last look; finished "once" clips stop and queued ones start.

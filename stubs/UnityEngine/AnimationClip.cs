@@ -8,6 +8,5 @@ namespace UnityEngine
         public AnimationClip() { }
         internal AnimationClip(string name, float length) { this.name = name; m_Length = length; }
         public float length => m_Length;
-        public float frameRate => 30f;
     }
 }

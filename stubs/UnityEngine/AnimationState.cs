@@ -11,9 +11,7 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public bool enabled { get; set; }
-        public float weight { get; set; }
         public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
-        public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
     }
 }

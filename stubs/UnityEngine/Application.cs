@@ -7,7 +7,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string loadedLevelName { get; internal set; } = "";
-        public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static NetworkReachability internetReachability => EngineHost.InternetReachability;
 

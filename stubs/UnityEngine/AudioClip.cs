@@ -4,7 +4,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         [SerializeField] float m_Length;
-        internal AudioClip(string name, float length) { this.name = name; m_Length = length; }
         public AudioClip() { }
         public float length => m_Length;
     }

@@ -1,9 +1,5 @@
-// Stand-in for Unity's AudioListener: the scene's ears; global volume and pause kept as set.
+// Stand-in for Unity's AudioListener: the scene's ears.
 namespace UnityEngine
 {
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
+    public class AudioListener : Behaviour { }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public void SetMinMax(Vector3 mn, Vector3 mx) { m_extents = (mx - mn) * 0.5f; m_center = mn + m_extents; }
         public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 
         public bool Contains(Vector3 p)
         {
@@ -28,7 +27,6 @@ namespace UnityEngine
             Vector3 a = min, b = max, c = o.min, d = o.max;
             return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
         }
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
         // Slab test; distance is along the ray to the entry point (0 when the origin is inside).
         public bool IntersectRay(Ray ray, out float distance)
         {
@@ -48,8 +46,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool operator ==(Bounds a, Bounds b) => a.m_center == b.m_center && a.m_extents == b.m_extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
         public bool Equals(Bounds o) => m_center.Equals(o.m_center) && m_extents.Equals(o.m_extents);
         public override bool Equals(object o) => o is Bounds b && Equals(b);
         public override int GetHashCode() => HashCode.Combine(m_center, m_extents);

@@ -8,8 +8,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic;
-        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-        public int cullingMask = -1;
+        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
         // First enabled camera tagged MainCamera among active objects; failing that, the first enabled camera (the scenes here are hand-built).

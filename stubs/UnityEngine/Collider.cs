@@ -10,7 +10,6 @@ namespace UnityEngine
         public bool isTrigger;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         // A plain collider is the unit box of its object.
         public virtual Bounds bounds => WorldBox(transform, Vector3.zero, Vector3.one);
@@ -31,7 +30,7 @@ namespace UnityEngine
         {
             hit = default;
             if (!Live || !HitDistance(ray, out float d) || d > maxDistance) return false;
-            hit = new RaycastHit(this, ray.GetPoint(d), d);
+            hit = new RaycastHit(this, d);
             return true;
         }
 

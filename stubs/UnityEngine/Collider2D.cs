@@ -3,11 +3,8 @@ namespace UnityEngine
 {
     public class Collider2D : Component
     {
-        [SerializeField] bool m_Enabled = true;
-        public bool isTrigger;
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public virtual Bounds bounds => Collider.WorldBox(transform, Vector3.zero, Vector3.one);
-        internal bool Live => this && m_Enabled && gameObject.activeInHierarchy;
+        internal bool Live => this && gameObject.activeInHierarchy;
         public bool OverlapPoint(Vector2 p) { Bounds b = bounds; return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y; }
     }
 }

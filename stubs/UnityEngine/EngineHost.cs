@@ -228,7 +228,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.go?.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, methodName = methodName, routine = routine };
+            var co = new Coroutine { owner = owner, methodName = methodName };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);

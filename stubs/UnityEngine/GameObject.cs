@@ -13,10 +13,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, EngineHost.creatingTemplates) { }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asTemplate)
         {
             this.name = name;
@@ -33,8 +29,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && (tf.parent == null || tf.parent.go.activeInHierarchy);
-        [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -53,33 +47,22 @@ namespace UnityEngine
             }
             if (type == typeof(Transform)) return transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
+                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null && !r.m_Type0.IsAbstract) AddComponent(r.m_Type0);
             var c = Component.Create(type, this);
             if (!template && activeInHierarchy) EngineHost.Activate(c);
             return c;
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(string className) => AddComponent(EngineHost.FindType(className));
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => Alive(c) && type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => Alive(c) && c.GetType().Name == type);
         public Component[] GetComponents(Type type) => components.Where(c => Alive(c) && type.IsInstanceOfType(c)).ToArray();
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
 
         public Component GetComponentInChildren(Type type) => InChildren(type, false).FirstOrDefault();
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren(type, includeInactive).ToArray();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = tf; t != null; t = t.parent)
-                if (t.go.activeInHierarchy && t.go.GetComponent(type) is Component c) return c;
-            return null;
-        }
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
 
         internal IEnumerable<Component> InChildren(Type type, bool includeInactive)
         {
@@ -90,33 +73,10 @@ namespace UnityEngine
                 foreach (var c in child.go.InChildren(type, includeInactive)) yield return c;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!EngineHost.SendToObject(this, methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-        bool Broadcast(string methodName, object parameter)
-        {
-            bool any = EngineHost.SendToObject(this, methodName, parameter);
-            foreach (var child in tf.children.ToArray()) any |= child.go.Broadcast(methodName, parameter);
-            return any;
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (var t = tf; t != null; t = t.parent) any |= EngineHost.SendToObject(t.go, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -148,6 +108,5 @@ namespace UnityEngine
         public AudioSource audio => GetComponent<AudioSource>();
         public Collider collider => GetComponent<Collider>();
         public Light light => GetComponent<Light>();
-        public Camera camera => GetComponent<Camera>();
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && down[button];
         public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && up[button];
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-        public static int touchCount => 0;
 
         internal static void EndFrame()
         {

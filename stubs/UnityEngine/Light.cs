@@ -1,9 +1,5 @@
-// Stand-in for Unity's Light: lights nothing; keeps its settings.
+// Stand-in for Unity's Light: lights nothing.
 namespace UnityEngine
 {
-    public class Light : Behaviour
-    {
-        public float intensity = 1f;
-        public Color color = Color.white;
-    }
+    public class Light : Behaviour { }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public Shader shader => m_Shader ??= Shader.Find(m_ShaderName);
 
         public Color color { get => m_Color; set => m_Color = value; }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
         public void SetTexture(string n, Texture t) => textures[n] = t;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour: scripts, with coroutines and Invoke.
+// Stand-in for Unity's MonoBehaviour: scripts, with coroutines and InvokeRepeating.
 using System.Collections;
 
 namespace UnityEngine
@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => EngineHost.StopCoroutines(this, c => c.methodName == methodName);
 
-        public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, at = Time.time + time, rate = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
     }

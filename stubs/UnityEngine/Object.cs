@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         static int nextId;
         readonly int instanceId = --nextId;
-        internal bool destroyed, destroyPending;
+        internal bool destroyed;
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value; }
@@ -35,7 +35,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (!Alive(obj)) return;
-            if (t <= 0f) { obj.destroyPending = true; EngineHost.pendingDestroys.Add(obj); }
+            if (t <= 0f) EngineHost.pendingDestroys.Add(obj);
             else EngineHost.delayedDestroys.Add((obj, Time.time + t));
         }
         public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);

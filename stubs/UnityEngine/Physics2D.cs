@@ -1,4 +1,4 @@
-// Stand-in for Unity's Physics2D: 2D rays against active, enabled 2D colliders' rectangles (a zero direction tests the origin point).
+// Stand-in for Unity's Physics2D: 2D rays against active 2D colliders' rectangles (a zero direction tests the origin point).
 using System;
 
 namespace UnityEngine
@@ -18,7 +18,7 @@ namespace UnityEngine
                 float d;
                 if (c.OverlapPoint(origin)) d = 0f;
                 else if (dir == Vector2.zero || !Enter(c.bounds, origin, dir, out d) || d > distance) continue;
-                if (d < bestD) { bestD = d; best = new RaycastHit2D(c, origin + dir * d, d, float.IsInfinity(distance) || distance == 0f ? 0f : d / distance); }
+                if (d < bestD) { bestD = d; best = new RaycastHit2D(c); }
             }
             return best;
         }

@@ -7,11 +7,6 @@ namespace UnityEngine
     {
         Vector3 m_normal; float m_distance;
         public Plane(Vector3 inNormal, Vector3 inPoint) { m_normal = inNormal.normalized; m_distance = -Vector3.Dot(m_normal, inPoint); }
-        public Plane(Vector3 inNormal, float d) { m_normal = inNormal.normalized; m_distance = d; }
-        public Plane(Vector3 a, Vector3 b, Vector3 c) { m_normal = Vector3.Cross(b - a, c - a).normalized; m_distance = -Vector3.Dot(m_normal, a); }
-
-        public Vector3 normal { get => m_normal; set => m_normal = value; }
-        public float distance { get => m_distance; set => m_distance = value; }
 
         public bool Raycast(Ray ray, out float enter)
         {

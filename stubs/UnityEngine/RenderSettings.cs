@@ -4,7 +4,5 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static Color fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static bool fog;
-        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
         [System.NonSerialized] bool instanced;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 
         public Material sharedMaterial
         {
@@ -39,8 +38,5 @@ namespace UnityEngine
                     m_Materials[i] = new Material(m_Materials[i]) { name = n + " (Instance)" };
                 }
         }
-
-        // A unit box around the object, scaled by its transform (no mesh is known).
-        public Bounds bounds => Collider.WorldBox(transform, Vector3.zero, Vector3.one);
     }
 }

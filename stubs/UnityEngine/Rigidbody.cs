@@ -1,8 +1,5 @@
-// Stand-in for Unity's Rigidbody: nothing is simulated; settings kept as set.
+// Stand-in for Unity's Rigidbody: nothing is simulated.
 namespace UnityEngine
 {
-    public class Rigidbody : Component
-    {
-        public bool isKinematic, useGravity = true;
-    }
+    public class Rigidbody : Component { }
 }

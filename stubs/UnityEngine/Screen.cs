@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public static int width { get; internal set; } = 1024;
         public static int height { get; internal set; } = 768;
-        public static bool fullScreen { get; set; }
-        public static float dpi => 160f;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 }

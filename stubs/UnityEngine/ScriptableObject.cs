@@ -14,7 +14,6 @@ namespace UnityEngine
             EngineHost.Call(so, "OnEnable");
             return so;
         }
-        public static ScriptableObject CreateInstance(string className) => CreateInstance(EngineHost.FindType(className));
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         byte[] data = new byte[0];
         public TextAsset() { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(string name, byte[] bytes) { this.name = name; data = bytes; }
         public string text
         {

@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public string text = "";
         public float characterSize = 1f;
-        public Color color = Color.white;
     }
 }

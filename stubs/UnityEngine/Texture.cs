@@ -1,9 +1,5 @@
-// Stand-in for Unity's Texture: the base of image assets (size only).
+// Stand-in for Unity's Texture: the base of image assets.
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public virtual int width => 0;
-        public virtual int height => 0;
-    }
+    public class Texture : Object { }
 }

@@ -19,8 +19,8 @@ namespace UnityEngine
             for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color(0.804f, 0.804f, 0.804f, 0.804f);
         }
 
-        public override int width => w;
-        public override int height => h;
+        public int width => w;
+        public int height => h;
 
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors)

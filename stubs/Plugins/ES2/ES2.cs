@@ -33,14 +33,6 @@ public static class ES2
         return tag == null || (ReadFile(file)?.ContainsKey(tag) ?? false);
     }
 
-    public static void Delete(string path)
-    {
-        Split(path, out string file, out string tag);
-        if (tag == null) { if (File.Exists(file)) File.Delete(file); return; }
-        JsonObject obj = ReadFile(file);
-        if (obj != null && obj.Remove(tag)) File.WriteAllText(file, obj.ToJsonString(Readable));
-    }
-
     public static Texture2D LoadImage(string path)
     {
         Split(path, out string file, out _);

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK's Facebook.HttpMethod.
 namespace Facebook
 {
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
 }

@@ -16,10 +16,6 @@ public class EventDelegate
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
-    public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
-
-    public MonoBehaviour target { get => mTarget; set { mTarget = value; mCallback = null; } }
-    public string methodName { get => mMethodName; set { mMethodName = value; mCallback = null; } }
 
     public bool Execute()
     {
@@ -66,13 +62,6 @@ public class EventDelegate
         list.Clear();
         list.Add(del);
         return del;
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(del);
     }
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) => Add(list, callback, false);

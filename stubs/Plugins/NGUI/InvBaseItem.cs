@@ -9,7 +9,6 @@ public class InvBaseItem
 
     public int id16;
     public string name;
-    public string description;
     public Slot slot = Slot.None;
     public int minItemLevel = 1;
     public int maxItemLevel = 50;

@@ -12,10 +12,8 @@ public class InvGameItem
     public Quality quality = Quality.Sturdy;
     public int itemLevel = 1;
 
-    public InvGameItem(int id) { mBaseItemID = id; }
     public InvGameItem(int id, InvBaseItem bi) { mBaseItemID = id; mBaseItem = bi; }
 
-    public int baseItemID => mBaseItemID;
     public InvBaseItem baseItem => mBaseItem ??= InvDatabase.FindByID(mBaseItemID);
     public string name => baseItem == null ? null : quality + " " + baseItem.name;
 }

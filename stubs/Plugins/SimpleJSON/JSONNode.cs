@@ -39,7 +39,6 @@ namespace SimpleJSON
 
         internal static string Quote(string s) => JsonSerializer.Serialize(s);
 
-        public static implicit operator JSONNode(string s) => new JSONData(s);
         public static implicit operator string(JSONNode d) => d == null ? null : d.Value;
         public static bool operator ==(JSONNode a, object b)
         {

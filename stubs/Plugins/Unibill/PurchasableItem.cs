@@ -6,7 +6,6 @@ public class PurchasableItem
     public string Id { get; private set; }
     public PurchaseType PurchaseType { get; private set; }
     public string name;
-    public string description;
     public string localizedTitle;
     public string localizedDescription;
     public string localizedPriceString;

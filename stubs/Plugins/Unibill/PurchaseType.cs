@@ -1,2 +1,2 @@
 // Stand-in for Unibill's PurchaseType.
-public enum PurchaseType { Consumable, NonConsumable, Subscription }
+public enum PurchaseType { NonConsumable }

@@ -1,2 +1,2 @@
 // Stand-in for Unibill's UnibillState: how initialisation ended.
-public enum UnibillState { SUCCESS, SUCCESS_WITH_ERRORS, CRITICAL_ERROR }
+public enum UnibillState { SUCCESS, CRITICAL_ERROR }

@@ -31,28 +31,22 @@ public static class Unibiller
     public static void InitialiseDatabaseOnly() => LoadDatabase();
 
     // Catalogue: Resources "Unibill/resources/unibillInventory.json" (file unibillInventory.json.txt), as
-    // {"purchasableItems": [{"id", "purchaseType", "name", "localizedTitle", "localizedDescription", "localizedPriceString"}]}.
+    // {"purchasableItems": [{"id", "purchaseType", "localizedTitle", "localizedDescription", "localizedPriceString"}]}.
     static void LoadDatabase()
     {
         items = new List<PurchasableItem>();
         var asset = Resources.Load("Unibill/resources/unibillInventory.json") as TextAsset;
         if (asset == null || string.IsNullOrWhiteSpace(asset.text)) return;
-        JsonNode root = JsonNode.Parse(asset.text);
-        JsonArray list = root as JsonArray ?? root?["purchasableItems"] as JsonArray;
-        if (list == null) return;
-        foreach (JsonNode n in list)
+        foreach (JsonNode n in JsonNode.Parse(asset.text)["purchasableItems"].AsArray())
         {
-            if (n == null) continue;
-            string Str(string key) => n[key] is JsonValue v ? v.ToString() : null;
+            string Str(string key) => n[key].GetValue<string>();
             Enum.TryParse(Str("purchaseType"), true, out PurchaseType type);
-            string name = Str("name") ?? Str("id");
             items.Add(new PurchasableItem(Str("id"), type)
             {
-                name = name,
-                description = Str("description") ?? "",
-                localizedTitle = Str("localizedTitle") ?? name,
-                localizedDescription = Str("localizedDescription") ?? Str("description") ?? "",
-                localizedPriceString = Str("localizedPriceString") ?? ""
+                name = Str("id"),
+                localizedTitle = Str("localizedTitle"),
+                localizedDescription = Str("localizedDescription"),
+                localizedPriceString = Str("localizedPriceString")
             });
         }
     }
