@@ -41,6 +41,7 @@ public class FrameworkTests : GameTest
         EngineHost.RunSeconds(4);
         while (Framework.MenuManager.ActiveMenu == "TutorialStoryMenu")
             Click("TutorialStoryMenu/NextButton");
+        if (Framework.MenuManager.ActiveMenu == "AdvertMenu") Back();   // later launches online open the advert first
         Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
     }
 
@@ -336,6 +337,18 @@ public class FrameworkTests : GameTest
     {
         using var server = new ReportServer();
         Environment.SetEnvironmentVariable("GAME_CROSS_PROMO_URL", WritePromoFiles());
+        StartWithRateApp(server.Url);
+        Click("RateAppMenu/StarRateWindow/YesButton");
+        Back();   // back on the gate ends its wait as its close button does, and the dialog closes
+        EngineHost.RunFrames(3);
+        Assert.Null(GameObject.Find(Gate));
+        Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
+        Assert.False(Global.HasRated);
+        EngineHost.Quit();
+
+        EngineHost.Reset();
+        GameManager.userHasSeenRateAppDialogInThisExecution = false;
+        GameManager.rateAppShowCount = 0;
         StartWithRateApp(server.Url);
         Click("RateAppMenu/StarRateWindow/YesButton");
         HoldGate(3.1f);

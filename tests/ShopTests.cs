@@ -100,6 +100,22 @@ public class ShopTests : GameTest
         Assert.False(OnDisk(2).IsCreated);
         Assert.Equal("ShopMenu", Framework.MenuManager.ActiveMenu);
         Assert.Equal("New", Text(Slots + "2/SlotButton/Label"));
+
+        // A creation cancelled while a second bunny is active leaves no profile to reload on a later back.
+        Click(Slots + "2/SlotButton");
+        NextToName("Hoppy");
+        Click(Gui + "BunnyCreateNameMenu/SaveButton");
+        Saves.GlobalData.PurchasedIAPItemIds.Add("bunnyslot3");
+        Framework.MenuManager.ActivateMenu("MainMenu", false);
+        OpenShop("YourBunny");
+        Click(Slots + "3/SlotButton");
+        Click(Gui + "BunnyCreateGenderMenu/BackButton");
+        Assert.Equal("Hoppy", Saves.CurrentProfile.BunnyName);
+        Click(Slots + "1/BoxBg");
+        Framework.MenuManager.ActivateMenu("MainMenu", false);
+        Click(Gui + "MainMenu/YourBunnyButton");
+        Click(Gui + "BunnyCreateGenderMenu/BackButton");
+        Assert.Equal(1, Saves.CurrentProfile.PlayerId);
     }
 
     [Fact]

@@ -67,6 +67,7 @@ public class BunnyCreateGenderMenu : IMenu
             // Reloading the last used profile discards unsaved edits made during creation.
             int _lastUsedProfile;
             Framework.RuntimeDataStorage.Retrieve( "LastUsedProfile", out _lastUsedProfile );
+            Framework.RuntimeDataStorage.Remove( "LastUsedProfile" );
             Framework.SaveDataManager.LoadProfile( _lastUsedProfile );
         }
 

@@ -902,8 +902,8 @@ public partial class MenuManager : IMenuManager
         this.ShowDialog(dialog);
 
         // If other dialogs are queued ahead, the gate waits in the queue and this loop ends at
-        // once, since currentDialog is not the gate.
-        while (currentDialog == dialog.gameObject)
+        // once, since currentDialog is not the gate; a closed gate leaves currentDialog empty.
+        while (currentDialog != null && currentDialog == dialog.gameObject)
         {
             if (pausedWhileUnlockingParents)
             {
