@@ -27,6 +27,7 @@ public class MoneyGameTests : GameTest
     static int Price(Transform layout, int i) => Number(layout.Find("ItemDisplay" + i + "/priceLabel").GetComponent<UILabel>().text);
     static int Money(Transform layout) => layout.Find("QuestionDisplay").GetComponentsInChildren<UISprite>().Where(s => s.enabled).Sum(s => Number(s.spriteName));
     static UIButton CheckButton(Transform layout) => layout.Find("Button/Sprite").GetComponent<UIButton>();
+    static Color AnswerColor(Transform layout) => layout.Find("AnswerDisplay/Label").GetComponent<UILabel>().color;
 
     // The right value for each row, worked out from what the screen shows.
     static int[] Answers(Transform layout)
@@ -49,22 +50,26 @@ public class MoneyGameTests : GameTest
         Assert.True(UICamera.Drag(card.gameObject, layout.Find(row + "/DropArea").gameObject));
     }
 
-    // One round answered through the cards: the check button enables only when every row holds a card.
+    // One round answered through the cards: the check button enables only when every row holds a card; a card
+    // dropped on the other row is refused and leaves that row's card in place. The answer turns green or red.
     static string PlayRound(bool right)
     {
         Transform layout = Layout();
         int[] answers = Answers(layout);
         if (!right) answers[0] = Cards(layout, "DraggableFieldsTop").Select(c => c.Value).First(v => v != answers[0]);
         Assert.False(CheckButton(layout).isEnabled);
+        Assert.True(AnswerColor(layout) == Color.black);
         Drop(layout, "DraggableFieldsTop", answers[0]);
         if (answers.Length > 1)
         {
             Assert.False(CheckButton(layout).isEnabled);
+            Assert.True(UICamera.Drag(Cards(layout, "DraggableFieldsBottom")[0].gameObject, layout.Find("DraggableFieldsTop/DropArea").gameObject));
             Drop(layout, "DraggableFieldsBottom", answers[1]);
         }
         Assert.True(CheckButton(layout).isEnabled);
         UICamera.Click(CheckButton(layout).gameObject);
         Assert.NotNull(Find(right ? "MoneyGameMenu/CorrectFeedback" : "MoneyGameMenu/WrongFeedback"));
+        Assert.True(AnswerColor(layout) == (right ? Color.green : Color.red));
         EngineHost.RunSeconds(3.1f);
         return layout.name;
     }

@@ -134,7 +134,6 @@ public class Clock : MonoBehaviour {
         minuteHandTween.PlayForward();
         hourHandTween.PlayForward();
 
-        // This name differs from ModeHandsToTweenFinished below.
         minuteHandTween.callWhenFinished = "MoveHandsToTweenFinished";
     }
 
@@ -156,7 +155,7 @@ public class Clock : MonoBehaviour {
         SetTimeFromHandRotations();
     }
 
-    public void ModeHandsToTweenFinished()
+    public void MoveHandsToTweenFinished()
     {
         
     }

@@ -40,9 +40,10 @@ public abstract class DraggableObjectDropArea : MonoBehaviour {
 
 	#region public methods	
 	public bool TryToSnap(DraggableObject p_DraggableObject) {
-		// With replacement on, a full area evicts its oldest piece first, so the new one always
-		// gets the single slot; the evicted piece snaps back.
-		if (m_NewObjectReplacesOld && m_ContainedObjects.Count == m_MaxObjects) {
+		// With replacement on, a full area evicts its oldest piece first for a piece it allows, so
+		// the new one gets the single slot; the evicted piece snaps back.
+		if (m_NewObjectReplacesOld && m_ContainedObjects.Count == m_MaxObjects &&
+			(m_AllowedObjects.Count == 0 || m_AllowedObjects.Contains(p_DraggableObject))) {
 			this.UnSnap(m_ContainedObjects[0]);
 		}
 		

@@ -22,12 +22,10 @@ public class MoneyDropArea : DraggableObjectDropArea
 		UpdateValueLabel();
 	}
 
-	/// <summary>
-	/// This does not refresh the label, so the old total stays shown until the next drop.
-	/// </summary>
 	public void Reset()
 	{
 		m_TotalMoney = 0;
+		UpdateValueLabel();
 	}
 
 	private void UpdateValueLabel()

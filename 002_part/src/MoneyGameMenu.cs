@@ -219,6 +219,16 @@ public class MoneyGameMenu : IMenu
 			m_QuestionDisplayLabel = null;
 		}
 
+		GameObject l_AnswerDisplay = m_ActiveGameGUIRoot.FindChildRecursive("AnswerDisplay");
+		if(l_AnswerDisplay != null)
+		{
+			m_AnswerDisplayLabel = l_AnswerDisplay.GetComponentInChildren<UILabel>();
+		}
+		else
+		{
+			m_AnswerDisplayLabel = null;
+		}
+
 		// The lower-grades variant is always hidden here. Only the direct child is searched, not
 		// the whole hierarchy.
 		Transform l_ItemDisplay1LowerGrades = m_ActiveGameGUIRoot.transform.FindChild("ItemDisplay1_LowerGrades");
