@@ -69,6 +69,7 @@ public class FrameworkTests : GameTest
     {
         StartAtMainMenu();
         Assert.True(MenuMusicPlaying());
+        Framework.SoundManager.Play("MenuMusic");   // a second source loops it too: muting stops both
         Click("MainMenu/OptionsButton");
         Click("OptionsMenu/MusicButton");
         Assert.True(Global.HasMutedMusic);
@@ -115,6 +116,14 @@ public class FrameworkTests : GameTest
         Back();
         Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
         Assert.Empty(Errors);
+
+        // A gated menu asked for while a dialog is open waits for its gate, queued behind that dialog.
+        Framework.MenuManager.ShowDialog(Framework.MenuManager.CreateDialog(DialogType.NotEnoughCurrency));
+        Framework.MenuManager.ActivateMenuWithParentalGate("ParentsMenu");
+        EngineHost.RunFrames(2);
+        Back();
+        HoldGate(3.1f);
+        Assert.Equal("ParentsMenu", Framework.MenuManager.ActiveMenu);
     }
 
     [Fact]
@@ -160,6 +169,9 @@ public class FrameworkTests : GameTest
         Assert.Equal("Made by\nThe game team\n\nMusic\nThe studio band\n\nThanks to all the children who played", Label("CreditsMenu/ScrollView/CreditsLabel"));
         Back();
         Assert.Equal("OptionsMenu", Framework.MenuManager.ActiveMenu);
+        Back();
+        Framework.MenuManager.ActivateLastMenu(false);   // nothing left to go back to: the main menu stays
+        Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
     }
 
     [Fact]

@@ -128,6 +128,15 @@ public class SaveDataTests : GameTest
         EngineHost.Pause(true);
         NewRun();
         Assert.Equal("Ann", Saves.CurrentProfile.BunnyName);
+
+        // Still locked: neither the bunny slots nor a pause write the changes, and the app is closed in the background.
+        Saves.GlobalData.NumberOfProfiles = 1;
+        Saves.LockProfileSaving();
+        Saves.CurrentProfile.BunnyName = "Unsaved";
+        Assert.Equal("Ann", Saves.LoadAllProfiles()[0].BunnyName);
+        EngineHost.Pause(true);
+        NewRun();
+        Assert.Equal("Ann", Saves.CurrentProfile.BunnyName);
     }
 
     [Fact]

@@ -61,6 +61,7 @@ public class ShopTests : GameTest
         OpenShop("YourBunny");
         Click(Slots + "2/SlotButton");
         Assert.Equal("BunnyCreateGenderMenu", Framework.MenuManager.ActiveMenu);
+        Assert.NotNull(GameObject.Find("2D GUI/NonInteractive/MenuTransitionScreen"));   // the menus change behind a fade
 
         Click(Gui + "BunnyCreateGenderMenu/GirlButton");
         Click(Gui + "BunnyCreateGenderMenu/NextButton");

@@ -36,9 +36,8 @@ public class CreditsMenu : IMenu
 
         if (textAsset != null)
         {
-            // Splitting on Environment.NewLine means a file whose line endings differ from the
-            // platform's will not split into lines.
-            string[] lines = textAsset.text.Split(new string[] { System.Environment.NewLine },
+            // Lines end in "\r\n" or "\n", whatever the platform.
+            string[] lines = textAsset.text.Split(new string[] { "\r\n", "\n" },
                                                   System.StringSplitOptions.RemoveEmptyEntries);
             string creditText = string.Empty;
 

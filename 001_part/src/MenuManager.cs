@@ -274,7 +274,7 @@ public partial class MenuManager : IMenuManager
         if(p_activateFadeInOut)
         {
             //if there is a different menu visible which is set to hide the 3D bunny but this menu wants to show it we may need to do a fade here
-            FadeInMenuTransition();
+            this.StartCoroutine(FadeInMenuTransition());
         }
 
         GameObject obj = this.FindMenuGameObject(p_menuName);
@@ -344,9 +344,9 @@ public partial class MenuManager : IMenuManager
             this.menuStack.Push(FindMenuGameObject("InGameMenu", true) != null ? "InGameMenu" : "MainMenu");
         }
 
-        // Entries equal to the current menu are skipped, so going back never re-activates the same
-        // screen.
-        while (PeekLastActiveMenu == Framework.MenuManager.ActiveMenu)
+        // Entries equal to the current menu are skipped, so going back re-activates the same screen
+        // only when the last entry left is that screen.
+        while (this.menuStack.Count > 1 && PeekLastActiveMenu == Framework.MenuManager.ActiveMenu)
         {
             this.menuStack.Pop();
         }
@@ -365,7 +365,7 @@ public partial class MenuManager : IMenuManager
         if(p_activateFadeInOut)
         {
             //if there is a different menu visible which is set to hide the 3D bunny but this menu wants to show it we may need to do a fade here
-            FadeInMenuTransition();
+            this.StartCoroutine(FadeInMenuTransition());
         }
 
         GameObject obj = this.FindMenuGameObject(nextMenu);
@@ -901,9 +901,9 @@ public partial class MenuManager : IMenuManager
 
         this.ShowDialog(dialog);
 
-        // If other dialogs are queued ahead, the gate waits in the queue and this loop ends at
-        // once, since currentDialog is not the gate; a closed gate leaves currentDialog empty.
-        while (currentDialog != null && currentDialog == dialog.gameObject)
+        // If other dialogs are queued ahead, the gate waits in the queue and so does this loop; a
+        // closed gate leaves currentDialog empty.
+        while ((currentDialog != null && currentDialog == dialog.gameObject) || dialogQueue.Contains(dialog.gameObject))
         {
             if (pausedWhileUnlockingParents)
             {

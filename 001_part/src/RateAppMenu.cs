@@ -180,7 +180,7 @@ public class RateAppMenu: IMenu
 	private IEnumerator callHome()
 	{
 		// Builds a query string like "?game=X&build=Y&platform=Z&stars=1&"; spaces become %20 at
-		// the end, newlines in comments too.
+		// the end, newlines in comments too, and comments are escaped.
 		string getParams = "?";
 		getParams = getParams + "game=" + Framework.GameManager.GetReleaseID() + "&";
 		getParams = getParams + "build=" + GA.SettingsGA.Build + "&";
@@ -192,11 +192,11 @@ public class RateAppMenu: IMenu
 		}
 		if (loglevel[0] == 1 && comment != string.Empty)
 		{
-			getParams = getParams + "comment=" + comment.Replace("\n", "%20") + "&";
+			getParams = getParams + "comment=" + System.Uri.EscapeDataString(comment.Replace("\n", " ")) + "&";
 		}
 		if (loglevel[0] == 1 && commentUnfinished != string.Empty)
 		{
-			getParams = getParams + "commentunfinished=" + commentUnfinished.Replace("\n", "%20") + "&";
+			getParams = getParams + "commentunfinished=" + System.Uri.EscapeDataString(commentUnfinished.Replace("\n", " ")) + "&";
 		}
 		if (loglevel[0] == 1 && commentCancel)
 		{

@@ -139,10 +139,13 @@ public class SaveDataManager : MonoBehaviour, ISaveDataManager
     public void SaveAll()
     {
         // Each object is saved under the prefix it was registered with; registering again with the
-        // same prefix replaces the object.
+        // same prefix replaces the object. The current profile is skipped while its saving is locked.
         foreach (var entry in registeredObjects)
         {
-            Save(entry.Value.Object, entry.Key);
+            if (!profileSavingLocked || entry.Value.Object != currentProfile)
+            {
+                Save(entry.Value.Object, entry.Key);
+            }
         }
     }
 
@@ -230,8 +233,9 @@ public class SaveDataManager : MonoBehaviour, ISaveDataManager
 		
         // Save all profile data. This prevents loss of data in the case that the app is killed or the device is powered off,
         // since OnApplicationPause will not be called. It's safer to save every time we load a profile menu and when a new
-        // profile is created than it would be to save on every exit from a non-playing state.
-        if (currentProfile != null)
+        // profile is created than it would be to save on every exit from a non-playing state. Not while
+        // profile saving is locked.
+        if (currentProfile != null && !profileSavingLocked)
         {            
             Save(currentProfile, currentProfile.GetSaveDataKeyPrefix());
         }

@@ -225,8 +225,7 @@ public class SoundManager : MonoBehaviour, ISoundManager {
 	/// </summary>
 	/// <param name="p_clipName">P_clip name.</param>
 	public void Stop(string p_clipName) {
-		// Stops only the first busy source whose clip name matches, so other sources playing the
-		// same clip keep playing.
+		// Stops every source whose clip name matches.
 		string[] aliases = GetAliases(p_clipName);
 		if (aliases == null)
 			return;
@@ -238,7 +237,7 @@ public class SoundManager : MonoBehaviour, ISoundManager {
 				foreach (var alias in aliases) {
 					if (audioSource.clip.name == alias) {
 						audioSource.Stop();
-						return;
+						break;
 					}
 				}
 			}
