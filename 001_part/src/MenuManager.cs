@@ -500,11 +500,11 @@ public partial class MenuManager : IMenuManager
             NGUITools.SetActive(this.menuTransitionScreen, true);
 
             //kick off the tweener to fade in the transition screen
-            TweenAlpha.Begin(this.menuTransitionScreen, menuFadeTime, 1.0f);
+            TweenAlpha tween = TweenAlpha.Begin(this.menuTransitionScreen, menuFadeTime, 1.0f);
 
             // Waits until the sprite alpha reaches 1, i.e. about menuFadeTime (0.25 s) after the
-            // tween starts.
-            while (this.menuTransitionScreen.GetComponent<UISprite>().alpha < 1)
+            // tween starts, or until a fade-out takes the tween over.
+            while (tween.to == 1.0f && this.menuTransitionScreen.GetComponent<UISprite>().alpha < 1)
             {
                 yield return null;
             }
