@@ -208,6 +208,18 @@ public class ShopTests : GameTest
         ((IAPManager)Framework.IAPManager).RestoreAllPurchasedItems(true);
         Assert.Empty(Saves.GlobalData.PurchasedIAPItemIds);
         Assert.Equal("Buy", Text(Gui + "ShopMenu/ThemesWindow/ScrollView/Grid/01MapPack/BuyButton/Label"));
+
+        // An item the catalogue lacks closes the purchasing screen, on a first purchase (after its restore) as on a later one.
+        foreach (bool first in new[] { true, false })
+        {
+            Saves.GlobalData.IsRestoreIAPCalled = !first;
+            ((IAPManager)Framework.IAPManager).Purchase(ThemeIAPItems.jungle);
+            UICamera.Press(Find(Gui + "ParentalGateDialog(Clone)/HoldButton"));
+            EngineHost.RunSeconds(3.2f);
+            UICamera.Release();
+            EngineHost.RunFrames(2);
+            Assert.Null(GameObject.Find("2D GUI/NonInteractive/PurchasingScreen"));
+        }
     }
 
     [Fact]

@@ -202,6 +202,7 @@ public class IAPManager : MonoBehaviour, IIAPManager
                 else
                 {
                     Debug.LogError("Error: An item pending purchase (" + pendingItem.IAPId + ") is null");
+                    Framework.MenuManager.TogglePopup("PurchasingScreen", false);
                 }
 
                 HandlePurchaseErrors(lastError);
@@ -345,14 +346,12 @@ public class IAPManager : MonoBehaviour, IIAPManager
             else
             {
                 Debug.LogError("Error: An item pending purchase (" + p_ProductID.IAPId + ") is null"); 
+                Framework.MenuManager.TogglePopup("PurchasingScreen", false);
             }
             
-            // Resetting lastError to the current count means HandlePurchaseErrors below finds no
-            // new errors to report.
             if (lastError != Unibiller.Errors.Length)
             {
                 Debug.LogWarning("More unibiller errors since last check");
-                lastError = Unibiller.Errors.Length;
             }
 
             HandlePurchaseErrors(lastError);
