@@ -438,6 +438,14 @@ public class FrameworkTests : GameTest
         Assert.Equal("AdvertMenu", Framework.MenuManager.ActiveMenu);
         EngineHost.RunSeconds(1);
         Assert.NotNull(GameObject.Find(Gui + "AdvertMenu/ScrollView/IconGrid/shapes_icon"));
+
+        // A picture that fails to download says so and is cached neither here nor by the background fetch.
+        File.Delete(Path.Combine(DataPath, "promo", "clock_image.jpg"));
+        File.Delete(Path.Combine(DataPath, "TempCache", "clock_image"));
+        Click("AdvertMenu/ScrollView/IconGrid/clock_icon");
+        EngineHost.RunSeconds(1);
+        Assert.Equal("No internet connection.\nPlease try again later.", Label("AdvertMenu/LoadingLabel"));
+        Assert.False(ES2.Exists("TempCache/clock_image"));
         Assert.Empty(Errors);
     }
 

@@ -318,16 +318,24 @@ public class AdvertMenu : IMenu
 
         yield return _iconWww;
 
-        // An error is only logged; the texture check below decides whether anything is cached or
-        // shown.
+        // On an error nothing is cached, and the selected picture's loading text gives way to the
+        // failure text.
         if (!string.IsNullOrEmpty(_iconWww.error))
         {
             Debug.Log("AdvertMenu: There was error getting cross promo icon data from server: " + _iconWww.error);
+            if (imageTexture.gameObject.name == p_ID)
+            {
+                loadingLabel.text = Framework.Localizer.Localize("LABEL_NO_INTERNET").Replace("\\n", "\n");
+                GameManager.Instance.StartGettingCrossPromoImages();
+            }
+            yield break;
         }
 
-        if (_iconWww.texture)
+        // Named as LoadTexture names its copies, so it is destroyed once replaced or left.
+        Texture2D _texture = _iconWww.texture;
+        if (_texture)
         {
-            Texture2D _texture = _iconWww.texture;
+            _texture.name = "LOADED_" + p_ID;
 
             ES2.Save(_texture, "TempCache/" + p_ID);
             Debug.Log("AdvertMenu: got image: " + p_ID);
@@ -341,8 +349,8 @@ public class AdvertMenu : IMenu
                 imageObject.SetActive(true);
                 loadingLabel.gameObject.SetActive(false);
 
-                // Background fetching, paused before this download, resumes only after a shown
-                // image arrives.
+                // Background fetching, paused before this download, resumes once the shown image
+                // arrives or fails.
                 GameManager.Instance.StartGettingCrossPromoImages();
             }
         }
@@ -359,11 +367,13 @@ public class AdvertMenu : IMenu
         if (!string.IsNullOrEmpty(_iconWww.error))
         {
             Debug.Log("AdvertMenu: There was error getting cross promo icon data from server: " + _iconWww.error);
+            yield break;
         }
 
-        if (_iconWww.texture)
+        Texture2D _texture = _iconWww.texture;
+        if (_texture)
         {
-            Texture2D _texture = _iconWww.texture;
+            _texture.name = "LOADED_" + p_ID;
 
             ES2.Save(_texture, "TempCache/" + p_ID);
 			

@@ -195,9 +195,9 @@ public class GameManager : MonoBehaviour, IGameManager {
 
 						if(!string.IsNullOrEmpty(_iconWww.error))
 							Debug.Log("GameManager: There was error getting cross promo image from server: " + _iconWww.error);
-						// Stored only when a texture came back. A failed image is not cached, so
-						// it is tried again on a later run.
-						if(_iconWww.texture)
+						// Stored only when the download succeeded. A failed image is not cached,
+						// so it is tried again on a later run.
+						if(string.IsNullOrEmpty(_iconWww.error) && _iconWww.texture)
 						{
 							Debug.Log("GameManager: Got cross promo image: " + _imageID);
 							ES2.Save(_iconWww.texture, "TempCache/" + _imageID);
