@@ -338,6 +338,8 @@ public class EndScreenMenu : IMenu
 	public void TweenBadgeToWonderBookFinished()
     {
         Framework.SoundManager.Play("Book");
+		// The finished tween is on the badge, which has now flown into the book.
+		Destroy(UITweener.current.gameObject);
 		
 		// Plays the book particles only when stopped, so consecutive badges do not restart a
 		// running effect.
@@ -428,8 +430,6 @@ public class EndScreenMenu : IMenu
 				// Next badge starts 1 s before the current one ends, e.g. durations 1 + 2 + 1 give
 				// a 3 s wait, so consecutive badges overlap slightly.
 				timeToWaitBetweenBadges = badgeToScreenTweenDuration + showBadgeOnScreenDuration + badgeToWonderBookTweenDuration - 1f;
-				// destroy the badge after the tween and animations have finished
-				Destroy(currentlyTweenedBadgeObject, badgeToScreenTweenDuration + showBadgeOnScreenDuration + badgeToWonderBookTweenDuration);
 				yield return new WaitForSeconds(timeToWaitBetweenBadges);
 			}
 		}

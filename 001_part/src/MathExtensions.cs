@@ -79,15 +79,10 @@ public static class MathExtensions
 		
 		//since we are using unitary vectors m = 1 * (p2 - p0) / 2
 		
-		Vector4 l_M1 = l_S * (p_P2 - p_P0);
-		Vector4 l_M2 = l_S * (p_P3 - p_P1);
-
         // q and -q are the same rotation; flipping each point onto the same hemisphere as the one
         // before keeps the blend from taking the long way round.
         if (p_Normalize)
         {
-            // The tangents above are taken before this flip, so they still use the unflipped
-            // values.
             if (Vector4.Dot(p_P0, p_P1) < 0.0f)
                 p_P1.Set(-p_P1.x, -p_P1.y, -p_P1.z, -p_P1.w);
 
@@ -97,6 +92,9 @@ public static class MathExtensions
             if (Vector4.Dot(p_P2, p_P3) < 0.0f)
                 p_P3.Set(-p_P3.x, -p_P3.y, -p_P3.z, -p_P3.w);
         }
+
+		Vector4 l_M1 = l_S * (p_P2 - p_P0);
+		Vector4 l_M2 = l_S * (p_P3 - p_P1);
 		
 		float l_A = 2.0f * l_T3 - 3.0f * l_T2 + 1;
 		float l_B = -2.0f * l_T3 + 3.0f * l_T2;
@@ -120,8 +118,8 @@ public static class MathExtensions
 		Vector4 p2 = ConvertVector4(p_Rotations[p_SegmentIndex+1]);
 		Vector4 p3 = ConvertVector4(p_Rotations[Mathf.Min(p_Rotations.Length-1, p_SegmentIndex+2)]);
 		
-		// The result is not normalised before becoming a Quaternion, so it may not be unit length.
-		Vector4 l_Rotation = GetSplineRotation(p_T, ref p0, ref p1, ref p2, ref p3, true);
+		// Normalised, so the result is a unit quaternion.
+		Vector4 l_Rotation = GetSplineRotation(p_T, ref p0, ref p1, ref p2, ref p3, true).normalized;
 		
 		return new Quaternion(l_Rotation.x, 
 		                      l_Rotation.y,

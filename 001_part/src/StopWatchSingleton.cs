@@ -87,6 +87,8 @@ public class StopWatchSingleton : MonoBehaviour
 		{
 			//calculate the time in sec that the timer has been running and add that
 			activeTimer.elapsedTime = TimePassed(activeTimer);
+			// No start while paused, so only elapsedTime counts until the timer continues.
+			activeTimer.timerStart = null;
 		}
 
 
@@ -141,7 +143,7 @@ public class StopWatchSingleton : MonoBehaviour
 			p_ActiveTimer.timerStop = DateTime.Now;
 			passed = p_ActiveTimer.timerStop - p_ActiveTimer.timerStart;
 			// The cast drops fractions on every run, so 2.9 s counts as 2.
-			sec = p_ActiveTimer.elapsedTime + (int)(passed.Value.TotalSeconds);
+			sec = p_ActiveTimer.elapsedTime + (int)(passed.GetValueOrDefault().TotalSeconds);
 
 		}
 		catch (NullReferenceException)
@@ -179,7 +181,7 @@ public class StopWatchSingleton : MonoBehaviour
 
 	public void DestroyStopWatch()
 	{
-		Destroy(instance);
+		Destroy(instance.gameObject);
 	}
 
 	public class ActiveTimer

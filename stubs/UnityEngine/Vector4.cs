@@ -11,6 +11,7 @@ namespace UnityEngine
 
         public void Set(float nx, float ny, float nz, float nw) { x = nx; y = ny; z = nz; w = nw; }
         public float sqrMagnitude => Dot(this, this);
+        public Vector4 normalized { get { float m = (float)Math.Sqrt(sqrMagnitude); return m > 1E-05f ? this * (1f / m) : new Vector4(0, 0, 0, 0); } }
 
         public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 

@@ -15,6 +15,7 @@ public abstract class UITweener : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     public string callWhenFinished;   // NGUI sends it to an eventReceiver, which the game never sets
 
+    public static UITweener current;   // the tween whose finish callbacks are running
     bool mStarted;
     float mStartTime, mDuration, mAmountPerDelta = 1000f, mFactor;
 
@@ -65,7 +66,10 @@ public abstract class UITweener : MonoBehaviour
     {
         List<EventDelegate> ran = onFinished;
         onFinished = new List<EventDelegate>();
+        UITweener before = current;
+        current = this;
         EventDelegate.Execute(ran);
+        current = before;
         foreach (EventDelegate d in ran)
             if (d != null && !d.oneShot) EventDelegate.Add(onFinished, d, false);
     }
