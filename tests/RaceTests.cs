@@ -38,18 +38,23 @@ public class RaceTests : GameTest
         Assert.True(done());
     }
 
-    // Waits for the runner to stand at the fence's wait point with the question up, then taps the fence.
-    static void Answer(int fence, bool right)
+    // Waits for the runner to stand at the fence's wait point with the question up, then taps the fence, if asked
+    // behind a nearer collider outside the tap's layers (as the ground or a runner).
+    static void Answer(int fence, bool right, bool behindACollider = false)
     {
         RunUntil(() => LevelStatus.Instance.IsQuestionShowing && Player.ShouldWaitForAction());
         EngineHost.RunSeconds(2);
-        Tap(FenceWith(fence, right));
+        GameObject target = FenceWith(fence, right);
+        if (behindACollider)
+            new GameObject("Ground").AddComponent<BoxCollider>().transform.position = Vector3.Lerp(target.transform.position, Camera.main.transform.position, 0.2f);
+        Tap(target);
     }
 
     [Fact]
     public void ARaceIsRunAnsweredAtTheFencesAndFinishedWithItsScoreSaved()
     {
         StartRace(0, 1);
+        Player.turningSpeed = 20;   // the runner turns to face its waypoints, along negative z
         RunUntil(() => Framework.MenuManager.ActiveMenu == "InGameMenu");
         Assert.Equal(3, LevelStatus.Instance.fences.Count);
 
@@ -57,7 +62,7 @@ public class RaceTests : GameTest
         Answer(0, true);
         EngineHost.RunSeconds(1);
         Assert.True(LevelStatus.Instance.fences[1].GetComponentInChildren<ParticleSystem>().isPlaying);
-        Answer(1, true);
+        Answer(1, true, behindACollider: true);
         Answer(2, true);
         RunUntil(() => Framework.MenuManager.ActiveMenu == "EndScreenMenu");
 

@@ -220,7 +220,7 @@ public class BunnyRun : MonoBehaviour
             if (destinationVector != Vector3.zero)
             {
                 transform.Translate(
-                    destinationVector.normalized * runningSpeed / 10 * Time.deltaTime
+                    destinationVector.normalized * runningSpeed / 10 * Time.deltaTime, Space.World
                     );
             }
 

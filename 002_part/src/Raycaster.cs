@@ -37,7 +37,7 @@ public class Raycaster : MonoBehaviour {
 		if(UICamera.hoveredObject == null && Input.GetMouseButtonDown(0)){
 			raycast = Camera.main.ScreenPointToRay(Input.mousePosition);
 			
-			if(Physics.Raycast(raycast, out raycastHit , Mathf.Infinity)){
+			if(Physics.Raycast(raycast, out raycastHit , Mathf.Infinity, rayLayer)){
 				
 								
 				// A fence answer needs the cooldown passed, the fence within the level's fence
