@@ -267,7 +267,11 @@ public class FrameworkTests : GameTest
         Click("NewsletterKidsCountMenu/SubmitButton");
         Assert.Equal("MainMenu", Framework.MenuManager.ActiveMenu);
 
-        Framework.MenuManager.ActivateMenu("NewsletterPhaseTwoMenu");
+        Framework.MenuManager.ActivateMenu("NewsletterPhaseOneMenu");
+        Type("NewsletterPhaseOneMenu/BoysInput", "1");
+        Type("NewsletterPhaseOneMenu/GirlsInput", "2");
+        Click("NewsletterPhaseOneMenu/SubmitButton");
+        Assert.Equal("NewsletterPhaseTwoMenu", Framework.MenuManager.ActiveMenu);
         Type("NewsletterPhaseTwoMenu/YoungestInput", "4");
         Type("NewsletterPhaseTwoMenu/OldestInput", "9");
         Click("NewsletterPhaseTwoMenu/NextButton");

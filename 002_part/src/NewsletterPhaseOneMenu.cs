@@ -53,7 +53,7 @@ public class NewsletterPhaseOneMenu : MonoBehaviour
 					GA.API.Design.NewEvent("ParentsMenu:NewsletterSignUp:Children:Boy");
 				}
 				
-				Framework.MenuManager.ActivateMenu("MainMenu", false);
+				Framework.MenuManager.ActivateMenu("NewsletterPhaseTwoMenu", false);
 			}
 			else
 			{
