@@ -876,8 +876,13 @@ public class QuestionGenerator : MonoBehaviour
 		}
 
 		bool okAnswers = false;
+		int iAttempts = 0;
 		while (!okAnswers)
 		{
+			// No valid pair may exist (an answer of 0 gives only zeros), so give up after too many attempts.
+			if (iAttempts++ == m_MaxGenerationAttempts)
+				return false;
+
 			// Wrong answers are tempAnswer times a power of ten. With divider 1 the factor is 10,
 			// 100 or 1000, so the wrong answer is never the plain answer. In the other branches it
 			// is 1, 10, 100 or 1000.
@@ -904,8 +909,7 @@ public class QuestionGenerator : MonoBehaviour
 			}
 
 			// Wrong answers must differ from the answer, from each other, and from the number
-			// shown in the question. The loop has no attempt limit and the method always returns
-			// true.
+			// shown in the question.
 			if (p_WrongAnswer1 != p_Answer && p_WrongAnswer2 != p_Answer && p_WrongAnswer1 != p_WrongAnswer2 && p_WrongAnswer1 != p_Original && p_WrongAnswer2 != p_Original)
 				okAnswers = true;
 		}
@@ -1228,7 +1232,10 @@ public class QuestionGenerator : MonoBehaviour
 		bool generated = false;
 
 		//Some question data may cause this to run for a very long time, as it generates
-		//different types of operator pairs and can get stuck
+		//different types of operator pairs and can get stuck, so attempts are limited
+		int iAttempts = m_MaxGenerationAttempts;
+		int attempt = 0;
+		
 		while (!generated)
 		{
 			int number1 = RandomIntegerWithStep(p_QuestionDefinition.MinQuestionNumbers[0], p_QuestionDefinition.MaxQuestionNumbers[0], p_QuestionDefinition.QuestionNumberSteps[0]);
@@ -1258,6 +1265,13 @@ public class QuestionGenerator : MonoBehaviour
 					p_Question = new MultipleChoiceQuestion(questionStr, answer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), p_QuestionDefinition.OperationType, p_QuestionDefinition.PrintAsFraction);
 					generated = true;
 				}
+			}
+			
+			++attempt;
+			if (attempt == iAttempts && !generated)
+			{
+				Debug.LogError("Unable to generate multi operator question for level " + p_QuestionDefinition.Level + ", too many attempts");
+				return false;
 			}
 		}
 
@@ -1305,7 +1319,8 @@ public class QuestionGenerator : MonoBehaviour
 
 		// The answer step and min and max bounds are passed in the answer's unit, multiplied by
 		// the same factor as the answer.
-		GenerateWrongAnswersForUnitConversion(numLiters, numDecilitres, 10, p_QuestionDefinition.MinQuestionNumbers[0]*10, p_QuestionDefinition.MaxQuestionNumbers[0]*10, out wrongAnswer1, out wrongAnswer2);
+		if (!GenerateWrongAnswersForUnitConversion(numLiters, numDecilitres, 10, p_QuestionDefinition.MinQuestionNumbers[0]*10, p_QuestionDefinition.MaxQuestionNumbers[0]*10, out wrongAnswer1, out wrongAnswer2))
+			return false;
 
 		p_Question = new MultipleChoiceQuestion(questionStr, numDecilitres.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), OperationType.UnitConversion, p_QuestionDefinition.PrintAsFraction);
 
@@ -1325,7 +1340,8 @@ public class QuestionGenerator : MonoBehaviour
 		
 		int wrongAnswer1, wrongAnswer2;
 		
-		GenerateWrongAnswersForUnitConversion(numDecilitres, numLiters, 1, p_QuestionDefinition.MinQuestionNumbers[0]/10, p_QuestionDefinition.MaxQuestionNumbers[0]/10, out wrongAnswer1, out wrongAnswer2);
+		if (!GenerateWrongAnswersForUnitConversion(numDecilitres, numLiters, 1, p_QuestionDefinition.MinQuestionNumbers[0]/10, p_QuestionDefinition.MaxQuestionNumbers[0]/10, out wrongAnswer1, out wrongAnswer2))
+			return false;
 		
 		p_Question = new MultipleChoiceQuestion(questionStr, numLiters.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), OperationType.UnitConversion, p_QuestionDefinition.PrintAsFraction);
 		
@@ -1343,7 +1359,8 @@ public class QuestionGenerator : MonoBehaviour
 		
 		int wrongAnswer1, wrongAnswer2;
 		
-		GenerateWrongAnswersForUnitConversion(numMeters, numCentimeters, 100, p_QuestionDefinition.MinQuestionNumbers[0]*100, p_QuestionDefinition.MaxQuestionNumbers[0]*100, out wrongAnswer1, out wrongAnswer2);
+		if (!GenerateWrongAnswersForUnitConversion(numMeters, numCentimeters, 100, p_QuestionDefinition.MinQuestionNumbers[0]*100, p_QuestionDefinition.MaxQuestionNumbers[0]*100, out wrongAnswer1, out wrongAnswer2))
+			return false;
 		
 		p_Question = new MultipleChoiceQuestion(questionStr, numCentimeters.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), OperationType.UnitConversion, p_QuestionDefinition.PrintAsFraction);
 		
@@ -1362,7 +1379,8 @@ public class QuestionGenerator : MonoBehaviour
 		
 		int wrongAnswer1, wrongAnswer2;
 		
-		GenerateWrongAnswersForUnitConversion(numCentimeters, numMeters, 1, p_QuestionDefinition.MinQuestionNumbers[0]/100, p_QuestionDefinition.MaxQuestionNumbers[0]/100, out wrongAnswer1, out wrongAnswer2);
+		if (!GenerateWrongAnswersForUnitConversion(numCentimeters, numMeters, 1, p_QuestionDefinition.MinQuestionNumbers[0]/100, p_QuestionDefinition.MaxQuestionNumbers[0]/100, out wrongAnswer1, out wrongAnswer2))
+			return false;
 		
 		p_Question = new MultipleChoiceQuestion(questionStr, numMeters.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), OperationType.UnitConversion, p_QuestionDefinition.PrintAsFraction);
 		
@@ -1381,7 +1399,8 @@ public class QuestionGenerator : MonoBehaviour
 		
 		int wrongAnswer1, wrongAnswer2;
 		
-		GenerateWrongAnswersForUnitConversion(numMeters, numKilometers, 1, p_QuestionDefinition.MinQuestionNumbers[0]/1000, p_QuestionDefinition.MaxQuestionNumbers[0]/1000, out wrongAnswer1, out wrongAnswer2);
+		if (!GenerateWrongAnswersForUnitConversion(numMeters, numKilometers, 1, p_QuestionDefinition.MinQuestionNumbers[0]/1000, p_QuestionDefinition.MaxQuestionNumbers[0]/1000, out wrongAnswer1, out wrongAnswer2))
+			return false;
 		
 		p_Question = new MultipleChoiceQuestion(questionStr, numKilometers.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), OperationType.UnitConversion, p_QuestionDefinition.PrintAsFraction);
 		
@@ -1399,7 +1418,8 @@ public class QuestionGenerator : MonoBehaviour
 		
 		int wrongAnswer1, wrongAnswer2;
 		
-		GenerateWrongAnswersForUnitConversion(numKilometers, numMeters, 1, p_QuestionDefinition.MinQuestionNumbers[0]*1000, p_QuestionDefinition.MaxQuestionNumbers[0]*1000, out wrongAnswer1, out wrongAnswer2);
+		if (!GenerateWrongAnswersForUnitConversion(numKilometers, numMeters, 1, p_QuestionDefinition.MinQuestionNumbers[0]*1000, p_QuestionDefinition.MaxQuestionNumbers[0]*1000, out wrongAnswer1, out wrongAnswer2))
+			return false;
 		
 		p_Question = new MultipleChoiceQuestion(questionStr, numMeters.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), OperationType.UnitConversion, p_QuestionDefinition.PrintAsFraction);
 		
@@ -1418,7 +1438,8 @@ public class QuestionGenerator : MonoBehaviour
 		
 		int wrongAnswer1, wrongAnswer2;
 		
-		GenerateWrongAnswersForUnitConversion(numGrams, numKilograms, 1, p_QuestionDefinition.MinQuestionNumbers[0]/1000, p_QuestionDefinition.MaxQuestionNumbers[0]/1000, out wrongAnswer1, out wrongAnswer2);
+		if (!GenerateWrongAnswersForUnitConversion(numGrams, numKilograms, 1, p_QuestionDefinition.MinQuestionNumbers[0]/1000, p_QuestionDefinition.MaxQuestionNumbers[0]/1000, out wrongAnswer1, out wrongAnswer2))
+			return false;
 		
 		p_Question = new MultipleChoiceQuestion(questionStr, numKilograms.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), OperationType.UnitConversion, p_QuestionDefinition.PrintAsFraction);
 		
@@ -1436,7 +1457,8 @@ public class QuestionGenerator : MonoBehaviour
 		
 		int wrongAnswer1, wrongAnswer2;
 		
-		GenerateWrongAnswersForUnitConversion(numKilograms, numGrams, 1, p_QuestionDefinition.MinQuestionNumbers[0]*1000, p_QuestionDefinition.MaxQuestionNumbers[0]*1000, out wrongAnswer1, out wrongAnswer2);
+		if (!GenerateWrongAnswersForUnitConversion(numKilograms, numGrams, 1, p_QuestionDefinition.MinQuestionNumbers[0]*1000, p_QuestionDefinition.MaxQuestionNumbers[0]*1000, out wrongAnswer1, out wrongAnswer2))
+			return false;
 		
 		p_Question = new MultipleChoiceQuestion(questionStr, numGrams.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), OperationType.UnitConversion, p_QuestionDefinition.PrintAsFraction);
 		
@@ -1528,6 +1550,8 @@ public class QuestionGenerator : MonoBehaviour
 			if (!ParseQuestionDefinition(lines[i], out q))
 			{
 				Debug.LogError("Unable to parse question definition in " + p_DataFile.name + " on line " + (i+1));
+				p_QuestionDefinitions = null;
+				return false;
 			}
 
 			questionDefinitions.Add(q);
