@@ -302,7 +302,7 @@ public class DataStorage : MonoBehaviour
         }
     }
 
-    // Gather variables into per-profile lists
+    // Gather variables into per-profile lists and save them
     private void SaveVariables()
     {
         // Make list from player name list
@@ -395,6 +395,14 @@ public class DataStorage : MonoBehaviour
         {
             bunnyEyeColorList[activePlayerID] = bunnyEyeColor;
         }
+
+        PlayerPrefsX.SetStringArray("PlayerName", playerNameList.ToArray());
+        PlayerPrefsX.SetStringArray("BunnyName", bunnyNameList.ToArray());
+        PlayerPrefsX.SetIntArray("TotalPlayTime", playTimeList.ToArray());
+        PlayerPrefsX.SetIntArray("TotalNumberOfLevelsPlayed", totalLevelsPlayedList.ToArray());
+        PlayerPrefsX.SetIntArray("TotalCorrectAnswersGiven", correctAnswersList.ToArray());
+        PlayerPrefsX.SetColorArray("BunnyColor", bunnyColorList.ToArray());
+        PlayerPrefsX.SetColorArray("BunnyEyeColor", bunnyEyeColorList.ToArray());
     }
     #endregion
 

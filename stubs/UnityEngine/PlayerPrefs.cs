@@ -34,6 +34,12 @@ namespace UnityEngine
             d.strings.Remove(key); d.ints[key] = value;
             File.WriteAllText(storePath, JsonSerializer.Serialize(d));
         }
+        public static void SetString(string key, string value)
+        {
+            var d = Data;
+            d.ints.Remove(key); d.strings[key] = value;
+            File.WriteAllText(storePath, JsonSerializer.Serialize(d));
+        }
         public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
     }
 }

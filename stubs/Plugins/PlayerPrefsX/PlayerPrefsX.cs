@@ -1,4 +1,4 @@
-// Stand-in for the PlayerPrefsX script: arrays read from PlayerPrefs strings.
+// Stand-in for the PlayerPrefsX script: arrays kept in PlayerPrefs strings.
 using System;
 using System.Text.Json;
 using UnityEngine;
@@ -17,4 +17,10 @@ public static class PlayerPrefsX
     public static string[] GetStringArray(string key) => Get<string>(key);
     public static Color[] GetColorArray(string key) =>
         Array.ConvertAll(Get<float[]>(key), c => c != null && c.Length >= 3 ? new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1f) : Color.white);
+
+    static bool Set<T>(string key, T[] values) { PlayerPrefs.SetString(key, JsonSerializer.Serialize(values)); return true; }
+
+    public static bool SetIntArray(string key, int[] intArray) => Set(key, intArray);
+    public static bool SetStringArray(string key, string[] stringArray) => Set(key, stringArray);
+    public static bool SetColorArray(string key, Color[] colorArray) => Set(key, Array.ConvertAll(colorArray, c => new[] { c.r, c.g, c.b, c.a }));
 }
