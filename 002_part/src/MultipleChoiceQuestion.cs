@@ -159,8 +159,12 @@ public class MultipleChoiceQuestion
 		 */
 	public override bool Equals(object obj)
 	{
-		// The static == below is not used here, because obj is typed as object.
-		return obj == this;
+		return this == obj as MultipleChoiceQuestion;
+	}
+
+	public override int GetHashCode()
+	{
+		return question == null ? 0 : question.GetHashCode();
 	}
 
 	public static bool operator ==(MultipleChoiceQuestion p_left, MultipleChoiceQuestion p_right)
