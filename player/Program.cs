@@ -12,8 +12,7 @@ public static class Program
     static int Main(string[] args)
     {
         string root = Path.GetDirectoryName(Path.GetDirectoryName(SourcePath()));
-        EngineHost.ResourceRoots.Add(Path.Combine(root, "001_part", "Resources"));
-        EngineHost.ResourceRoots.Add(Path.Combine(root, "002_part", "Resources"));
+        EngineHost.ResourceRoots.Add(Path.Combine(root, "Resources"));
         EngineHost.SceneLoader = LoadScene;
         if (Environment.GetEnvironmentVariable("GAME_ONLINE") == "1")   // the device has a connection (only file:// and loopback answer)
             EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;

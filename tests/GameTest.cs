@@ -24,8 +24,7 @@ public abstract class GameTest : IDisposable
         Unibiller.ResetForTest();
         BMR2_SaveDataManager.BMR2_ProfileData = null;
         EngineHost.ResourceRoots.Clear();
-        EngineHost.ResourceRoots.Add(Path.Combine(Root, "001_part", "Resources"));
-        EngineHost.ResourceRoots.Add(Path.Combine(Root, "002_part", "Resources"));
+        EngineHost.ResourceRoots.Add(Path.Combine(Root, "Resources"));
     }
 
     public virtual void Dispose()
