@@ -55,7 +55,7 @@ public class BunnyCreateGenderMenu : IMenu
         // Only a positive duration is sent to analytics.
         if (_seconds > 0)
         {
-            GA.API.Design.NewEvent("EditBunny:CustomizationTime", (float)_seconds);
+            GA.API.Design.NewEvent("EditBunny:CustomizationTime", _seconds);
         }
 
         //unlock profile saving to prevent when it's already locked when kid fast-rotates the device

@@ -466,7 +466,7 @@ public class ShopMenu : IMenu
             int shoppingTime = StopWatchSingleton.Instance.StopTimer("Shop");
 
             if (shoppingTime > 0)
-                GA.API.Design.NewEvent("ShoppingTime", (float)shoppingTime);     
+                GA.API.Design.NewEvent("ShoppingTime", shoppingTime);     
 
             Framework.SoundManager.Play("MenuBack");
             Framework.MenuManager.ActivateMenu("MainMenu", false);
@@ -483,7 +483,7 @@ public class ShopMenu : IMenu
         int shoppingTime = StopWatchSingleton.Instance.StopTimer("Shop");
 
         if (shoppingTime > 0)
-            GA.API.Design.NewEvent("ShoppingTime", (float)shoppingTime);
+            GA.API.Design.NewEvent("ShoppingTime", shoppingTime);
     }
 
     /// <summary>
