@@ -222,7 +222,7 @@ public class ShopMenu : IMenu
     private int coins;
 
     /// <summary>
-    /// The localized string reading "Carrots".
+    /// The carrot count as shown in the carrot labels.
     /// </summary>
     private string carrotsLabelString;
 
@@ -881,7 +881,7 @@ public class ShopMenu : IMenu
     /// <summary>
     /// Event Listener for Select Bunny Button in Bunnies Window.
     /// </summary>
-    /// <param name="sender">The IAP Id for the Bunny Slot being purchased.</param>
+    /// <param name="sender">The clicked slot background.</param>
     private void OnSelectBunnyButtonClicked(GameObject sender)
     {
         Framework.SoundManager.Play("MenuClick");
@@ -1396,7 +1396,7 @@ public class ShopMenu : IMenu
     }
 
     /// <summary>
-    /// Creates all necessary UI elements from the Renders all Shop Items for the Bunnies in the Bunnies Window.
+    /// Renders all Bunny Slots in the Bunnies Window.
     /// </summary>
 	/// <remarks>
     ///	Does not handle any button toggling. That is handled when the Bunny window is instantiated.
@@ -1404,7 +1404,7 @@ public class ShopMenu : IMenu
     public void RenderShopBunniesWindow()
     {
         // Get information about saved profiles.
-        ProfileSaveData[] p = Framework.SaveDataManager.LoadAllProfiles();
+        ProfileSaveData[] profiles = Framework.SaveDataManager.LoadAllProfiles();
 
         GameObject slotsHolder = GameObject.Find("BunnySlotsHolder");
 
@@ -1418,11 +1418,11 @@ public class ShopMenu : IMenu
             IAPItem IAP = SlotIAPItems.GetPlayerSlotIAPItem(profileId);
 
             // Make sure the player profile exists and has data.
-            if (i < p.Length && profileId != p[i].PlayerId)
-                Debug.LogError("ShopMenu: Profile id mismatch: " + profileId + " != " + p[i].PlayerId);
+            if (i < profiles.Length && profileId != profiles[i].PlayerId)
+                Debug.LogError("ShopMenu: Profile id mismatch: " + profileId + " != " + profiles[i].PlayerId);
 
             // Display the Edit button if player profile exists or it's the first slot.
-            bool isProfileCreated = i == 0 ? true : (i < p.Length ? (p[i].IsCreated ? true : false) : false);
+            bool isProfileCreated = i == 0 ? true : (i < profiles.Length ? (profiles[i].IsCreated ? true : false) : false);
             // The first two slots can never be bought. From the third slot on, a slot is for sale
             // only until its IAP item is owned.
             bool canBuySlot = i < 2 ? false : !GameManager.Instance.IsIAPItemBought(IAP);
@@ -1436,7 +1436,7 @@ public class ShopMenu : IMenu
 
                 // Display the character portrait.
                 if (j.gameObject.name == "RenderToTextureImage")
-                    GameManager.Instance.SetPortraitImage(p, i, j);
+                    GameManager.Instance.SetPortraitImage(profiles, i, j);
 
                 // Call the respective function for the proper button.
                 if (isProfileCreated && profileId == Framework.SaveDataManager.CurrentProfile.PlayerId)
@@ -2230,7 +2230,7 @@ public class ShopMenu : IMenu
     private void UpdatePortraitImagesInBunniesScreen()
     {
         // Get information about saved profiles.
-        ProfileSaveData[] p = SaveDataManager.Instance.LoadAllProfiles();
+        ProfileSaveData[] profiles = SaveDataManager.Instance.LoadAllProfiles();
 
         GameObject slotsHolder = GameObject.Find("BunnySlotsHolder");
 
@@ -2242,7 +2242,7 @@ public class ShopMenu : IMenu
             {
                 // Display the character portrait.
                 if (j.gameObject.name == "RenderToTextureImage")
-                    GameManager.Instance.SetPortraitImage(p, i, j);
+                    GameManager.Instance.SetPortraitImage(profiles, i, j);
             }
         }
         // A garbage collection is forced here as well, after the portraits are refreshed.
