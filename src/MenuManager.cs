@@ -149,11 +149,11 @@ public partial class MenuManager : IMenuManager
         // Iterate all menus to disable each
         foreach (string menuName in this.menus.Keys)
         {
-            GameObject obj = FindMenuGameObject(menuName, true);
+            GameObject menuObject = FindMenuGameObject(menuName, true);
 
-            if (obj != null)
+            if (menuObject != null)
             {
-                NGUITools.SetActive(obj, false);
+                NGUITools.SetActive(menuObject, false);
             }
         }
 
@@ -248,9 +248,9 @@ public partial class MenuManager : IMenuManager
             }
             else
             {
-                GameObject obj = FindMenuGameObject(this.activeMenu);
+                GameObject activeMenuObject = FindMenuGameObject(this.activeMenu);
 
-                if (obj != null) obj.GetComponent<IMenu>().OnBackButtonClicked();
+                if (activeMenuObject != null) activeMenuObject.GetComponent<IMenu>().OnBackButtonClicked();
                 else Debug.LogError("Error: Couldn't find active menu '" + this.activeMenu + "'");
             }
         }
@@ -277,9 +277,9 @@ public partial class MenuManager : IMenuManager
             this.StartCoroutine(FadeInMenuTransition());
         }
 
-        GameObject obj = this.FindMenuGameObject(p_menuName);
+        GameObject menuObject = this.FindMenuGameObject(p_menuName);
 
-        if (!obj)
+        if (!menuObject)
         {
             Debug.LogError("Could not find menu object " + p_menuName + " in the scene");
             return;
@@ -291,7 +291,7 @@ public partial class MenuManager : IMenuManager
             DeactivateMenu(this.ActiveMenu, p_allowPushingPreviousToStack && !menus[ActiveMenu].doNotRecordAsLastActiveMenu);
         }
 
-        NGUITools.SetActive(obj, true);
+        NGUITools.SetActive(menuObject, true);
 
 		// Entering MainMenu discards any profile changes made while saving was locked, restoring
 		// the snapshot taken by LockProfileSaving.
@@ -310,7 +310,7 @@ public partial class MenuManager : IMenuManager
         // active.
         this.ActiveMenu = p_menuName;
 
-        this.InitialiseMenu(obj, p_Params);
+        this.InitialiseMenu(menuObject, p_Params);
 
 
 
@@ -368,20 +368,20 @@ public partial class MenuManager : IMenuManager
             this.StartCoroutine(FadeInMenuTransition());
         }
 
-        GameObject obj = this.FindMenuGameObject(nextMenu);
+        GameObject menuObject = this.FindMenuGameObject(nextMenu);
 
         // A missing scene object falls back to InGameMenu or MainMenu, while ActiveMenu still
         // takes the popped name.
-        if (!obj)
+        if (!menuObject)
         {
             Debug.LogError("Could not find menu object " + nextMenu + " in the scene");
-            obj = FindMenuGameObject(FindMenuGameObject("InGameMenu", true) != null ? "InGameMenu" : "MainMenu", true);
+            menuObject = FindMenuGameObject(FindMenuGameObject("InGameMenu", true) != null ? "InGameMenu" : "MainMenu", true);
         }
 
         // False keeps the menu being left off the stack, so going back does not push it again.
         DeactivateMenu(this.ActiveMenu, false);
 
-        NGUITools.SetActive(obj, true);
+        NGUITools.SetActive(menuObject, true);
 
 		if (nextMenu == "MainMenu" && SaveDataManager.Instance != null)
 		{
@@ -398,7 +398,7 @@ public partial class MenuManager : IMenuManager
 
         this.ActiveMenu = nextMenu;
 
-        this.InitialiseMenu(obj, p_Params);
+        this.InitialiseMenu(menuObject, p_Params);
 
 
 
@@ -426,8 +426,8 @@ public partial class MenuManager : IMenuManager
     {
         if (p_menuName != null)
         {
-            var obj = this.FindMenuGameObject(p_menuName);
-            NGUITools.SetActive(obj, false);
+            var menuObject = this.FindMenuGameObject(p_menuName);
+            NGUITools.SetActive(menuObject, false);
 
             // Now add the previously active menu to the top of stack
             if (!this.menus[p_menuName].doNotRecordAsLastActiveMenu)
@@ -441,8 +441,8 @@ public partial class MenuManager : IMenuManager
     {
         if (p_menuName != null)
         {
-            var obj = this.FindMenuGameObject(p_menuName);
-            NGUITools.SetActive(obj, false);
+            var menuObject = this.FindMenuGameObject(p_menuName);
+            NGUITools.SetActive(menuObject, false);
 
             // Now add the previously active menu to the top of stack
             if (p_recordAsLastActive)
@@ -517,7 +517,7 @@ public partial class MenuManager : IMenuManager
     {
         if (this.menuTransitionScreen)
         {
-            var tween = TweenAlpha.Begin(this.menuTransitionScreen, menuFadeTime, 0.0f);
+            TweenAlpha.Begin(this.menuTransitionScreen, menuFadeTime, 0.0f);
         }
     }
 
@@ -580,8 +580,7 @@ public partial class MenuManager : IMenuManager
         {
             if (trans.gameObject.name == p_Name)
             {
-                GameObject newGO = trans.gameObject;
-                return newGO;
+                return trans.gameObject;
             }
         }
 
@@ -590,9 +589,7 @@ public partial class MenuManager : IMenuManager
         {
             if (trans.gameObject.name == p_Name)
             {
-                GameObject newGO = trans.gameObject;
-
-                return newGO;
+                return trans.gameObject;
             }
         }
 
@@ -672,7 +669,7 @@ public partial class MenuManager : IMenuManager
     // Hide routine for the 3D character
     private IEnumerator Hide3DCharacter()
     {
-        GameObject character = (GameObject)this.GetCharactersRoot();
+        GameObject character = this.GetCharactersRoot();
 
         if (character != null)
         {
@@ -693,7 +690,7 @@ public partial class MenuManager : IMenuManager
             yield return new WaitForSeconds(p_Delay);
         }
 
-        GameObject character = (GameObject)this.GetCharactersRoot();
+        GameObject character = this.GetCharactersRoot();
 
         if (character != null)
         {
@@ -725,7 +722,7 @@ public partial class MenuManager : IMenuManager
         }
 
         // Hide or restore the previously set 3D character visibility settings if applicable
-        GameObject character = (GameObject)this.GetCharactersRoot();
+        GameObject character = this.GetCharactersRoot();
 
         if (character != null)
         {
