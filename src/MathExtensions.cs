@@ -36,9 +36,7 @@ public static class MathExtensions
 		float l_C = l_T3 - 2.0f * l_T2 + p_T;
 		float l_D = l_T3 - l_T2;
 
-		Vector3 l_Point = 	l_A * p_P1 + l_B * p_P2 + l_C * l_M1 + l_D * l_M2;
-
-		return l_Point;
+		return l_A * p_P1 + l_B * p_P2 + l_C * l_M1 + l_D * l_M2;
 	}
 
 	/// <summary>
@@ -53,9 +51,7 @@ public static class MathExtensions
 		Vector3 p2 = p_Positions[p_SegmentIndex+1];
 		Vector3 p3 = p_Positions[Mathf.Min(p_Positions.Length-1, p_SegmentIndex+2)];
 		
-		Vector3 newPosition = GetSplinePoint(currentEdgeFactor, ref p0, ref p1, ref p2, ref p3, p_Debug);
-		
-		return newPosition;
+		return GetSplinePoint(currentEdgeFactor, ref p0, ref p1, ref p2, ref p3, p_Debug);
 	}
 
 	/// <summary>
@@ -101,9 +97,7 @@ public static class MathExtensions
 		float l_C = l_T3 - 2.0f * l_T2 + p_T;
 		float l_D = l_T3 - l_T2;
 		
-		Vector4 l_Rotation = 	l_A * p_P1 + l_B * p_P2 + l_C * l_M1 + l_D * l_M2;
-		
-		return l_Rotation;
+		return l_A * p_P1 + l_B * p_P2 + l_C * l_M1 + l_D * l_M2;
 	}
 
 	/// <summary>
@@ -175,7 +169,7 @@ public static class MathExtensions
 
 		for (int i = 1; i < l_Lengths.Length; i++)
 		{
-			float currentSegmentFactor = (float)i/(float)p_SubLengthCount;
+			float currentSegmentFactor = (float)i/p_SubLengthCount;
 			Vector3 current = GetSplinePoint(p_Positions, p_SegmentIndex, currentSegmentFactor);
 			l_Lengths[i] = l_Lengths[i - 1] + (l_Previous - current).magnitude;
 			l_Previous = current;
