@@ -30,10 +30,10 @@ public class AnimatedTextureExtendedUV : MonoBehaviour {
 		index = index % totalCells;
 		
 		// Size of every cell
-		float size =  1f / colCount;
+		float sizeX =  1f / colCount;
 		// With rowCount 4 each cell is 0.25 of the texture's height.
-		float size1 =  1f / rowCount;
-		Vector2 Size = new Vector2(size, size1);
+		float sizeY =  1f / rowCount;
+		Vector2 Size = new Vector2(sizeX, sizeY);
 		
 		// split into horizontal and vertical index
 		int uIndex = index % colCount;
