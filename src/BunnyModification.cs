@@ -70,10 +70,10 @@ public class BunnyModification : MonoBehaviour {
 	/// </summary>
 	public void SetBunnyAppearenceFor(Transform p_BunnyObject, BunnyColor? p_BunnyColor, Color? p_Color, BunnyGender p_BunnyGender, BunnyBodyDecals p_BodyDecal)
 	{
-		Texture2D _gender = Resources.Load( genderLoadPath + p_BunnyGender.ToString() ) as Texture2D;;
+		Texture2D _gender = Resources.Load( genderLoadPath + p_BunnyGender.ToString() ) as Texture2D;
 		Texture2D _decal = Resources.Load( bodyDecalLoadPath + p_BodyDecal.ToString() ) as Texture2D;
 
-		Color _c = p_BunnyColor.HasValue ?  GetBunnyColor (p_BunnyColor.Value) : p_Color.Value;
+		Color _color = p_BunnyColor.HasValue ?  GetBunnyColor (p_BunnyColor.Value) : p_Color.Value;
 		
 		Renderer[] meshRenderers = p_BunnyObject.GetComponentsInChildren<Renderer>();
 		
@@ -81,7 +81,7 @@ public class BunnyModification : MonoBehaviour {
 		{
 			if( meshRend.material.shader.name == "BunnyShader" )
 			{
-				meshRend.material.color = _c; //Assume if they call this we need to override something.
+				meshRend.material.color = _color; //Assume if they call this we need to override something.
 				meshRend.material.SetTexture( "_SecondTex", _gender  );
 				meshRend.material.SetTexture( "_ThirdTex", _decal  );
 			}
