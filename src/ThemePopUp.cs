@@ -31,8 +31,8 @@ public class ThemePopUp : MonoBehaviour
 
 		// Needs a "ShopMenu" object in the scene; the shop's dimming curtain is hidden along with
 		// the popup.
-		GameObject g = GameObject.Find("ShopMenu").GetComponent<ShopMenu>().alphaCurtain;
-		NGUITools.SetActive(g, false);
+		GameObject alphaCurtain = GameObject.Find("ShopMenu").GetComponent<ShopMenu>().alphaCurtain;
+		NGUITools.SetActive(alphaCurtain, false);
 
 	}
 	
@@ -49,8 +49,8 @@ public class ThemePopUp : MonoBehaviour
 			NGUITools.SetActive(child.gameObject, false);
 		}
 
-		GameObject g = GameObject.Find("ShopMenu").GetComponent<ShopMenu>().alphaCurtain;
-		NGUITools.SetActive(g, false);
+		GameObject alphaCurtain = GameObject.Find("ShopMenu").GetComponent<ShopMenu>().alphaCurtain;
+		NGUITools.SetActive(alphaCurtain, false);
 
 	}
 }
