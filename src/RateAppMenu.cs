@@ -287,7 +287,7 @@ public class RateAppMenu: IMenu
 	/// </summary>
 	private string ParseStoreURL(string JSONData)
 	{
-		string hardcodedFallback = "http://www.briverio.fi/products.php";
+		string storeURL = "http://www.briverio.fi/products.php";
 		var data = SimpleJSON.JSON.Parse(JSONData);
 		string urlResult = string.Empty;
 		for (int i = 0; i < data.Count; i++)
@@ -297,11 +297,11 @@ public class RateAppMenu: IMenu
 				urlResult = data[i]["androidURL"].Value;
 				if (!string.IsNullOrEmpty(urlResult))
 				{
-					hardcodedFallback = urlResult;
+					storeURL = urlResult;
 				}
 			}
 		}
-		return hardcodedFallback;
+		return storeURL;
 	}
 
 	private void finish()
