@@ -113,8 +113,8 @@ public class BunnyCreateVehicleMenu : IMenu
             //Update icon
             UISprite skinSprite = skinIconButton.gameObject.GetComponent<UISprite>();
             skinSprite.spriteName = skinAtlasNames[j];
-            UISpriteData asprite = skinSprite.atlas.GetSprite(skinSprite.spriteName);
-            skinSprite.width = skinSprite.height * (asprite.width + asprite.paddingLeft + asprite.paddingRight) / (asprite.height + asprite.paddingTop + asprite.paddingBottom);
+            UISpriteData spriteData = skinSprite.atlas.GetSprite(skinSprite.spriteName);
+            skinSprite.width = skinSprite.height * (spriteData.width + spriteData.paddingLeft + spriteData.paddingRight) / (spriteData.height + spriteData.paddingTop + spriteData.paddingBottom);
 
             SO_SoftCurrencySkinPrices priceSO = Resources.Load("GAME_SkinSoftCurrencyPrice/" + skin.ToString()) as SO_SoftCurrencySkinPrices;
             // A carrot price is shown only when the vehicle has a soft-currency item, is still
