@@ -74,8 +74,7 @@ public class FPListener : MonoBehaviour
 
     public void onGetAvatarDescriptionFP(string param)
     {
-        Hashtable hashData = new Hashtable();
-        hashData = MiniJsonExtensions.hashtableFromJson(param);
+        Hashtable hashData = MiniJsonExtensions.hashtableFromJson(param);
 
         string playerId = hashData.ContainsKey("id") == true ? hashData["id"].ToString() : "No PlayerID";
         string playerName = hashData.ContainsKey("name") == true ? hashData["name"].ToString() : "No Name";
