@@ -129,7 +129,7 @@ public class Localizer : MonoBehaviour,ILocalizer {
 			{
 				
 				// Include localization from all subdirectories of "Other localizations/Resources/CustomLocalizationFiles"
-				var loadedResources = Resources.LoadAll(_directory + (string)languageID, typeof(TextAsset));
+				var loadedResources = Resources.LoadAll(_directory + languageID, typeof(TextAsset));
 				// now cast to TextAsset[]
 				List<TextAsset> _additionalLocalizationFiles = loadedResources.ToList().ConvertAll<TextAsset>(ConvertObjectToTextAsset);
 
