@@ -19,7 +19,7 @@ public class ProgressMenu : IMenu
 		// Stops the timer started in Initialise under the same key; the elapsed value is sent as
 		// the event value.
 		int result = StopWatchSingleton.Instance.StopTimer("ProgressMenu");
-		GA.API.Design.NewEvent("PlayerProgress:TimeSpent", (float)result);
+		GA.API.Design.NewEvent("PlayerProgress:TimeSpent", result);
 		base.OnBackButtonClicked();
 	}
 }
