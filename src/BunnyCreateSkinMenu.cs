@@ -56,14 +56,14 @@ public class BunnyCreateSkinMenu : IMenu
         // Children are copied into a list before being destroyed, so the transform is not changed
         // while it is being enumerated.
         bunnySkinsGrid.GetComponent<UIGrid>().sorted = false;
-        List<GameObject> chilGameObjects = new List<GameObject>();
+        List<GameObject> childGameObjects = new List<GameObject>();
         foreach (Transform child in bunnySkinsGrid.transform)
         {
-            chilGameObjects.Add(child.gameObject);
+            childGameObjects.Add(child.gameObject);
         }
-        foreach (GameObject child in chilGameObjects)
+        foreach (GameObject child in childGameObjects)
         {
-            GameObject.DestroyImmediate(child.gameObject);
+            GameObject.DestroyImmediate(child);
         }
 
         // The position in this array gives the sprite index ("00skin", "01skin", ...). The sorted
@@ -104,16 +104,16 @@ public class BunnyCreateSkinMenu : IMenu
 
             NGUITools.SetActive(skinButton.FindChild("LockIcon").gameObject, false);
             NGUITools.SetActive(skinButton.FindChild("CheckMark").gameObject, false);
-            Transform skinIconButton = skinButton.transform.FindChild("SkinIcon");
+            Transform skinIcon = skinButton.transform.FindChild("SkinIcon");
 
             //Update icon
             string skinIndex = (i < 10) ? "0" + i.ToString() : i.ToString();
-            UISprite skinSprite = skinIconButton.gameObject.GetComponent<UISprite>();
+            UISprite skinSprite = skinIcon.gameObject.GetComponent<UISprite>();
             skinSprite.spriteName = skinIndex + "skin";
-            UISpriteData asprite = skinSprite.atlas.GetSprite(skinSprite.spriteName);
+            UISpriteData spriteData = skinSprite.atlas.GetSprite(skinSprite.spriteName);
             // The width is scaled to the padded aspect ratio of the atlas sprite. Integer division
             // truncates, so a 100-high icon from a 50x40 sprite becomes 125 wide.
-            skinSprite.width = skinSprite.height * (asprite.width + asprite.paddingLeft + asprite.paddingRight) / (asprite.height + asprite.paddingTop + asprite.paddingBottom);
+            skinSprite.width = skinSprite.height * (spriteData.width + spriteData.paddingLeft + spriteData.paddingRight) / (spriteData.height + spriteData.paddingTop + spriteData.paddingBottom);
         }
         bunnySkinsGrid.GetComponent<UIGrid>().repositionNow = true;
     }
