@@ -251,8 +251,8 @@ public class GameManager : MonoBehaviour, IGameManager {
 		// If profile has not yet been created, don't update bunny
 		if(Framework.SaveDataManager.CurrentProfile != null)
 		{
-			BunnyModification.Instance.ChangeGender((BunnyGender)Framework.SaveDataManager.CurrentProfile.BunnyGenderID);
-			BunnyModification.Instance.ChangeBodyDecal((BunnyBodyDecals)Framework.SaveDataManager.CurrentProfile.BunnySkinID);
+			BunnyModification.Instance.ChangeGender(Framework.SaveDataManager.CurrentProfile.BunnyGenderID);
+			BunnyModification.Instance.ChangeBodyDecal(Framework.SaveDataManager.CurrentProfile.BunnySkinID);
 			BunnyModification.Instance.ChangeMainColor(Framework.SaveDataManager.CurrentProfile.BunnyColor);
 			BunnyModification.Instance.SetBunnyAppearence();
 		}
@@ -428,9 +428,8 @@ public class GameManager : MonoBehaviour, IGameManager {
 		{
 			Framework.SaveDataManager.GlobalData.UnlockedBadges.Add(badgeID.ToString());
 			TriggerBadgePayoffParticles = true;
-			string _badgeString = badgeID.ToString();
 
-			TriggerFPReport("KNOW_005,ABCRace_002", true, _badgeString);
+			TriggerFPReport("KNOW_005,ABCRace_002", true, badgeID.ToString());
 		}
 	}
 
@@ -690,8 +689,8 @@ public class GameManager : MonoBehaviour, IGameManager {
 		
 		Framework.MenuManager.CloseDialog();
 		
-		EnteringFullScreenDialog _setFulLScreenDialog = Framework.MenuManager.CreateDialog(DialogType.EnteringFullScreen, "RACE_") as EnteringFullScreenDialog;
-		Framework.MenuManager.ShowDialog(_setFulLScreenDialog);
+		EnteringFullScreenDialog _fullScreenDialog = Framework.MenuManager.CreateDialog(DialogType.EnteringFullScreen, "RACE_") as EnteringFullScreenDialog;
+		Framework.MenuManager.ShowDialog(_fullScreenDialog);
 	}
 
 	#endregion
