@@ -16,7 +16,7 @@ public class ItemUnlockedDialog : Dialog
             CharacterModels.BunnyHelicopter, CharacterModels.BroomBunny, CharacterModels.BunnyHoverboard,
             CharacterModels.RocketBunny, CharacterModels.DragonBunny, CharacterModels.ATV, CharacterModels.JetPack, CharacterModels.TimeMachine
         };
-        string[] vehicleReference = new[]
+        string[] vehicleSpriteNames = new[]
         {
             "basicBunny", "wingsBunny", "bookBunny", "carpetBunny", "helicopterBunny", "broomBunny", "hoverBunny",
             "rocketBunny", "dragonBunny", "atvBunny", "jetpackBunny", "timemachineBunny"
@@ -26,7 +26,7 @@ public class ItemUnlockedDialog : Dialog
         // Index -1 for a model not in the list makes the next line throw. The two arrays must stay
         // in the same order and have the same length.
         int index = System.Array.FindIndex(vehicleIDArray, item => item == unlockedVehicle);
-        vehicleSprite.spriteName = vehicleReference[index];
+        vehicleSprite.spriteName = vehicleSpriteNames[index];
 
         var spriteData = vehicleSprite.atlas.GetSprite(vehicleSprite.spriteName);
         // The width keeps the padded aspect ratio at the current height, e.g. height 100 and a
@@ -34,13 +34,13 @@ public class ItemUnlockedDialog : Dialog
         vehicleSprite.width = vehicleSprite.height * (spriteData.width + spriteData.paddingLeft + spriteData.paddingRight) / (spriteData.height + spriteData.paddingTop + spriteData.paddingBottom);
 
         //set the item name, make sure it is two chars long (for localized name)
-        string vehicleName = index < 10 ? "0" + index.ToString() : index.ToString();
+        string vehicleNumber = index < 10 ? "0" + index.ToString() : index.ToString();
 
         //set the localized names
         SetLabelText("Title", "DIALOG_ITEM_UNLOCKED_TITLE");
         // The key uses a two-digit index, e.g. index 3 gives suffix "03". Soft hyphens written as
         // "-\n" are joined and other breaks become spaces so the name fits one line.
-        SetLabelText("ItemName", "LABEL_SHOP_FREE_VEHICLE_TITLE_" + vehicleName, true);
+        SetLabelText("ItemName", "LABEL_SHOP_FREE_VEHICLE_TITLE_" + vehicleNumber, true);
         // The localized shop button name fills the {0} placeholder.
         SetLabelText("HelpText", "DIALOG_ITEM_UNLOCKED_HELP", false, Framework.Localizer.Localize("BUTTON_SHOP"));
         SetLabelText("UseText", "DIALOG_ITEM_UNLOCKED_USE");
