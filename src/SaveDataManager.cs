@@ -241,17 +241,17 @@ public class SaveDataManager : MonoBehaviour, ISaveDataManager
         }
 
         // Profile ids are 1-based, so id i goes to slot i - 1; e.g. 3 profiles fill slots 0 to 2.
-        ProfileSaveData[] array = new ProfileSaveData[GlobalData.NumberOfProfiles];
+        ProfileSaveData[] profiles = new ProfileSaveData[GlobalData.NumberOfProfiles];
 
         for (int i = 1; i <= GlobalData.NumberOfProfiles; i++)
         {
-            array[i - 1] = new ProfileSaveData(i);
+            profiles[i - 1] = new ProfileSaveData(i);
             // Loaded read-only, so these copies never replace the registered current profile and
             // are not saved by SaveAll.
-            LoadAsReadOnly(array[i - 1]);
+            LoadAsReadOnly(profiles[i - 1]);
         }
 
-        return array;
+        return profiles;
     }
 
     public virtual void LoadProfile(int p_profileId)
