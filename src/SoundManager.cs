@@ -206,8 +206,8 @@ public class SoundManager : MonoBehaviour, ISoundManager {
 			p_clip.LocalizedAudioClip = null;
 
 			// Folders are tried in array order and the first hit is kept.
-			foreach (var loc in LocalizationSubFolders) {
-				var localClip = Resources.Load(loc + p_clip.AudioClip.name + "_" + Framework.Localizer.GetCurrentLanguage().Substring(0,2), typeof(AudioClip)) as AudioClip;
+			foreach (var subFolder in LocalizationSubFolders) {
+				var localClip = Resources.Load(subFolder + p_clip.AudioClip.name + "_" + Framework.Localizer.GetCurrentLanguage().Substring(0,2), typeof(AudioClip)) as AudioClip;
 				if (localClip != null) {
 					p_clip.LocalizedAudioClip = localClip;
 					break;
@@ -306,17 +306,17 @@ public class SoundManager : MonoBehaviour, ISoundManager {
 	/// null check.
 	/// </summary>
 	public void PruneMissingReferences() {
-		int numMissing = AudioClipInfos.Length;
+		int clipCountBefore = AudioClipInfos.Length;
 		List<AudioClipInfo> remaining = new List<AudioClipInfo>();
 		
-		foreach (var a in AudioClipInfos) {
-			if (a.AudioClip != null)
-				remaining.Add(a);
+		foreach (var clipInfo in AudioClipInfos) {
+			if (clipInfo.AudioClip != null)
+				remaining.Add(clipInfo);
 		}
 		
 		AudioClipInfos = remaining.ToArray();
 		
-		if (numMissing != AudioClipInfos.Length)
-			Debug.LogWarning("SoundManager: Removed " + (numMissing - AudioClipInfos.Length).ToString() + " SoundManager entries with missing audioclips");
+		if (clipCountBefore != AudioClipInfos.Length)
+			Debug.LogWarning("SoundManager: Removed " + (clipCountBefore - AudioClipInfos.Length).ToString() + " SoundManager entries with missing audioclips");
 	}
 }
