@@ -36,8 +36,8 @@ public class TryOutMenu : IMenu
         }
         else
         {
-			bool b = EmailCollector.Instance.IsEmail(_email);
-            if (b)
+			bool validEmail = EmailCollector.Instance.IsEmail(_email);
+            if (validEmail)
             {
 				EmailCollector.Instance.StoreEmail(_email, EmailCollectionType.TryOut);
 				GA.API.Design.NewEvent ("Start:TryOut:EmailGiven");
