@@ -314,15 +314,15 @@ public class AdvertMenu : IMenu
 
         Debug.Log ("AdvertMenu: getting image: " + p_ID + ", " + p_Url);
 
-        WWW _iconWww = new WWW(p_Url);
+        WWW _imageWww = new WWW(p_Url);
 
-        yield return _iconWww;
+        yield return _imageWww;
 
         // On an error nothing is cached, and the selected picture's loading text gives way to the
         // failure text.
-        if (!string.IsNullOrEmpty(_iconWww.error))
+        if (!string.IsNullOrEmpty(_imageWww.error))
         {
-            Debug.Log("AdvertMenu: There was error getting cross promo icon data from server: " + _iconWww.error);
+            Debug.Log("AdvertMenu: There was error getting cross promo icon data from server: " + _imageWww.error);
             if (imageTexture.gameObject.name == p_ID)
             {
                 loadingLabel.text = Framework.Localizer.Localize("LABEL_NO_INTERNET").Replace("\\n", "\n");
@@ -332,7 +332,7 @@ public class AdvertMenu : IMenu
         }
 
         // Named as LoadTexture names its copies, so it is destroyed once replaced or left.
-        Texture2D _texture = _iconWww.texture;
+        Texture2D _texture = _imageWww.texture;
         if (_texture)
         {
             _texture.name = "LOADED_" + p_ID;
@@ -397,9 +397,7 @@ public class AdvertMenu : IMenu
         int _startPosition = p_Url.LastIndexOf('/') + 1;
         int _endPosition = p_Url.LastIndexOf('.');
 
-        string _id = p_Url.Substring(_startPosition, _endPosition - _startPosition);
-
-		return _id;
+        return p_Url.Substring(_startPosition, _endPosition - _startPosition);
     }
 
     void OnNextButtonClick()
@@ -524,8 +522,7 @@ public class AdvertMenu : IMenu
 
             // The selected icon is full size and others are 80%; each cell's width scales the same
             // way, so x accumulates scaled widths.
-            float _value = _isSelected ? 1.0f : 0.8f;
-            float _scale = _value;
+            float _scale = _isSelected ? 1.0f : 0.8f;
 
             UISprite _bg = _icon.GetComponentsInChildren<UISprite>(true)[0];
             _bg.gameObject.SetActive(_isSelected);
@@ -538,7 +535,7 @@ public class AdvertMenu : IMenu
 
             if (force)
             {
-                _icon.transform.localScale = new Vector3(_value, _value, _value);
+                _icon.transform.localScale = new Vector3(_scale, _scale, _scale);
                 // Positions are cell centres, e.g. cellWidth 100 and scales 0.8 then 1.0 give x 40
                 // and 130.
                 _icon.transform.localPosition = new Vector3(_x + _scale * iconGrid.cellWidth / 2.0f, 0.0f, 0.0f);
@@ -546,7 +543,7 @@ public class AdvertMenu : IMenu
             else
             {
                 _icon.GetComponent<TweenScale>().from = _icon.transform.localScale;
-                _icon.GetComponent<TweenScale>().to = new Vector3(_value, _value, _value);
+                _icon.GetComponent<TweenScale>().to = new Vector3(_scale, _scale, _scale);
                 _icon.GetComponent<TweenScale>().ResetToBeginning();
                 _icon.GetComponent<TweenScale>().PlayForward();
 
@@ -617,9 +614,9 @@ public class AdvertMenu : IMenu
     /// Copies the cached texture into one named "LOADED_&lt;id&gt;" so owned textures can be
     /// recognised and destroyed, then frees the loaded one and the previously shown copy.
     /// </summary>
-    static void LoadTexture(UITexture obj, string id)
+    static void LoadTexture(UITexture target, string id)
     {
-        Texture _prevTexture = obj.mainTexture;
+        Texture _prevTexture = target.mainTexture;
         string _prevTextureName = _prevTexture != null && _prevTexture.name != null ? _prevTexture.name : string.Empty;
         Texture2D _texture = ES2.Load<Texture2D>("TempCache/" + id);
 
@@ -629,7 +626,7 @@ public class AdvertMenu : IMenu
         _localCopy.Apply(false);//mipmaps: false 
 
         DestroyImmediate(_texture);
-        obj.mainTexture = _localCopy;
+        target.mainTexture = _localCopy;
 
         if (_prevTexture != null && _prevTextureName.StartsWith("LOADED_"))
         {
