@@ -92,11 +92,11 @@ public class BunnyCreateNameMenu : IMenu
         {
             // The count covers every created profile, including this one, because IsCreated was
             // already set above.
-            ProfileSaveData[] profilesSavesSaveDatas = SaveDataManager.Instance.LoadAllProfiles();
+            ProfileSaveData[] profiles = SaveDataManager.Instance.LoadAllProfiles();
             int numberOfCreatedProfiles = 0;
-            foreach (ProfileSaveData profileSavaData in profilesSavesSaveDatas)
+            foreach (ProfileSaveData profile in profiles)
             {
-                if (profileSavaData.IsCreated)
+                if (profile.IsCreated)
                     numberOfCreatedProfiles++;
             }
             GA.API.Design.NewEvent("CreateBunny:NumberOfBunnies:" + numberOfCreatedProfiles.ToString());
