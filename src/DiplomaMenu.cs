@@ -106,13 +106,13 @@ public class DiplomaMenu : IMenu
 			_stars.SetActive(true);
 			for (int i = 0; i < _list.Count; i++)
 			{
-				_list[i].gameObject.SetActive(i < awardStarCount ? true : false);
+				_list[i].gameObject.SetActive(i < awardStarCount);
 			}
 		}
 
-		foreach (GameObject obj in diplomaThemes)
+		foreach (GameObject theme in diplomaThemes)
 		{
-			obj.SetActive(activeTheme == obj);
+			theme.SetActive(activeTheme == theme);
 		}
 
 		GameObject objTitle = activeTheme.FindChildRecursive("Title Texture");
@@ -370,10 +370,10 @@ public class DiplomaMenu : IMenu
 		gameObject.FindChildRecursive("Please Wait").SetActive(false);
 		gameObject.FindChildRecursive("Thank You").SetActive(false);
 
-		GameObject _button = gameObject.FindChildRecursive("Close Button");
+		GameObject _closeButton = gameObject.FindChildRecursive("Close Button");
 		GameObject _share = gameObject.FindChildRecursive("Share Panel");
 		GameObject _play = gameObject.FindChildRecursive("Play Button");
-		_button.SetActive(false);
+		_closeButton.SetActive(false);
 		_share.SetActive(false);
 		_play.SetActive(true);
 		// The Close button and the share panel are hidden, and the Play button shown, for exactly
@@ -386,7 +386,7 @@ public class DiplomaMenu : IMenu
 		string screenshotFile = "TempCache/screenshot_" + Random.Range(0, 1000) + ".png";
 		string screenshotFileFull = Application.persistentDataPath + "/" + screenshotFile;
 		Application.CaptureScreenshot(screenshotFile);
-		_button.SetActive(true);
+		_closeButton.SetActive(true);
 		_share.SetActive(true);
 		_play.SetActive(false);
 
@@ -525,25 +525,24 @@ public class DiplomaMenu : IMenu
 	{
 		// The active theme is searched first, then the whole menu, so each theme can have its own
 		// copy of a label.
-		GameObject obj = activeTheme.FindChildRecursive(p_Name);
-        if( obj == null )
-			obj = gameObject.FindChildRecursive(p_Name);
+		GameObject labelObject = activeTheme.FindChildRecursive(p_Name);
+        if( labelObject == null )
+			labelObject = gameObject.FindChildRecursive(p_Name);
 		// A literal backslash-n in a localized string becomes a real line break.
-		obj.GetComponent<UILabel>().text = p_Id != string.Empty ? string.Format(Framework.Localizer.Localize(p_Id), p_Param1).Replace("\\n", "\n").Replace("\\N", "\n") : string.Empty;
+		labelObject.GetComponent<UILabel>().text = p_Id != string.Empty ? string.Format(Framework.Localizer.Localize(p_Id), p_Param1).Replace("\\n", "\n").Replace("\\N", "\n") : string.Empty;
 	}
 
     private void SetLabelTextSimple(string p_Name, string p_Text, string p_Param1 = "")
     {
-        GameObject obj = activeTheme.FindChildRecursive(p_Name);
-        if( obj == null )
-            obj = gameObject.FindChildRecursive(p_Name);
-        obj.GetComponent<UILabel>().text = string.Format(p_Text, p_Param1).Replace("\\n", "\n").Replace("\\N", "\n");
+        GameObject labelObject = activeTheme.FindChildRecursive(p_Name);
+        if( labelObject == null )
+            labelObject = gameObject.FindChildRecursive(p_Name);
+        labelObject.GetComponent<UILabel>().text = string.Format(p_Text, p_Param1).Replace("\\n", "\n").Replace("\\N", "\n");
     }
 
     private void SetInputText(string p_Name, string p_Value, string p_Default = "")
 	{
 		UIInput _component = activeTheme.FindChildRecursive(p_Name).GetComponent<UIInput>();
-		string _value = p_Value;
 
 		if (string.IsNullOrEmpty(p_Value))
 		{
@@ -553,9 +552,9 @@ public class DiplomaMenu : IMenu
 		}
 		else
 		{
-			_component.value = _value;
+			_component.value = p_Value;
 			_component.defaultText = p_Default;
-			_component.transform.GetComponentsInChildren<UILabel>(true)[0].text = _value;
+			_component.transform.GetComponentsInChildren<UILabel>(true)[0].text = p_Value;
 		}
 	}
 
@@ -619,13 +618,13 @@ public class DiplomaMenu : IMenu
 		Texture2D _result = new Texture2D(_newWidth, _texture.height, _texture.format, false);
 		_result.SetPixels (_pixels);
 		_result.Apply (false);
-		byte[] _r = _result.EncodeToPNG ();
+		byte[] _png = _result.EncodeToPNG ();
 
 		// Both textures are destroyed at once so the full-size screenshot and its padded copy do
 		// not stay in memory after the PNG bytes are made.
 		Object.DestroyImmediate (_texture);
 		Object.DestroyImmediate (_result);
 
-		return _r;
+		return _png;
 	}
 }
