@@ -48,8 +48,8 @@ public class FSM : MonoBehaviour
         // e.g. FsmType "Game" needs a class named "GameState".
         List<System.Type> allFsmStates = FSMUtils.GetAllFSMStateTypes();
         string baseStateTypeName = FsmSettings.FsmType.ToString() + "State";
-        System.Type baseFSM = allFsmStates.Find(t => t.FullName == baseStateTypeName);
-        if (baseFSM == null)
+        System.Type baseStateType = allFsmStates.Find(t => t.FullName == baseStateTypeName);
+        if (baseStateType == null)
         {
             Debug.LogError("Base state type for " + FsmSettings.FsmType.ToString() + " FSM not found!");
             Destroy(gameObject);
@@ -58,13 +58,13 @@ public class FSM : MonoBehaviour
 
         // Every concrete state's full name must start with this prefix, e.g. "GameStateMenu" for
         // prefix "GameState" and enum value Menu.
-        stateNamePrefix = baseFSM.FullName;
+        stateNamePrefix = baseStateType.FullName;
 
-        List<Type> assemblyMasterTypes = new List<Type>();
-        assemblyMasterTypes.AddRange(Assembly.Load("Assembly-CSharp").GetTypes());
-        assemblyMasterTypes.AddRange(Assembly.Load("Assembly-CSharp-firstpass").GetTypes());
+        List<Type> assemblyTypes = new List<Type>();
+        assemblyTypes.AddRange(Assembly.Load("Assembly-CSharp").GetTypes());
+        assemblyTypes.AddRange(Assembly.Load("Assembly-CSharp-firstpass").GetTypes());
 
-        foreach (System.Type t in assemblyMasterTypes)
+        foreach (System.Type t in assemblyTypes)
         {
             // Prefix matching is textual, not by inheritance, so any non-enum type whose name
             // starts with the prefix is accepted.
