@@ -135,7 +135,7 @@ public static class FrameworkSelector
         // By default the interface name is "I" plus the type name, e.g. "ILocalizer" for
         // "Localizer". "MonoBehaviour" resolves through the UnityEngine fallback.
         string interfaceName = p_Interface ?? "I" + p_Name;
-        System.Type i = Types.GetType(interfaceName, "Assembly-CSharp") ?? Types.GetType(interfaceName, "Assembly-CSharp-firstpass") ?? System.Type.GetType("UnityEngine." + interfaceName + ", UnityEngine");
+        System.Type interfaceType = Types.GetType(interfaceName, "Assembly-CSharp") ?? Types.GetType(interfaceName, "Assembly-CSharp-firstpass") ?? System.Type.GetType("UnityEngine." + interfaceName + ", UnityEngine");
 
         Component comp = null;
         
@@ -143,17 +143,17 @@ public static class FrameworkSelector
         {
             Debug.LogError("Failed to load type: " + p_Name);
         }
-        else if (i == null)
+        else if (interfaceType == null)
         {
             Debug.LogError("Failed to find interface type: " + interfaceName);
         }
 
         // A base class is accepted up to two levels above the type.
-        if (i.IsInterface && t.GetInterface(interfaceName) == null)
+        if (interfaceType.IsInterface && t.GetInterface(interfaceName) == null)
         {
             Debug.LogError("Cannot cast object to interface: " + p_Name + ", " + interfaceName + ", " + t);
         }
-        else if (!i.IsInterface && t.BaseType != i && t.BaseType.BaseType != i)
+        else if (!interfaceType.IsInterface && t.BaseType != interfaceType && t.BaseType.BaseType != interfaceType)
         {
             Debug.LogError("Cannot cast object to baseclass: " + p_Name + ", " + interfaceName + ", " + t);
         }
