@@ -64,10 +64,10 @@ public class ParentalGateManagerBriverio : MonoBehaviour
 		
         // Throws if the ParentalGateBriverioMenu object or its ParentalGateBriverio component is
         // absent.
-        GameObject parentalGateOb = MenuManager.Instance.FindMenuGameObject("ParentalGateBriverioMenu", true);
+        GameObject parentalGateMenu = MenuManager.Instance.FindMenuGameObject("ParentalGateBriverioMenu", true);
 
-        NGUITools.SetActive(parentalGateOb, true);
-		parentalGateOb.GetComponent<ParentalGateBriverio>().Initialise();
+        NGUITools.SetActive(parentalGateMenu, true);
+		parentalGateMenu.GetComponent<ParentalGateBriverio>().Initialise();
 	}
 	
 	public void ResetParentalGate()
