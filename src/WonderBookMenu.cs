@@ -125,15 +125,15 @@ public class WonderBookMenu : IMenu
 
 	private void PopulateBadges(int pageNumber)
 	{
-		foreach (Transform uiEntity in badgesParent.transform)
+		foreach (Transform badgeHolder in badgesParent.transform)
 		{
 			// Holder names carry a five-character prefix followed by the holder number; any other
 			// name makes int.Parse throw.
-			int index = int.Parse(uiEntity.gameObject.name.Substring(5, uiEntity.gameObject.name.Length-5));
+			int index = int.Parse(badgeHolder.gameObject.name.Substring(5, badgeHolder.gameObject.name.Length-5));
 			// Uses the field, not the parameter, so the page shown is always currentPage.
 			int badgeNumber = this.CalculateRealBadgeNumber(currentPage, index);
 
-			foreach (Transform _child in uiEntity.transform)
+			foreach (Transform _child in badgeHolder.transform)
 			{
 				if(_child.gameObject.GetComponent<UILabel>())
 				{
@@ -147,11 +147,11 @@ public class WonderBookMenu : IMenu
 					// if we are at the last page and there are no more badges, we don't want to show the badge holder make it disapear!
 					if(badgeNumber > 23)
 					{
-						NGUITools.SetActive(uiEntity.gameObject, false);
+						NGUITools.SetActive(badgeHolder.gameObject, false);
 					}
 					else
 					{
-						NGUITools.SetActive(uiEntity.gameObject, true);
+						NGUITools.SetActive(badgeHolder.gameObject, true);
 					}
 				}
 			}
@@ -159,7 +159,7 @@ public class WonderBookMenu : IMenu
 			// Badge enum values are zero-based while badge numbers start at 1.
 			Badge currentBadge = (Badge)(badgeNumber-1);
 			
-			UIButton currentButton = uiEntity.gameObject.GetComponent<UIButton>();
+			UIButton currentButton = badgeHolder.gameObject.GetComponent<UIButton>();
 				if(Framework.SaveDataManager.GlobalData.UnlockedBadges.Contains(currentBadge.ToString()))
 			{
 				currentButton.defaultColor = unlockedColor;
