@@ -308,7 +308,7 @@ public class QuestionGenerator : MonoBehaviour
 	{
 		int number1 = 0, number2 = 0, number3 = 0;
 		int minNumber1, maxNumber1, minNumber2, maxNumber2, minNumber3, maxNumber3;
-		int step1, step2, step3, tempAnswerStep = 0;
+		int step1, step2, step3, rightAnswer = 0;
 		// For Plus, half the time the configured ranges feed the operands as given and half the
 		// time they are swapped, so either range can end up on the left of the "+". Minus,
 		// Multiply and Divide always take the else branch, so the left operand always comes from
@@ -354,22 +354,22 @@ public class QuestionGenerator : MonoBehaviour
 				number2 = GetRandom( minNumber1, maxNumber1, step1 );
 				number1 = GetRandom( minNumber2, maxNumber2, step2, p_type == OperationType.Divide ? number2 : -1 );
 				number3 = GetRandom( minNumber3, maxNumber3, step3 );
-				tempAnswerStep = Combine( number1, number2, number3, p_type, p_minNumber3 != -1 );
+				rightAnswer = Combine( number1, number2, number3, p_type, p_minNumber3 != -1 );
 				// tryCount is reset only in GenerateQuestionInternal, so the 10000 limit covers
 				// all rows and all retries of one request, not just this call.
 				if( this.tryCount++ > 10000 )
 				{
-					Debug.LogError( "QuestionGenerator: Failed1 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + tempAnswerStep );
+					Debug.LogError( "QuestionGenerator: Failed1 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + rightAnswer );
 					return null;
 				}
-				numbersOk = !( p_maxResult != -1 && tempAnswerStep > p_maxResult );
+				numbersOk = !( p_maxResult != -1 && rightAnswer > p_maxResult );
 			}
-			bAnswer = !( p_minResult != -1 && tempAnswerStep < p_minResult );
+			bAnswer = !( p_minResult != -1 && rightAnswer < p_minResult );
 		}
 		// The question string is built from number1 and number2 in that order, with a third
 		// operand only when p_minNumber3 is set. The answer string is the right result only, so it
 		// is the value compared against the wrong answers.
-		string answer = number1.ToString() + ( p_type == OperationType.Multiply ? " * " + number2 : p_type == OperationType.Divide ? " / " + number2 : p_type == OperationType.Plus ? " + " + number2 : " - " + number2 ) + ( p_minNumber3 == -1 ? string.Empty : ( p_type == OperationType.Multiply ? " * " + number3 : p_type == OperationType.Divide ? " / " + number3 : p_type == OperationType.Plus ? " + " + number3 : " - " + number3 ) );
+		string question = number1.ToString() + ( p_type == OperationType.Multiply ? " * " + number2 : p_type == OperationType.Divide ? " / " + number2 : p_type == OperationType.Plus ? " + " + number2 : " - " + number2 ) + ( p_minNumber3 == -1 ? string.Empty : ( p_type == OperationType.Multiply ? " * " + number3 : p_type == OperationType.Divide ? " / " + number3 : p_type == OperationType.Plus ? " + " + number3 : " - " + number3 ) );
 		
 		// get first wrong answer
 		bAnswer = false;
@@ -383,14 +383,14 @@ public class QuestionGenerator : MonoBehaviour
 				wrong1 = Combine( GetRandom( minNumber2, maxNumber2, step2, p_type == OperationType.Divide ? GetRandom( minNumber1, maxNumber1, step1 ) : -1 ), GetRandom( minNumber1, maxNumber1, step1 ), GetRandom( minNumber3, maxNumber3, step3 ), p_type, p_minNumber3 != -1 );
 				if( this.tryCount++ > 10000 )
 				{
-					Debug.LogError( "QuestionGenerator: Failed2 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + tempAnswerStep + ", " + wrong1 );
+					Debug.LogError( "QuestionGenerator: Failed2 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + rightAnswer + ", " + wrong1 );
 					return null;
 				}
 				// A wrong answer is rejected if it equals the right answer, exceeds the max
 				// result, or lies closer than p_minWrongDiff to the right answer. The distance
 				// rule is only applied while tryCount is under 500, and tryCount is shared by
 				// every attempt of one GenerateQuestionInternal call, so late retries drop it.
-				numbersOk = wrong1 == tempAnswerStep ? false : ( !( p_minWrongDiff != -1 && this.tryCount < 500 && Mathf.Abs( wrong1 - tempAnswerStep ) < p_minWrongDiff ) && !( p_maxResult != -1 && wrong1 > p_maxResult ) );
+				numbersOk = wrong1 == rightAnswer ? false : ( !( p_minWrongDiff != -1 && this.tryCount < 500 && Mathf.Abs( wrong1 - rightAnswer ) < p_minWrongDiff ) && !( p_maxResult != -1 && wrong1 > p_maxResult ) );
 			}
 			bAnswer = !( p_minResult != -1 && wrong1 < p_minResult );
 		}
@@ -407,12 +407,12 @@ public class QuestionGenerator : MonoBehaviour
 				wrong2 = Combine( GetRandom( minNumber2, maxNumber2, step2, p_type == OperationType.Divide ? GetRandom( minNumber1, maxNumber1, step1 ) : -1 ), GetRandom( minNumber1, maxNumber1, step1 ), GetRandom( minNumber3, maxNumber3, step3 ), p_type, p_minNumber3 != -1 );
 				if( this.tryCount++ > 10000 )
 				{
-					Debug.LogError( "QuestionGenerator: Failed3 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + tempAnswerStep + ", " + wrong1 + ", " + wrong2 );
+					Debug.LogError( "QuestionGenerator: Failed3 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + rightAnswer + ", " + wrong1 + ", " + wrong2 );
 					return null;
 				}
 				// The second wrong answer must also differ from the first, so every question shows
 				// three different numbers.
-				numbersOk = wrong2 == tempAnswerStep || wrong1 == wrong2 ? false : ( !( p_minWrongDiff != -1 && this.tryCount < 500 && Mathf.Abs( wrong2 - tempAnswerStep ) < p_minWrongDiff ) && !( p_maxResult != -1 && wrong2 > p_maxResult ) );
+				numbersOk = wrong2 == rightAnswer || wrong1 == wrong2 ? false : ( !( p_minWrongDiff != -1 && this.tryCount < 500 && Mathf.Abs( wrong2 - rightAnswer ) < p_minWrongDiff ) && !( p_maxResult != -1 && wrong2 > p_maxResult ) );
 			}
 			bAnswer = !( p_minResult != -1 && wrong2 < p_minResult );
 		}
@@ -423,20 +423,20 @@ public class QuestionGenerator : MonoBehaviour
 			// Wrong answers that are still too close are pushed exactly p_minWrongDiff away,
 			// downward only if that stays at 1 or more. Example: answer 6, wrong1 5, min diff 3
 			// gives wrong1 = 3. With answer 2 the same input gives 5.
-			if( Mathf.Abs( wrong1 - tempAnswerStep ) < p_minWrongDiff )
-				wrong1 = tempAnswerStep + ( ( wrong1 < tempAnswerStep && tempAnswerStep - p_minWrongDiff >= 1 ) ? -p_minWrongDiff : p_minWrongDiff );
-			if( Mathf.Abs( wrong2 - tempAnswerStep ) < p_minWrongDiff )
+			if( Mathf.Abs( wrong1 - rightAnswer ) < p_minWrongDiff )
+				wrong1 = rightAnswer + ( ( wrong1 < rightAnswer && rightAnswer - p_minWrongDiff >= 1 ) ? -p_minWrongDiff : p_minWrongDiff );
+			if( Mathf.Abs( wrong2 - rightAnswer ) < p_minWrongDiff )
 			{
 				// The downward move is also skipped when it would land on wrong1. If both still
 				// meet, wrong2 becomes wrong1 + 1 unless that equals the right answer.
-				wrong2 = tempAnswerStep + ( ( wrong2 < tempAnswerStep && tempAnswerStep - p_minWrongDiff >= 1 && ( tempAnswerStep - p_minWrongDiff ) != wrong1 ) ? -p_minWrongDiff : p_minWrongDiff );
-				if( wrong2 == wrong1 && wrong2 + 1 != tempAnswerStep )
+				wrong2 = rightAnswer + ( ( wrong2 < rightAnswer && rightAnswer - p_minWrongDiff >= 1 && ( rightAnswer - p_minWrongDiff ) != wrong1 ) ? -p_minWrongDiff : p_minWrongDiff );
+				if( wrong2 == wrong1 && wrong2 + 1 != rightAnswer )
 					wrong2 = wrong1 + 1;
 			}
 		}
 		
 		// success!
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( answer, tempAnswerStep.ToString(), wrong1.ToString(), wrong2.ToString(), p_type );
+		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrong1.ToString(), wrong2.ToString(), p_type );
 		return generatedQuestion;
 	}
 	
@@ -444,14 +444,14 @@ public class QuestionGenerator : MonoBehaviour
 	private MultipleChoiceQuestion GenerateQuestion_PlusPlus( int p_minNumber, int p_maxNumber )
 	{
 		int number1, number2, number3;
-		string answer;
+		string question;
 		int rightAnswer, wrongAnswer1, wrongAnswer2;
 		OperationType type = OperationType.Plus;
 		
 		number1 = Random.Range( p_minNumber, p_maxNumber + 1 );
 		number2 = Random.Range( p_minNumber, p_maxNumber + 1 );
 		number3 = Random.Range( p_minNumber, p_maxNumber + 1 );
-		answer = number1.ToString() + " + " + number2.ToString() + " + " + number3.ToString();
+		question = number1.ToString() + " + " + number2.ToString() + " + " + number3.ToString();
 		rightAnswer = number1 + number2 + number3;
 		
 		do
@@ -471,14 +471,14 @@ public class QuestionGenerator : MonoBehaviour
 		}
 		while( wrongAnswer2 == rightAnswer || wrongAnswer1 == wrongAnswer2 );
 		
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( answer, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
+		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
 		return generatedQuestion;
 	}
 	
 	private MultipleChoiceQuestion GenerateQuestion_PlusMinus( int p_minNumber, int p_maxNumber )
 	{
 		int number1, number2, number3;
-		string answer;
+		string question;
 		int rightAnswer, wrongAnswer1, wrongAnswer2;
 		OperationType type = OperationType.MultiOperator;
 		
@@ -492,7 +492,7 @@ public class QuestionGenerator : MonoBehaviour
 				return null;
 		}
 		while( rightAnswer < 0 );
-		answer = number1.ToString() + " + " + number2.ToString() + " - " + number3.ToString();
+		question = number1.ToString() + " + " + number2.ToString() + " - " + number3.ToString();
 		
 		do
 		{
@@ -511,7 +511,7 @@ public class QuestionGenerator : MonoBehaviour
 		}
 		while( wrongAnswer2 == rightAnswer || wrongAnswer1 == wrongAnswer2 );
 		
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( answer, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
+		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
 		return generatedQuestion;
 	}
 	
