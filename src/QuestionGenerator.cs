@@ -216,8 +216,7 @@ public class QuestionGenerator : MonoBehaviour
 									  defaultType;
 		if( operationType == defaultType )
 			Debug.LogError( "QuestionGenerator: Using Type2 function in wrong table! " + this.questionTableNumber + ", " + this.levelNumber );
-		MultipleChoiceQuestion currentQuestion = new MultipleChoiceQuestion( question, answer, wrong1, wrong2, operationType );
-		return currentQuestion;
+		return new MultipleChoiceQuestion( question, answer, wrong1, wrong2, operationType );
 	}
 	
 	private MultipleChoiceQuestion GenerateQuestion_Type3( string subtype, string question, string answer, string wrong1, string wrong2 )
@@ -232,8 +231,7 @@ public class QuestionGenerator : MonoBehaviour
 		
 		Debug.Log( "GenerateQuestion_Type3 subtype " + subtype + " question " + question + " answer " + answer + " wrong1 " + wrong1 + " wrong2 " + wrong2 );
 		
-		MultipleChoiceQuestion currentQuestion = new MultipleChoiceQuestion( question, answer, wrong1, wrong2, operationType );
-		return currentQuestion;
+		return new MultipleChoiceQuestion( question, answer, wrong1, wrong2, operationType );
 	}
 	
 	private MultipleChoiceQuestion GenerateQuestion_Type1( string p_operationType, int p_minNumber1, int p_maxNumber1Plus, int p_maxNumber1Minus, int p_step1, int p_minNumber2, int p_maxNumber2, int p_step2, int p_minResult = -1, int p_maxResult = -1, int p_minWrongDiff = -1 )
@@ -436,8 +434,7 @@ public class QuestionGenerator : MonoBehaviour
 		}
 		
 		// success!
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrong1.ToString(), wrong2.ToString(), p_type );
-		return generatedQuestion;
+		return new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrong1.ToString(), wrong2.ToString(), p_type );
 	}
 	
 	// legacy functions remain here, for now
@@ -471,8 +468,7 @@ public class QuestionGenerator : MonoBehaviour
 		}
 		while( wrongAnswer2 == rightAnswer || wrongAnswer1 == wrongAnswer2 );
 		
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
-		return generatedQuestion;
+		return new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
 	}
 	
 	private MultipleChoiceQuestion GenerateQuestion_PlusMinus( int p_minNumber, int p_maxNumber )
@@ -511,8 +507,7 @@ public class QuestionGenerator : MonoBehaviour
 		}
 		while( wrongAnswer2 == rightAnswer || wrongAnswer1 == wrongAnswer2 );
 		
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
-		return generatedQuestion;
+		return new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
 	}
 	
 	// returns value between min and max, divisibleBy is mandatory divisor for number
