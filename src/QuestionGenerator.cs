@@ -935,12 +935,9 @@ public class QuestionGenerator : MonoBehaviour
 		}
 
 		//Choose a random question definition for the level
-		float questionIndexFloat = UnityEngine.Random.Range(0, questionDefinitions[p_LevelNumber].Count);
+		int questionIndex = UnityEngine.Random.Range(0, questionDefinitions[p_LevelNumber].Count);
 
-		//Hack to get int indices out of float indices
-		int questionIndexInt = (int)questionIndexFloat;
-
-		QuestionDefinition questionDefinition = questionDefinitions[p_LevelNumber][questionIndexInt];
+		QuestionDefinition questionDefinition = questionDefinitions[p_LevelNumber][questionIndex];
 		
 		MultipleChoiceQuestion question = null;
 		
