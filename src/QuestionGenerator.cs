@@ -126,14 +126,14 @@ public class QuestionGenerator : MonoBehaviour
 				{
 					// Empty cells become -1, the value the generators treat as "not set".
 					// Non-numeric cells are logged and also passed as -1.
-					int temp = -1;
+					int cellValue = -1;
 					if( !string.IsNullOrEmpty( this.questionParams.rowCells[ 3 + i ] ) &&
 					    this.questionParams.rowCells[ 3 + i ].Trim() != string.Empty &&
-						int.TryParse( this.questionParams.rowCells[ 3 + i ], out temp ) == false )
+						int.TryParse( this.questionParams.rowCells[ 3 + i ], out cellValue ) == false )
 					{
 						UnityEngine.Debug.Log("QuestionGenerator: skipping value: " + this.questionParams.rowCells[ 3 + i ] + ", on row: " + this.questionParams.rowIndex );
 					}
-					parameters.Add( temp );
+					parameters.Add( cellValue );
 				}
 			}
 			
@@ -272,11 +272,11 @@ public class QuestionGenerator : MonoBehaviour
 				int divisor = Random.Range( 0, 2 ) == 0 ? 1 : 10;
 				ret = this.GenerateQuestion_Generic( p_minNumber1, p_maxNumber1, p_minNumber2, p_maxNumber2, p_minResult, p_maxResult, p_step1, divisor, OperationType.Divide, -1, -1, p_minWrongDiff );
 				// sure this could be optimized but I think it's rare enough combination to not bother
-				string[] temp = ret.GetQuestion().Split( new char[]{ ' ', '+', '-', '/', '*' }, System.StringSplitOptions.RemoveEmptyEntries );
-				// temp[1] is the divisor as written in the question. The loop ends only when a
+				string[] questionParts = ret.GetQuestion().Split( new char[]{ ' ', '+', '-', '/', '*' }, System.StringSplitOptions.RemoveEmptyEntries );
+				// questionParts[1] is the divisor as written in the question. The loop ends only when a
 				// divisor of 10 or less came from step 1, or a larger one from step 10. It has no
 				// retry limit.
-				if( (int.Parse( temp[1] ) <= 10 ? divisor == 1 : divisor == 10 ) )
+				if( (int.Parse( questionParts[1] ) <= 10 ? divisor == 1 : divisor == 10 ) )
 					break;
 			}
 			return ret;
