@@ -1006,7 +1006,7 @@ public class QuestionGenerator : MonoBehaviour
 		                                        p_QuestionDefinition.FixedAnswers[0], 
 		                                        p_QuestionDefinition.FixedAnswers[1], 
 		                                        p_QuestionDefinition.FixedAnswers[2], 
-		                                        p_QuestionDefinition.OperationType, p_QuestionDefinition.PrintAsFraction || p_QuestionDefinition.OperationType == OperationType.Fraction ? true : false);
+		                                        p_QuestionDefinition.OperationType, p_QuestionDefinition.PrintAsFraction || p_QuestionDefinition.OperationType == OperationType.Fraction);
 		return true;
 	}
 	
