@@ -255,14 +255,10 @@ public class BMR2_GameManager : GameManager {
             Debug.Log("menuModelChangerComponent not found");
         }
 
-        Texture2D createdTexture;
-
         GameObject cameraWithRenderTexture = GameObject.FindWithTag("RenderTextureCamera");
         ScreenshotToTexture screenshotToTexture = cameraWithRenderTexture.GetComponent<ScreenshotToTexture>();
         screenshotToTexture.SaveScreenshotToTexture();
-        createdTexture = screenshotToTexture.screenshot;
-
-        return createdTexture;
+        return screenshotToTexture.screenshot;
     }
 
     public override string GetGameID() {
@@ -536,7 +532,6 @@ public class BMR2_GameManager : GameManager {
     public List<SO_SkillDefinition> LoadSkills() {
         Debug.Log("Loading skill SOs from " + "SkillDefinitions/" + Instance.GetReleaseID());
         // Assets of another type under this folder end up as null entries in the list.
-        List<SO_SkillDefinition> loadedSkillCasts = Resources.LoadAll("SkillDefinitions/" + Instance.GetReleaseID()).ToList().ConvertAll(item => item as SO_SkillDefinition);
-        return loadedSkillCasts;
+        return Resources.LoadAll("SkillDefinitions/" + Instance.GetReleaseID()).ToList().ConvertAll(item => item as SO_SkillDefinition);
     }
 }
