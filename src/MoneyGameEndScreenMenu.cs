@@ -39,14 +39,14 @@ public class MoneyGameEndScreenMenu : IMenu {
 		UILabel operationTypeLabel 	= gradeGO.FindChildRecursive("OperationTypeTitle").GetComponent<UILabel>();
 		UILabel gradeTextLabel 		= gradeGO.FindChildRecursive("GradeText").GetComponent<UILabel>();
 		UILabel gradeLetterLabel 	= gradeGO.FindChildRecursive("GradeLetter").GetComponent<UILabel>();
-		UISprite gradeLabel 		= gradeGO.FindChildRecursive("GradeSprite").GetComponent<UISprite>();
+		UISprite gradeSprite 		= gradeGO.FindChildRecursive("GradeSprite").GetComponent<UISprite>();
 
 		bool userHasPlayedSkillLevels = BMR2_SaveDataManager.BMR2_ProfileData.HasPlayedMoneyGame();
 		// Rounded up before grading, so 59.1 becomes 60 and falls into the band that starts at 60.
 		int percentageValue = Mathf.CeilToInt(BMR2_SaveDataManager.BMR2_ProfileData.GetMoneyGameSkillPercentage());
 		
 		// Passing false selects the small sprite set.
-		gradeLabel.spriteName = GetCorrectSpriteByPercentage(percentageValue, false, userHasPlayedSkillLevels);
+		gradeSprite.spriteName = GetCorrectSpriteByPercentage(percentageValue, false, userHasPlayedSkillLevels);
 		SetGradeTextAndGradeByPercentage(gradeTextLabel, gradeLetterLabel, percentageValue, userHasPlayedSkillLevels);
 		operationTypeLabel.text = Framework.Localizer.Localize(skillSO.SkillNameID);
 	}
