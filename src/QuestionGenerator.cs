@@ -126,14 +126,14 @@ public class QuestionGenerator : MonoBehaviour
 				{
 					// Empty cells become -1, the value the generators treat as "not set".
 					// Non-numeric cells are logged and also passed as -1.
-					int temp = -1;
+					int cellValue = -1;
 					if( !string.IsNullOrEmpty( this.questionParams.rowCells[ 3 + i ] ) &&
 					    this.questionParams.rowCells[ 3 + i ].Trim() != string.Empty &&
-						int.TryParse( this.questionParams.rowCells[ 3 + i ], out temp ) == false )
+						int.TryParse( this.questionParams.rowCells[ 3 + i ], out cellValue ) == false )
 					{
 						UnityEngine.Debug.Log("QuestionGenerator: skipping value: " + this.questionParams.rowCells[ 3 + i ] + ", on row: " + this.questionParams.rowIndex );
 					}
-					parameters.Add( temp );
+					parameters.Add( cellValue );
 				}
 			}
 			
@@ -216,8 +216,7 @@ public class QuestionGenerator : MonoBehaviour
 									  defaultType;
 		if( operationType == defaultType )
 			Debug.LogError( "QuestionGenerator: Using Type2 function in wrong table! " + this.questionTableNumber + ", " + this.levelNumber );
-		MultipleChoiceQuestion currentQuestion = new MultipleChoiceQuestion( question, answer, wrong1, wrong2, operationType );
-		return currentQuestion;
+		return new MultipleChoiceQuestion( question, answer, wrong1, wrong2, operationType );
 	}
 	
 	private MultipleChoiceQuestion GenerateQuestion_Type3( string subtype, string question, string answer, string wrong1, string wrong2 )
@@ -232,8 +231,7 @@ public class QuestionGenerator : MonoBehaviour
 		
 		Debug.Log( "GenerateQuestion_Type3 subtype " + subtype + " question " + question + " answer " + answer + " wrong1 " + wrong1 + " wrong2 " + wrong2 );
 		
-		MultipleChoiceQuestion currentQuestion = new MultipleChoiceQuestion( question, answer, wrong1, wrong2, operationType );
-		return currentQuestion;
+		return new MultipleChoiceQuestion( question, answer, wrong1, wrong2, operationType );
 	}
 	
 	private MultipleChoiceQuestion GenerateQuestion_Type1( string p_operationType, int p_minNumber1, int p_maxNumber1Plus, int p_maxNumber1Minus, int p_step1, int p_minNumber2, int p_maxNumber2, int p_step2, int p_minResult = -1, int p_maxResult = -1, int p_minWrongDiff = -1 )
@@ -274,11 +272,11 @@ public class QuestionGenerator : MonoBehaviour
 				int divisor = Random.Range( 0, 2 ) == 0 ? 1 : 10;
 				ret = this.GenerateQuestion_Generic( p_minNumber1, p_maxNumber1, p_minNumber2, p_maxNumber2, p_minResult, p_maxResult, p_step1, divisor, OperationType.Divide, -1, -1, p_minWrongDiff );
 				// sure this could be optimized but I think it's rare enough combination to not bother
-				string[] temp = ret.GetQuestion().Split( new char[]{ ' ', '+', '-', '/', '*' }, System.StringSplitOptions.RemoveEmptyEntries );
-				// temp[1] is the divisor as written in the question. The loop ends only when a
+				string[] questionParts = ret.GetQuestion().Split( new char[]{ ' ', '+', '-', '/', '*' }, System.StringSplitOptions.RemoveEmptyEntries );
+				// questionParts[1] is the divisor as written in the question. The loop ends only when a
 				// divisor of 10 or less came from step 1, or a larger one from step 10. It has no
 				// retry limit.
-				if( (int.Parse( temp[1] ) <= 10 ? divisor == 1 : divisor == 10 ) )
+				if( (int.Parse( questionParts[1] ) <= 10 ? divisor == 1 : divisor == 10 ) )
 					break;
 			}
 			return ret;
@@ -308,7 +306,7 @@ public class QuestionGenerator : MonoBehaviour
 	{
 		int number1 = 0, number2 = 0, number3 = 0;
 		int minNumber1, maxNumber1, minNumber2, maxNumber2, minNumber3, maxNumber3;
-		int step1, step2, step3, tempAnswerStep = 0;
+		int step1, step2, step3, rightAnswer = 0;
 		// For Plus, half the time the configured ranges feed the operands as given and half the
 		// time they are swapped, so either range can end up on the left of the "+". Minus,
 		// Multiply and Divide always take the else branch, so the left operand always comes from
@@ -354,22 +352,22 @@ public class QuestionGenerator : MonoBehaviour
 				number2 = GetRandom( minNumber1, maxNumber1, step1 );
 				number1 = GetRandom( minNumber2, maxNumber2, step2, p_type == OperationType.Divide ? number2 : -1 );
 				number3 = GetRandom( minNumber3, maxNumber3, step3 );
-				tempAnswerStep = Combine( number1, number2, number3, p_type, p_minNumber3 != -1 );
+				rightAnswer = Combine( number1, number2, number3, p_type, p_minNumber3 != -1 );
 				// tryCount is reset only in GenerateQuestionInternal, so the 10000 limit covers
 				// all rows and all retries of one request, not just this call.
 				if( this.tryCount++ > 10000 )
 				{
-					Debug.LogError( "QuestionGenerator: Failed1 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + tempAnswerStep );
+					Debug.LogError( "QuestionGenerator: Failed1 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + rightAnswer );
 					return null;
 				}
-				numbersOk = !( p_maxResult != -1 && tempAnswerStep > p_maxResult );
+				numbersOk = !( p_maxResult != -1 && rightAnswer > p_maxResult );
 			}
-			bAnswer = !( p_minResult != -1 && tempAnswerStep < p_minResult );
+			bAnswer = !( p_minResult != -1 && rightAnswer < p_minResult );
 		}
 		// The question string is built from number1 and number2 in that order, with a third
 		// operand only when p_minNumber3 is set. The answer string is the right result only, so it
 		// is the value compared against the wrong answers.
-		string answer = number1.ToString() + ( p_type == OperationType.Multiply ? " * " + number2 : p_type == OperationType.Divide ? " / " + number2 : p_type == OperationType.Plus ? " + " + number2 : " - " + number2 ) + ( p_minNumber3 == -1 ? string.Empty : ( p_type == OperationType.Multiply ? " * " + number3 : p_type == OperationType.Divide ? " / " + number3 : p_type == OperationType.Plus ? " + " + number3 : " - " + number3 ) );
+		string question = number1.ToString() + ( p_type == OperationType.Multiply ? " * " + number2 : p_type == OperationType.Divide ? " / " + number2 : p_type == OperationType.Plus ? " + " + number2 : " - " + number2 ) + ( p_minNumber3 == -1 ? string.Empty : ( p_type == OperationType.Multiply ? " * " + number3 : p_type == OperationType.Divide ? " / " + number3 : p_type == OperationType.Plus ? " + " + number3 : " - " + number3 ) );
 		
 		// get first wrong answer
 		bAnswer = false;
@@ -383,14 +381,14 @@ public class QuestionGenerator : MonoBehaviour
 				wrong1 = Combine( GetRandom( minNumber2, maxNumber2, step2, p_type == OperationType.Divide ? GetRandom( minNumber1, maxNumber1, step1 ) : -1 ), GetRandom( minNumber1, maxNumber1, step1 ), GetRandom( minNumber3, maxNumber3, step3 ), p_type, p_minNumber3 != -1 );
 				if( this.tryCount++ > 10000 )
 				{
-					Debug.LogError( "QuestionGenerator: Failed2 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + tempAnswerStep + ", " + wrong1 );
+					Debug.LogError( "QuestionGenerator: Failed2 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + rightAnswer + ", " + wrong1 );
 					return null;
 				}
 				// A wrong answer is rejected if it equals the right answer, exceeds the max
 				// result, or lies closer than p_minWrongDiff to the right answer. The distance
 				// rule is only applied while tryCount is under 500, and tryCount is shared by
 				// every attempt of one GenerateQuestionInternal call, so late retries drop it.
-				numbersOk = wrong1 == tempAnswerStep ? false : ( !( p_minWrongDiff != -1 && this.tryCount < 500 && Mathf.Abs( wrong1 - tempAnswerStep ) < p_minWrongDiff ) && !( p_maxResult != -1 && wrong1 > p_maxResult ) );
+				numbersOk = wrong1 == rightAnswer ? false : ( !( p_minWrongDiff != -1 && this.tryCount < 500 && Mathf.Abs( wrong1 - rightAnswer ) < p_minWrongDiff ) && !( p_maxResult != -1 && wrong1 > p_maxResult ) );
 			}
 			bAnswer = !( p_minResult != -1 && wrong1 < p_minResult );
 		}
@@ -407,12 +405,12 @@ public class QuestionGenerator : MonoBehaviour
 				wrong2 = Combine( GetRandom( minNumber2, maxNumber2, step2, p_type == OperationType.Divide ? GetRandom( minNumber1, maxNumber1, step1 ) : -1 ), GetRandom( minNumber1, maxNumber1, step1 ), GetRandom( minNumber3, maxNumber3, step3 ), p_type, p_minNumber3 != -1 );
 				if( this.tryCount++ > 10000 )
 				{
-					Debug.LogError( "QuestionGenerator: Failed3 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + tempAnswerStep + ", " + wrong1 + ", " + wrong2 );
+					Debug.LogError( "QuestionGenerator: Failed3 with numbers: " + number1 + ", " + number2 + ", " + number3 + ", " + rightAnswer + ", " + wrong1 + ", " + wrong2 );
 					return null;
 				}
 				// The second wrong answer must also differ from the first, so every question shows
 				// three different numbers.
-				numbersOk = wrong2 == tempAnswerStep || wrong1 == wrong2 ? false : ( !( p_minWrongDiff != -1 && this.tryCount < 500 && Mathf.Abs( wrong2 - tempAnswerStep ) < p_minWrongDiff ) && !( p_maxResult != -1 && wrong2 > p_maxResult ) );
+				numbersOk = wrong2 == rightAnswer || wrong1 == wrong2 ? false : ( !( p_minWrongDiff != -1 && this.tryCount < 500 && Mathf.Abs( wrong2 - rightAnswer ) < p_minWrongDiff ) && !( p_maxResult != -1 && wrong2 > p_maxResult ) );
 			}
 			bAnswer = !( p_minResult != -1 && wrong2 < p_minResult );
 		}
@@ -423,35 +421,34 @@ public class QuestionGenerator : MonoBehaviour
 			// Wrong answers that are still too close are pushed exactly p_minWrongDiff away,
 			// downward only if that stays at 1 or more. Example: answer 6, wrong1 5, min diff 3
 			// gives wrong1 = 3. With answer 2 the same input gives 5.
-			if( Mathf.Abs( wrong1 - tempAnswerStep ) < p_minWrongDiff )
-				wrong1 = tempAnswerStep + ( ( wrong1 < tempAnswerStep && tempAnswerStep - p_minWrongDiff >= 1 ) ? -p_minWrongDiff : p_minWrongDiff );
-			if( Mathf.Abs( wrong2 - tempAnswerStep ) < p_minWrongDiff )
+			if( Mathf.Abs( wrong1 - rightAnswer ) < p_minWrongDiff )
+				wrong1 = rightAnswer + ( ( wrong1 < rightAnswer && rightAnswer - p_minWrongDiff >= 1 ) ? -p_minWrongDiff : p_minWrongDiff );
+			if( Mathf.Abs( wrong2 - rightAnswer ) < p_minWrongDiff )
 			{
 				// The downward move is also skipped when it would land on wrong1. If both still
 				// meet, wrong2 becomes wrong1 + 1 unless that equals the right answer.
-				wrong2 = tempAnswerStep + ( ( wrong2 < tempAnswerStep && tempAnswerStep - p_minWrongDiff >= 1 && ( tempAnswerStep - p_minWrongDiff ) != wrong1 ) ? -p_minWrongDiff : p_minWrongDiff );
-				if( wrong2 == wrong1 && wrong2 + 1 != tempAnswerStep )
+				wrong2 = rightAnswer + ( ( wrong2 < rightAnswer && rightAnswer - p_minWrongDiff >= 1 && ( rightAnswer - p_minWrongDiff ) != wrong1 ) ? -p_minWrongDiff : p_minWrongDiff );
+				if( wrong2 == wrong1 && wrong2 + 1 != rightAnswer )
 					wrong2 = wrong1 + 1;
 			}
 		}
 		
 		// success!
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( answer, tempAnswerStep.ToString(), wrong1.ToString(), wrong2.ToString(), p_type );
-		return generatedQuestion;
+		return new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrong1.ToString(), wrong2.ToString(), p_type );
 	}
 	
 	// legacy functions remain here, for now
 	private MultipleChoiceQuestion GenerateQuestion_PlusPlus( int p_minNumber, int p_maxNumber )
 	{
 		int number1, number2, number3;
-		string answer;
+		string question;
 		int rightAnswer, wrongAnswer1, wrongAnswer2;
 		OperationType type = OperationType.Plus;
 		
 		number1 = Random.Range( p_minNumber, p_maxNumber + 1 );
 		number2 = Random.Range( p_minNumber, p_maxNumber + 1 );
 		number3 = Random.Range( p_minNumber, p_maxNumber + 1 );
-		answer = number1.ToString() + " + " + number2.ToString() + " + " + number3.ToString();
+		question = number1.ToString() + " + " + number2.ToString() + " + " + number3.ToString();
 		rightAnswer = number1 + number2 + number3;
 		
 		do
@@ -471,14 +468,13 @@ public class QuestionGenerator : MonoBehaviour
 		}
 		while( wrongAnswer2 == rightAnswer || wrongAnswer1 == wrongAnswer2 );
 		
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( answer, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
-		return generatedQuestion;
+		return new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
 	}
 	
 	private MultipleChoiceQuestion GenerateQuestion_PlusMinus( int p_minNumber, int p_maxNumber )
 	{
 		int number1, number2, number3;
-		string answer;
+		string question;
 		int rightAnswer, wrongAnswer1, wrongAnswer2;
 		OperationType type = OperationType.MultiOperator;
 		
@@ -492,7 +488,7 @@ public class QuestionGenerator : MonoBehaviour
 				return null;
 		}
 		while( rightAnswer < 0 );
-		answer = number1.ToString() + " + " + number2.ToString() + " - " + number3.ToString();
+		question = number1.ToString() + " + " + number2.ToString() + " - " + number3.ToString();
 		
 		do
 		{
@@ -511,8 +507,7 @@ public class QuestionGenerator : MonoBehaviour
 		}
 		while( wrongAnswer2 == rightAnswer || wrongAnswer1 == wrongAnswer2 );
 		
-		MultipleChoiceQuestion generatedQuestion = new MultipleChoiceQuestion( answer, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
-		return generatedQuestion;
+		return new MultipleChoiceQuestion( question, rightAnswer.ToString(), wrongAnswer1.ToString(), wrongAnswer2.ToString(), type );
 	}
 	
 	// returns value between min and max, divisibleBy is mandatory divisor for number
@@ -940,12 +935,9 @@ public class QuestionGenerator : MonoBehaviour
 		}
 
 		//Choose a random question definition for the level
-		float questionIndexFloat = UnityEngine.Random.Range(0, questionDefinitions[p_LevelNumber].Count);
+		int questionIndex = UnityEngine.Random.Range(0, questionDefinitions[p_LevelNumber].Count);
 
-		//Hack to get int indices out of float indices
-		int questionIndexInt = (int)questionIndexFloat;
-
-		QuestionDefinition questionDefinition = questionDefinitions[p_LevelNumber][questionIndexInt];
+		QuestionDefinition questionDefinition = questionDefinitions[p_LevelNumber][questionIndex];
 		
 		MultipleChoiceQuestion question = null;
 		
@@ -1014,7 +1006,7 @@ public class QuestionGenerator : MonoBehaviour
 		                                        p_QuestionDefinition.FixedAnswers[0], 
 		                                        p_QuestionDefinition.FixedAnswers[1], 
 		                                        p_QuestionDefinition.FixedAnswers[2], 
-		                                        p_QuestionDefinition.OperationType, p_QuestionDefinition.PrintAsFraction || p_QuestionDefinition.OperationType == OperationType.Fraction ? true : false);
+		                                        p_QuestionDefinition.OperationType, p_QuestionDefinition.PrintAsFraction || p_QuestionDefinition.OperationType == OperationType.Fraction);
 		return true;
 	}
 	
