@@ -82,7 +82,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:PlusMinus");
 
-		BMR2_GameManager.Instance.CurrentMapNumber = 0;
+		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.PlusAndMinus;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
@@ -92,7 +92,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:Multiplication");
 
-		BMR2_GameManager.Instance.CurrentMapNumber = 1;
+		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.Multiplication;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
@@ -102,7 +102,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:Division");
 
-		BMR2_GameManager.Instance.CurrentMapNumber = 2;
+		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.Division;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
@@ -114,7 +114,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 
 		// Map numbers follow OperatorType order: Equation is 4 and Fraction is 3, not the order
 		// the buttons appear in.
-		BMR2_GameManager.Instance.CurrentMapNumber = 4;
+		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.Equation;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
@@ -124,7 +124,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:Fraction");
 
-		BMR2_GameManager.Instance.CurrentMapNumber = 3;
+		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.Fraction;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
