@@ -102,7 +102,7 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 		SkillData skillData = gradeGO.GetComponent<SkillData>();
 		skillData.skillSO = skillSO;
 		UILabel opNameLabel = gradeGO.FindChildRecursive("OperationTypeTitle").GetComponent<UILabel>();
-		UILabel skillTextLabel = gradeGO.FindChildRecursive("GradeText").GetComponent<UILabel>();
+		UILabel gradeTextLabel = gradeGO.FindChildRecursive("GradeText").GetComponent<UILabel>();
 		UILabel skillLetterLabel = gradeGO.FindChildRecursive("GradeLetter").GetComponent<UILabel>();
 		UISprite skillSprite = gradeGO.FindChildRecursive("GradeSprite").GetComponent<UISprite>();
 		bool userHasPlayedSkillLevels = BMR2_SaveDataManager.BMR2_ProfileData.HasPlayedSkillLevels(skillSO);
@@ -111,7 +111,7 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 		// Passing false selects the small sprite set. The "not played" case always returns the big
 		// empty ball.
 		skillSprite.spriteName = GetCorrectSpriteByPercentage(percentage, false, userHasPlayedSkillLevels);
-		SetGradeTextAndGradeByPercentage(skillTextLabel, skillLetterLabel, percentage, userHasPlayedSkillLevels);
+		SetGradeTextAndGradeByPercentage(gradeTextLabel, skillLetterLabel, percentage, userHasPlayedSkillLevels);
 		opNameLabel.text = Framework.Localizer.Localize(skillSO.SkillNameID);
 	}
 
