@@ -131,7 +131,7 @@ public class BMR2_ProgressMenu : ProgressMenu
 		// result would be 0% anyway.
 		if(totalRightAnswersGiven > 0 && totalAnswers > 0)
 		{
-			float correctAnswerPercentage = ((float)totalRightAnswersGiven / (float)totalAnswers) * 100f;
+			float correctAnswerPercentage = ((float)totalRightAnswersGiven / totalAnswers) * 100f;
 			// Rounds up, so 1 correct out of 3 (33.3%) shows as 34% and any nonzero rate shows at
 			// least 1%.
 			int correctAnswerPercentageRounded = Mathf.CeilToInt(correctAnswerPercentage);
@@ -157,29 +157,29 @@ public class BMR2_ProgressMenu : ProgressMenu
 	{
 		ClearGrid(skillsGrid.gameObject);
 
-		List<SO_SkillDefinition> Skills = BMR2_GameManager.Instance.LoadSkills();
+		List<SO_SkillDefinition> skills = BMR2_GameManager.Instance.LoadSkills();
 
 		// Sorting by asset name fixes the tile order regardless of the order LoadSkills returns.
-		Skills.Sort((SO_SkillDefinition aa, SO_SkillDefinition bb) => {
+		skills.Sort((SO_SkillDefinition aa, SO_SkillDefinition bb) => {
 			return aa.name.CompareTo(bb.name);
 
 		});
 		// Every level of every skill is collected, even for skills not shown, so the check below
 		// compares the full set of covered levels with the game's level count.
 		List<int> usedLevels = new List<int>();
-		for(int ii = 0; ii < Skills.Count; ++ii)
+		for(int ii = 0; ii < skills.Count; ++ii)
 		{
-			SO_SkillDefinition skill = Skills[ii];
+			SO_SkillDefinition skill = skills[ii];
 
 			// A skill with no levels gets no tile and adds nothing to the coverage check.
 			if(skill.Levels.Count == 0)
 				continue;
 
-			foreach( int jj in skill.Levels)
+			foreach( int level in skill.Levels)
 			{
-				if(!usedLevels.Contains(jj))
+				if(!usedLevels.Contains(level))
 				{
-					usedLevels.Add(jj);
+					usedLevels.Add(level);
 				}
 			}
 
@@ -209,7 +209,7 @@ public class BMR2_ProgressMenu : ProgressMenu
 
 	private void PopulateSkillData(SO_SkillDefinition skillSO)
 	{
-		GameObject instantiatedGradeGO = NGUITools.AddChild(skillsGrid.gameObject, gradePrefab) as GameObject;
+		GameObject instantiatedGradeGO = NGUITools.AddChild(skillsGrid.gameObject, gradePrefab);
 
 		if(instantiatedGradeGO)
 		{
@@ -248,7 +248,7 @@ public class BMR2_ProgressMenu : ProgressMenu
 
 	private void PopulateClockGameSkillData(SO_SkillDefinition skillSO)
 	{
-		GameObject instantiatedGradeGO = NGUITools.AddChild(skillsGrid.gameObject, gradePrefab) as GameObject;
+		GameObject instantiatedGradeGO = NGUITools.AddChild(skillsGrid.gameObject, gradePrefab);
 		
 		if(instantiatedGradeGO)
 		{
@@ -283,7 +283,7 @@ public class BMR2_ProgressMenu : ProgressMenu
 	
 	private void PopulateMoneyGameSkillData(SO_SkillDefinition skillSO)
 	{
-		GameObject instantiatedGradeGO = NGUITools.AddChild(skillsGrid.gameObject, gradePrefab) as GameObject;
+		GameObject instantiatedGradeGO = NGUITools.AddChild(skillsGrid.gameObject, gradePrefab);
 		
 		if(instantiatedGradeGO)
 		{
@@ -346,17 +346,17 @@ public class BMR2_ProgressMenu : ProgressMenu
 		{
 			Color col = ii == (int)skillTabSelected ? Color.white : new Color(0.5f, 0.5f, 0.5f);
 
-			((UIButtonColor)buttons[ii]).defaultColor = col;
+			buttons[ii].defaultColor = col;
 
 			// A TweenColor is added when missing and kept disabled, so its value sits at the
 			// chosen colour and a later hover or press tween does not restore the old one.
-			if( ((UIButtonColor)buttons[ii]).tweenTarget.GetComponent<TweenColor>() == null)
+			if( buttons[ii].tweenTarget.GetComponent<TweenColor>() == null)
 			{
-				((UIButtonColor)buttons[ii]).tweenTarget.AddComponent<TweenColor>().enabled = false;
+				buttons[ii].tweenTarget.AddComponent<TweenColor>().enabled = false;
 			}
 
-			((UIButtonColor)buttons[ii]).tweenTarget.GetComponent<TweenColor>().value = col;
-			((UIButtonColor)buttons[ii]).tweenTarget.GetComponent<TweenColor>().enabled = false;
+			buttons[ii].tweenTarget.GetComponent<TweenColor>().value = col;
+			buttons[ii].tweenTarget.GetComponent<TweenColor>().enabled = false;
 
 			buttons[ii].transform.FindChild("Fg").GetComponent<UIWidget>().color = col;
 
@@ -364,10 +364,10 @@ public class BMR2_ProgressMenu : ProgressMenu
 			// 0.97 to 1.03 for other tabs, 1.03 to 1.13 for the selected one.
 			Vector2 scale = ii != (int)skillTabSelected  ? new Vector2(0.97f, 1.03f) : new Vector2(1.03f, 1.13f);
 
-			((UIButtonColor)buttons[ii]).tweenTarget.GetComponent<TweenScale>().from = new Vector3(scale.x, scale.x, scale.x);
-			((UIButtonColor)buttons[ii]).tweenTarget.GetComponent<TweenScale>().to = new Vector3(scale.y, scale.y, scale.y);
+			buttons[ii].tweenTarget.GetComponent<TweenScale>().from = new Vector3(scale.x, scale.x, scale.x);
+			buttons[ii].tweenTarget.GetComponent<TweenScale>().to = new Vector3(scale.y, scale.y, scale.y);
 
-			((UIButtonColor)buttons[ii]).tweenTarget.GetComponent<TweenScale>().value = new Vector3(scale.x, scale.x, scale.x);
+			buttons[ii].tweenTarget.GetComponent<TweenScale>().value = new Vector3(scale.x, scale.x, scale.x);
 		}
 	}
 
