@@ -214,9 +214,7 @@ public class LevelStatus : MonoBehaviour
     {
         // With no answers the score is 100; otherwise it rounds up, e.g. 2 of 3 right gives 66.67
         // and then 67.
-        int percentage = (rightAnswers + wrongAnswers) == 0 ? 100 : Mathf.CeilToInt((((float)rightAnswers / (float)(rightAnswers + wrongAnswers)) * 100));
-
-        return percentage;
+        return (rightAnswers + wrongAnswers) == 0 ? 100 : Mathf.CeilToInt((((float)rightAnswers / (rightAnswers + wrongAnswers)) * 100));
     }
     
     public void CarrotCollected()
@@ -285,7 +283,7 @@ public class LevelStatus : MonoBehaviour
 		{
 			// The operator can't be recovered from the split parts, so it is found in the raw
 			// text; minus wins over plus, and plus over "*".
-			string emoji = question.Contains("-") ? "-" : question.Contains("+") ? "+" : question.Contains("*") ? "*" : "?";
+			string operatorSymbol = question.Contains("-") ? "-" : question.Contains("+") ? "+" : question.Contains("*") ? "*" : "?";
 			
 			//setting
 			NGUITools.SetActive(questionLabels[1].FindChildRecursive("FractionUnitConversion"), false);
@@ -301,7 +299,7 @@ public class LevelStatus : MonoBehaviour
 
 			// Operator characters are wrapped in square brackets before they go into the NGUI
 			// label.
-			fractionQuestion.FindChildRecursive("Operator").GetComponent<UILabel>().text = emoji
+			fractionQuestion.FindChildRecursive("Operator").GetComponent<UILabel>().text = operatorSymbol
                 .Replace("*", "[*]").Replace("/", "[/]").Replace("X", "[X]");
 
 		}
@@ -409,7 +407,7 @@ public class LevelStatus : MonoBehaviour
             string skillPercentageString = percentage.ToString() + "%";
 			// Read before the carrots are added so the sack animation counts up from the old
 			// total.
-			int CoinsCountBeforeThisRace = Framework.SaveDataManager.GlobalData.CoinsCount;
+			int coinsCountBeforeThisRace = Framework.SaveDataManager.GlobalData.CoinsCount;
 
 			Framework.SaveDataManager.GlobalData.CoinsCount += carrotsCollected;
 			Framework.SaveDataManager.CurrentProfile.TotalLevelsPlayed++;
@@ -447,7 +445,7 @@ public class LevelStatus : MonoBehaviour
 			Framework.MenuManager.FindMenuGameObject("EndScreenMenu").GetComponent<BMR2_EndScreenMenu>().SetSkillPercentageLabelString(skillPercentageString);
 
 			// This coroutine runs the vehicle unlock last, after the carrot animation.
-			StartCoroutine(AnimateCarrotsToSackShowItemUnlocked(CoinsCountBeforeThisRace, carrotsCollected));
+			StartCoroutine(AnimateCarrotsToSackShowItemUnlocked(coinsCountBeforeThisRace, carrotsCollected));
 
 			GameObject.Find("EndScreenMenu").GetComponent<EndScreenMenu>().AnimateStars(starRating);
 
