@@ -53,8 +53,8 @@ public class Fence : MonoBehaviour
                 gameObject.FindChildRecursive("Answer").SetActive(false);
                 gameObject.FindChildRecursive("MixedAnswer").SetActive(false);
 
-                fractionMesh.FindChildRecursive("Numerator").GetComponent<TextMesh>().text = parts[0].ToString();
-                fractionMesh.FindChildRecursive("Denumerator").GetComponent<TextMesh>().text = parts[1].ToString();
+                fractionMesh.FindChildRecursive("Numerator").GetComponent<TextMesh>().text = parts[0];
+                fractionMesh.FindChildRecursive("Denumerator").GetComponent<TextMesh>().text = parts[1];
             }
             else {
                 // 2 + fraction/fraction
@@ -66,9 +66,9 @@ public class Fence : MonoBehaviour
                 // These tokens are never read; the mixed labels take their text from parts.
                 string[] fractionTokens = Regex.Split(p_Answer.answerText, @"\D+");
 
-                mixedMesh.FindChildRecursive("WholePart").GetComponent<TextMesh>().text = parts[0].ToString();
-                mixedMesh.FindChildRecursive("Numerator").GetComponent<TextMesh>().text = parts[1].ToString();
-                mixedMesh.FindChildRecursive("Denumerator").GetComponent<TextMesh>().text = parts[2].ToString();
+                mixedMesh.FindChildRecursive("WholePart").GetComponent<TextMesh>().text = parts[0];
+                mixedMesh.FindChildRecursive("Numerator").GetComponent<TextMesh>().text = parts[1];
+                mixedMesh.FindChildRecursive("Denumerator").GetComponent<TextMesh>().text = parts[2];
             }
         }
         else {
@@ -76,24 +76,24 @@ public class Fence : MonoBehaviour
             gameObject.FindChildRecursive("FractionAnswer").SetActive(false);
             gameObject.FindChildRecursive("MixedAnswer").SetActive(false);
 
-            TextMesh rightMesh = gameObject.FindChildRecursive("Answer").GetComponent<TextMesh>();
+            TextMesh answerMesh = gameObject.FindChildRecursive("Answer").GetComponent<TextMesh>();
 
-            rightMesh.text = p_Answer.answerText;
+            answerMesh.text = p_Answer.answerText;
 
             // The font shrinks as the text grows so longer answers stay inside the fence, e.g. 4
             // characters gives 0.2 and 9 or more gives 0.1.
             if (p_Answer.answerText.Length < 5)
-                rightMesh.characterSize = 0.2f;
+                answerMesh.characterSize = 0.2f;
             else if (p_Answer.answerText.Length == 5)
-                rightMesh.characterSize = 0.16f;
+                answerMesh.characterSize = 0.16f;
             else if (p_Answer.answerText.Length == 6)
-                rightMesh.characterSize = 0.14f;			
+                answerMesh.characterSize = 0.14f;			
 			else if (p_Answer.answerText.Length == 7)
-				rightMesh.characterSize = 0.12f;
+				answerMesh.characterSize = 0.12f;
 			else if (p_Answer.answerText.Length == 8)
-				rightMesh.characterSize = 0.11f;
+				answerMesh.characterSize = 0.11f;
             else
-				rightMesh.characterSize = 0.1f;
+				answerMesh.characterSize = 0.1f;
 
         }
 
