@@ -43,11 +43,11 @@ public class BunnyRun : MonoBehaviour
     public float animationSpeed;
     public SO_Boss bossSO;
 
-    private SO_Vehicle data= null;
+    private SO_Vehicle m_VehicleData= null;
     public SO_Vehicle vehicleData
     {
-        get { return data; }
-        set { data = value; }
+        get { return m_VehicleData; }
+        set { m_VehicleData = value; }
     }
 
     void Start()
