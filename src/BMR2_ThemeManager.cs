@@ -51,7 +51,7 @@ public class BMR2_ThemeManager : ThemeManager
 
 	public override void Initialise()
 	{
-		if (CurrentTheme == 0)
+		if (CurrentTheme == (int)LevelTheme.UNDEFINED)
 		{
 			SetTheme((int)LevelTheme.Candyland);
 		}
