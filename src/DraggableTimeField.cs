@@ -28,9 +28,9 @@ public class DraggableTimeField : DraggableObject
 
 	protected override bool SnapToTargetField(DraggableObjectDropArea p_DropArea)
 	{
-		bool flag = base.SnapToTargetField(p_DropArea);
+		bool snapped = base.SnapToTargetField(p_DropArea);
 		// The answer is reported only when the drop actually snapped to a target.
-		if (flag)
+		if (snapped)
 		{
 			if (FieldType == DraggableTimeFieldType.Minutes)
 			{
@@ -41,7 +41,7 @@ public class DraggableTimeField : DraggableObject
 				ClockGame.Instance.SetAnswerHours(m_time);
 			}
 		}
-		return flag;
+		return snapped;
 	}
 
 	public void SetLockState(bool p_State)
