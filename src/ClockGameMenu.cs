@@ -140,8 +140,7 @@ public class ClockGameMenu : IMenu
 	{
 		// This searches the whole "2D GUI", not only the active root, so tiles left in hidden
 		// layouts are also sent back.
-		DraggableTimeField[] componentsInChildren = GameObject.Find("2D GUI").GetComponentsInChildren<DraggableTimeField>();
-		foreach (DraggableTimeField draggableTimeField in componentsInChildren)
+		foreach (DraggableTimeField draggableTimeField in GameObject.Find("2D GUI").GetComponentsInChildren<DraggableTimeField>())
 		{
 			draggableTimeField.SnapBack();
 		}
@@ -228,20 +227,20 @@ public class ClockGameMenu : IMenu
 	public void ShowCorrectFeedback()
 	{
 		CorrectFeedback.gameObject.SetActive(true);
-		TweenAlpha component = CorrectFeedback.GetComponent<TweenAlpha>();
-		component.enabled = true;
+		TweenAlpha fadeTween = CorrectFeedback.GetComponent<TweenAlpha>();
+		fadeTween.enabled = true;
 		// Restarting the tween replays the fade each time, even if the feedback is already
 		// visible.
-		component.ResetToBeginning();
+		fadeTween.ResetToBeginning();
 		SetAnswerDisplayColor(Color.green);
 	}
 
 	public void ShowWrongFeedback()
 	{
 		WrongFeedback.gameObject.SetActive(true);
-		TweenAlpha component = WrongFeedback.GetComponent<TweenAlpha>();
-		component.enabled = true;
-		component.ResetToBeginning();
+		TweenAlpha fadeTween = WrongFeedback.GetComponent<TweenAlpha>();
+		fadeTween.enabled = true;
+		fadeTween.ResetToBeginning();
 		SetAnswerDisplayColor(Color.red);
 	}
 
@@ -253,8 +252,7 @@ public class ClockGameMenu : IMenu
 
 	public void SetDraggableFieldsLockState(bool p_State)
 	{
-		DraggableTimeField[] componentsInChildren = m_ActiveGameGUIRoot.GetComponentsInChildren<DraggableTimeField>();
-		foreach (DraggableTimeField draggableTimeField in componentsInChildren)
+		foreach (DraggableTimeField draggableTimeField in m_ActiveGameGUIRoot.GetComponentsInChildren<DraggableTimeField>())
 		{
 			draggableTimeField.SetLockState(p_State);
 		}
@@ -276,8 +274,7 @@ public class ClockGameMenu : IMenu
 	public void SetExtraDraggableFieldState(bool p_State)
 	{
 		// These fields are set in the inspector and are not tied to the active root.
-		DraggableTimeField[] extraMinutesFields = ExtraMinutesFields;
-		foreach (DraggableTimeField draggableTimeField in extraMinutesFields)
+		foreach (DraggableTimeField draggableTimeField in ExtraMinutesFields)
 		{
 			draggableTimeField.gameObject.SetActive(p_State);
 		}
