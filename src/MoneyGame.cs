@@ -285,7 +285,7 @@ public class MoneyGame : MonoBehaviour {
 		
 		List<BankNote> bankNotes = new List<BankNote>();
 		int moneyLeft = p_TotalValue;
-		string s = string.Empty;
+		string bankNotesText = string.Empty;
 		// A banknote is only taken while the remaining money is strictly greater than the smallest
 		// note. Notes equal to the remainder are never used, so an exact note amount is always
 		// paid in coins.
@@ -304,11 +304,11 @@ public class MoneyGame : MonoBehaviour {
 		}
 		if (bankNotes.Count == 1) {
 			m_MoneyGameMenuScript.SetBankNotes(bankNotes[0], null);
-			s = string.Format("({0})", bankNotes[0].Value); 
+			bankNotesText = string.Format("({0})", bankNotes[0].Value); 
 			
 		} else if (bankNotes.Count == 2) {
 			m_MoneyGameMenuScript.SetBankNotes(bankNotes[0], bankNotes[1]);
-			s = string.Format("({0} {1})", bankNotes[0].Value, bankNotes[1].Value); 
+			bankNotesText = string.Format("({0} {1})", bankNotes[0].Value, bankNotes[1].Value); 
 		}
 		
 		List<Coin> coins = new List<Coin>();
@@ -329,35 +329,35 @@ public class MoneyGame : MonoBehaviour {
 			}
 		}
 		
-		string sT = string.Empty;
+		string coinsText = string.Empty;
 		
 		if (coins.Count == 1) {
 			m_MoneyGameMenuScript.SetCoins(coins[0], null, null, null, null);
 			
-			sT = string.Format("({0})", coins[0].Value);
+			coinsText = string.Format("({0})", coins[0].Value);
 			
 		} else if (coins.Count == 2) {
 			m_MoneyGameMenuScript.SetCoins(coins[0], coins[1], null, null, null);
 			
-			sT = string.Format("({0} {1})", coins[0].Value, coins[1].Value);
+			coinsText = string.Format("({0} {1})", coins[0].Value, coins[1].Value);
 			
 		} else if (coins.Count == 3) {
 			m_MoneyGameMenuScript.SetCoins(coins[0], coins[1], coins[2], null, null);
 			
-			sT = string.Format("({0} {1} {2})", coins[0].Value, coins[1].Value, coins[2].Value);
+			coinsText = string.Format("({0} {1} {2})", coins[0].Value, coins[1].Value, coins[2].Value);
 			
 		} else if (coins.Count == 4) {
 			m_MoneyGameMenuScript.SetCoins(coins[0], coins[1], coins[2], coins[3], null);
 			
-			sT = string.Format("({0} {1} {2} {3})", coins[0].Value, coins[1].Value, coins[2].Value, coins[3].Value);
+			coinsText = string.Format("({0} {1} {2} {3})", coins[0].Value, coins[1].Value, coins[2].Value, coins[3].Value);
 			
 		} else if (coins.Count == 5) {
 			m_MoneyGameMenuScript.SetCoins(coins[0], coins[1], coins[2], coins[3], coins[4]);
 			
-			sT = string.Format("({0} {1} {2} {3} {4})", coins[0].Value, coins[1].Value, coins[2].Value, coins[3].Value, coins[4].Value);
+			coinsText = string.Format("({0} {1} {2} {3} {4})", coins[0].Value, coins[1].Value, coins[2].Value, coins[3].Value, coins[4].Value);
 		}
 		
-		Debug.Log("Monies: banknotes: " + bankNotes.Count + s + " coins: " + coins.Count + sT);
+		Debug.Log("Monies: banknotes: " + bankNotes.Count + bankNotesText + " coins: " + coins.Count + coinsText);
 		
 		// With the caps, for example notes 20 and 5 and coins 2 and 1, a total of 29 gives 20 + 5
 		// + 2 + 2 and succeeds; a remainder that needs a 6th coin fails and the round is redrawn.
@@ -370,15 +370,15 @@ public class MoneyGame : MonoBehaviour {
 		
 		bool done = false;
 
-		int fuckyFuckFuckInfiniteLoopCounter = 0;
+		int attempts = 0;
 		
 		// Rejection sampling: a draw is rejected when the goods cost too much or the money cannot
 		// be shown with the sprite caps. After 10000 attempts it gives up, leaving the last drawn
 		// prices on screen with no answers set.
 		while (!done) {
 
-			fuckyFuckFuckInfiniteLoopCounter++;
-			if (fuckyFuckFuckInfiniteLoopCounter == 10000) {
+			attempts++;
+			if (attempts == 10000) {
 				Debug.LogError("Voeee vitalix");
 				return;
 			}
@@ -443,12 +443,12 @@ public class MoneyGame : MonoBehaviour {
 		
 		bool done = false;
 
-		int fuckyFuckFuckInfiniteLoopCounter = 0;
+		int attempts = 0;
 		
 		while (!done) {
 
-			fuckyFuckFuckInfiniteLoopCounter++;
-			if (fuckyFuckFuckInfiniteLoopCounter == 10000) {
+			attempts++;
+			if (attempts == 10000) {
 				Debug.LogError("Voeee vitalix");
 				return;
 			}
@@ -580,14 +580,14 @@ public class MoneyGame : MonoBehaviour {
 		
 		// Upper bound is exclusive, so n is from 3 to m_MaxItems3rdGrade - 1; m_MaxItems3rdGrade
 		// must be at least 4 or Range returns 3.
-		int n = Random.Range(3, m_MaxItems3rdGrade);
-		m_CorrectAnswerValue = item1Price * n;
+		int nItems = Random.Range(3, m_MaxItems3rdGrade);
+		m_CorrectAnswerValue = item1Price * nItems;
 		
 		int wrongAnswer1, wrongAnswer2;
 		// Wrong answers are drawn as item counts and then scaled, so each wrong total is a
 		// multiple of the price. For example price 4, n 5 and wrong counts 4 and 6 give 16 and 24
 		// against 20.
-		GenerateWrongAnswers(n, out wrongAnswer1, out wrongAnswer2);
+		GenerateWrongAnswers(nItems, out wrongAnswer1, out wrongAnswer2);
 		wrongAnswer1 *= item1Price;
 		wrongAnswer2 *= item1Price;
 		
@@ -596,7 +596,7 @@ public class MoneyGame : MonoBehaviour {
 			wrongAnswer2,
 			string.Empty);
 
-		m_MoneyGameMenuScript.SetQuestionDisplayText(string.Format(Framework.Localizer.Localize("MONEY_GAME_QUESTION_CALCULATETOTALSIMILARITEMS"), n));
+		m_MoneyGameMenuScript.SetQuestionDisplayText(string.Format(Framework.Localizer.Localize("MONEY_GAME_QUESTION_CALCULATETOTALSIMILARITEMS"), nItems));
 	}
 	
 	public void CheckCalculateTotalSimilarAnswer() {
@@ -626,12 +626,12 @@ public class MoneyGame : MonoBehaviour {
 		
 		bool done = false;
 
-		int fuckyFuckFuckInfiniteLoopCounter = 0;
+		int attempts = 0;
 		
 		while (!done) {
 
-			fuckyFuckFuckInfiniteLoopCounter++;
-			if (fuckyFuckFuckInfiniteLoopCounter == 10000) {
+			attempts++;
+			if (attempts == 10000) {
 				Debug.LogError("Voeee vitalix");
 				return;
 			}
@@ -710,7 +710,7 @@ public class MoneyGame : MonoBehaviour {
 		// In about one case out of three the wrong answers may fall on both sides of the correct
 		// one. Otherwise a draw with one above and one below is rejected, so the correct answer is
 		// not always the middle option.
-		bool skipCheck = Random.Range(0, 3) == 0 ? true : false;
+		bool skipCheck = Random.Range(0, 3) == 0;
 		// Spread grows with the answer: 1 + answer/8, so 7 gives ±1 and 24 gives ±4.
 		int wrongAnswerLimits = 1 + p_CorrectAnswer / 8;
 				
