@@ -121,8 +121,8 @@ public class CreateLevel : MonoBehaviour
             bunnyCamera.enabled = false;
             // Random.Range with ints excludes the upper bound, so any index up to Count-1 can be
             // chosen.
-            int cam = UnityEngine.Random.Range(0,bossCameraPaths.Count);
-			Transform[] paths = { bossCameraPaths[cam].transform };
+            int pathIndex = UnityEngine.Random.Range(0,bossCameraPaths.Count);
+			Transform[] paths = { bossCameraPaths[pathIndex].transform };
 			flyCamera.StartFlight (
 				paths,											// Paths to test
 				flyCamera.transform.position,					// Starting position
@@ -264,11 +264,10 @@ public class CreateLevel : MonoBehaviour
         // which will be used in setting up next objects position.
         Transform lastEnd = null;
 
-        DateTime dateTime = DateTime.Now;
         // Reseeding from the clock before fences are decided makes the questions and the later
         // random camera picks vary between plays while the track layout stays fixed. The cast
         // keeps only the low 32 bits of the ticks.
-        UnityEngine.Random.seed = (int)dateTime.Ticks;
+        UnityEngine.Random.seed = (int)DateTime.Now.Ticks;
 
         // Pick the fence prefab matching the current game
         GameObject gradeFence = gradeFences[0];
@@ -341,14 +340,14 @@ public class CreateLevel : MonoBehaviour
                 {
                     List<GameObject> tempList = new List<GameObject>();
 
-                    foreach (Transform waypoints in child)
+                    foreach (Transform waypoint in child)
                     {
                         // Add a game objects to list
-                        tempList.Add(waypoints.gameObject);
+                        tempList.Add(waypoint.gameObject);
 
                         // Set the gameobject name to parent name and waypoint name
                         // these are unique names we'll be using
-                        waypoints.name = waypoints.parent.name + ":WP:" + waypoints.name;
+                        waypoint.name = waypoint.parent.name + ":WP:" + waypoint.name;
                     }
 
                     // Order the list
@@ -371,14 +370,14 @@ public class CreateLevel : MonoBehaviour
                     // List of old game objects positions to be destroyed after new one's created
                     List<Transform> tempFences = new List<Transform>();
 
-                    foreach (Transform fences in child)
+                    foreach (Transform fenceGroup in child)
                     {
                         // Each placeholder fence group is replaced by a copy of the grade fence at
                         // the same pose. The copy must contain children named "Fence01",
                         // "Fence02", … matching every child of the placeholder.
-                        GameObject newFence = Instantiate(gradeFence, fences.position, fences.rotation) as GameObject;
+                        GameObject newFence = Instantiate(gradeFence, fenceGroup.position, fenceGroup.rotation) as GameObject;
                         transformList.Add(newFence.transform);
-                        tempFences.Add(fences);
+                        tempFences.Add(fenceGroup);
                     }
 
                     // Assign transforms to new fences
@@ -444,8 +443,8 @@ public class CreateLevel : MonoBehaviour
                     foreach (Transform carrot in carrotList)
                     {
                         // Spawn carrot
-                        GameObject go = Instantiate(carrotCollect, carrot.position + new Vector3(0f, 1.5f, 0f), Quaternion.Euler(-90f, 0f, 0f)) as GameObject;
-                        go.transform.parent = carrot.parent;
+                        GameObject newCarrot = Instantiate(carrotCollect, carrot.position + new Vector3(0f, 1.5f, 0f), Quaternion.Euler(-90f, 0f, 0f)) as GameObject;
+                        newCarrot.transform.parent = carrot.parent;
 
                         // Spawn carrot background
                         if (carrotBackgroundPrefab != null)
@@ -453,7 +452,7 @@ public class CreateLevel : MonoBehaviour
                             // Only the last background is kept in _carrotBackground; each carrot
                             // holds its own through CarrotCollect.
                             _carrotBackground = Instantiate(carrotBackgroundPrefab, carrot.position + new Vector3(0f, 1.5f, -0.15f), Quaternion.Euler(0f, 0f, 0f)) as GameObject;
-                            go.GetComponent<CarrotCollect>().carrotBackground = _carrotBackground;
+                            newCarrot.GetComponent<CarrotCollect>().carrotBackground = _carrotBackground;
                         }
                     }
                 }
@@ -488,7 +487,7 @@ public class CreateLevel : MonoBehaviour
     void DecideFences(List<GameObject> p_Fences)
     {
 
-        int maxTries = 0;
+        int tries = 0;
         MultipleChoiceQuestion mcQuestion = null;
 
         // Try until we get fresh question...
@@ -497,7 +496,7 @@ public class CreateLevel : MonoBehaviour
             mcQuestion = QuestionGenerator.Instance.GenerateQuestion(BMR2_GameManager.Instance.CurrentLevelNumber, BMR2_GameManager.Instance.QuestionTableNumber);
             if (mcQuestion != null && m_UsedQuestionsQueue.Contains(mcQuestion.GetQuestion()))
             {
-                if (maxTries >= 100)
+                if (tries >= 100)
                 {
                     // Giving up...
                     break;
@@ -505,7 +504,7 @@ public class CreateLevel : MonoBehaviour
                 else
                 {
                     mcQuestion = null;
-                    maxTries += 1;
+                    tries += 1;
                 }
             }
         }
@@ -587,12 +586,10 @@ public class CreateLevel : MonoBehaviour
         }
     }
     
-    public string GetLocalizedBossName(int LevelNumber)
+    public string GetLocalizedBossName(int p_LevelNumber)
     {
         // Boss names are looked up per level number, e.g. level 7 reads "LABEL_BOSS_NAME_7".
-        string bossNameRef = "LABEL_BOSS_NAME_" + LevelNumber;
-
-        return Framework.Localizer.Localize(bossNameRef);
+        return Framework.Localizer.Localize("LABEL_BOSS_NAME_" + p_LevelNumber);
     }
     
 }
