@@ -201,7 +201,7 @@ public class DataStorage : MonoBehaviour
 			int abGroupNum = PlayerPrefs.GetInt("ABGroup");
 			// Parsing the number as a string yields the enum member with that underlying value, so
 			// 0 and 1 must stay the values of GroupA and GroupB.
-			playerABGroup = (ABGrouping)((int)System.Enum.Parse(typeof(ABGrouping), abGroupNum.ToString()));
+			playerABGroup = (ABGrouping)System.Enum.Parse(typeof(ABGrouping), abGroupNum.ToString());
 		}
 
         // Check whether bunny's color is saved
