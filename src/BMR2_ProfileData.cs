@@ -326,7 +326,7 @@ public class BMR2_ProfileData : SaveData
 
         // The average is rounded up. Example: 80 and 75 average to 77.5, which gives 78. With no
         // played levels the result is 0.
-        return playedLevelCountForSkill > 0 ? Mathf.Ceil(skillPercentageTotal / (float)playedLevelCountForSkill) : 0f;
+        return playedLevelCountForSkill > 0 ? Mathf.Ceil(skillPercentageTotal / playedLevelCountForSkill) : 0f;
     }
 
     /// <summary>
