@@ -50,8 +50,8 @@ public class CarrotCollect : MonoBehaviour
 
     IEnumerator MoveCarrotToPlayer()
     {
-        TrailRenderer TR = gameObject.GetComponent<TrailRenderer>();
-        TR.enabled = true;
+        TrailRenderer trail = gameObject.GetComponent<TrailRenderer>();
+        trail.enabled = true;
 
         var _scaleComponent = transform.localScale.x;
         // Speed grows by 5% per frame so the carrot always catches up even with a moving player;
