@@ -20,8 +20,8 @@ public class CarrotBoost : MonoBehaviour
         // Scale grows as the carrot nears the player along z. Example: 20 units gives log about
         // 3.0, scale about 2.0; within 1 unit the log is 0 or below and the scale is clamped to 5.
         var _distanceBetween = Mathf.Abs(bunny.transform.position.z - transform.position.z);
-        var _transformDistance = Mathf.Log(_distanceBetween);
-        float _carrotScale = 5f - Mathf.Clamp(_transformDistance, 0f, 5f);
+        var _logDistance = Mathf.Log(_distanceBetween);
+        float _carrotScale = 5f - Mathf.Clamp(_logDistance, 0f, 5f);
         transform.localScale = new Vector3(_carrotScale, _carrotScale, _carrotScale);
 
         // Particles start once, when the scale first passes 1.5, about 32 units away.
