@@ -127,7 +127,7 @@ public class CharacterInitializer : MonoBehaviour
         }
     }
 
-    private void LoadCharacterModel(string p_ModelName, float m_OffsetYScale = 1f)
+    private void LoadCharacterModel(string p_ModelName, float p_OffsetYScale = 1f)
     {
         // get the physics data
         vehicleData = Resources.Load("VehicleItems/" + characterModel) as SO_Vehicle;
@@ -147,7 +147,7 @@ public class CharacterInitializer : MonoBehaviour
         // instantiate the model
         model = Instantiate(
              Resources.Load("Characters/" + p_ModelName),
-             transform.position + new Vector3(0f, _offsetY * m_OffsetYScale, 0f),
+             transform.position + new Vector3(0f, _offsetY * p_OffsetYScale, 0f),
              Quaternion.identity
          ) as GameObject;
         model.SetActive(true);
