@@ -420,9 +420,9 @@ public class ClockGame : MonoBehaviour {
             // bound the start time; a missing "|" or "-" throws here.
             string[] LocationField = m_LocationStrings.GetRandomElement().Split('|');
             string LocationString = LocationField[0];
-            string[] TravelDurationRange = LocationField[1].Split('-');
-            int Min = int.Parse(TravelDurationRange[0]);
-            int Max = int.Parse(TravelDurationRange[1]);
+            string[] DepartureHourRange = LocationField[1].Split('-');
+            int Min = int.Parse(DepartureHourRange[0]);
+            int Max = int.Parse(DepartureHourRange[1]);
 
             QuestionText = QuestionText.Replace("[CLOCK_GAME_LOCATION]", LocationString);
             ClockTime RandomTime = ClockTime.GetRandomWithConstraints(Min, Max);
@@ -433,22 +433,22 @@ public class ClockGame : MonoBehaviour {
             break;
         }
         case 2: { // event + trip duration + x minutes
-            string[] LocationField = m_EventStrings.GetRandomElement().Split('|');
-            QuestionText = QuestionText.Replace("[CLOCK_GAME_EVENT.0]", LocationField[0]);
-            QuestionText = QuestionText.Replace("[CLOCK_GAME_EVENT.1]", LocationField[1]);
+            string[] EventField = m_EventStrings.GetRandomElement().Split('|');
+            QuestionText = QuestionText.Replace("[CLOCK_GAME_EVENT.0]", EventField[0]);
+            QuestionText = QuestionText.Replace("[CLOCK_GAME_EVENT.1]", EventField[1]);
 
             // m_CorrectTime is the departure time and the shown time is the later event start:
             // departure plus travel plus the extra minutes. For example 17:00 + 30 + 20 min gives
             // a shown 17:50 with answer 17:00.
-            ClockTime EventTime = ClockTime.GetRandomWithConstraints(16, 19);
+            ClockTime DepartureTime = ClockTime.GetRandomWithConstraints(16, 19);
             ClockTime TripDuration = ClockTime.GetRandomTimeSpanFromMinutes(15, 45);
             ClockTime XMinutesDuration = ClockTime.GetRandomTimeSpanFromMinutes(15, 30);
 
-            ClockTime CorrectEventStartTime = EventTime + TripDuration + XMinutesDuration;
+            ClockTime EventStartTime = DepartureTime + TripDuration + XMinutesDuration;
 
-            m_CorrectTime = EventTime;
+            m_CorrectTime = DepartureTime;
 
-            QuestionText = QuestionText.Replace("[RANDOM_TIME]", CorrectEventStartTime.ToString());
+            QuestionText = QuestionText.Replace("[RANDOM_TIME]", EventStartTime.ToString());
             QuestionText = QuestionText.Replace("[TRIP_DURATION]", TripDuration.AsMinutes.ToString());
             QuestionText = QuestionText.Replace("[RANDOM_MINUTES]", XMinutesDuration.AsMinutes.ToString());
             break;
@@ -513,39 +513,39 @@ public class ClockGame : MonoBehaviour {
             ClockTime RandomStartTime = ClockTime.GetRandomWithConstraints(7, 8);
             // Durations here are 5 to 7 hours; the clock shows the end time and the answer is the
             // elapsed duration.
-            ClockTime RandomEndTime = ClockTime.GetRandomTimeSpanFromMinutes(300, 420);
+            ClockTime RandomDuration = ClockTime.GetRandomTimeSpanFromMinutes(300, 420);
             QuestionText = QuestionText.Replace("[RANDOM_TIME]", RandomStartTime.ToString());
-            m_CorrectTime = RandomEndTime;
-            Clock.Instance.SetTime(RandomStartTime + RandomEndTime);
+            m_CorrectTime = RandomDuration;
+            Clock.Instance.SetTime(RandomStartTime + RandomDuration);
             break;
         }
         case 2: {// times in hours
             ClockTime RandomStartTime = ClockTime.GetRandomWithConstraints(18, 19);
             // 840 to 960 minutes is 14 to 16 hours, so the end time passes midnight.
-            ClockTime RandomEndTime = ClockTime.GetRandomTimeSpanFromMinutes(840, 960);
+            ClockTime RandomDuration = ClockTime.GetRandomTimeSpanFromMinutes(840, 960);
             QuestionText = QuestionText.Replace("[RANDOM_TIME]", RandomStartTime.ToString());
-            m_CorrectTime = RandomEndTime;
-            Clock.Instance.SetTime(RandomStartTime + RandomEndTime);
+            m_CorrectTime = RandomDuration;
+            Clock.Instance.SetTime(RandomStartTime + RandomDuration);
             break;
         }
         case 3: { // times in hours and minutes
             ClockTime RandomStartTime = ClockTime.GetRandomWithConstraints(16, 19);
-            ClockTime RandomEndTime = ClockTime.GetRandomTimeSpanFromMinutes(45, 120);
+            ClockTime RandomDuration = ClockTime.GetRandomTimeSpanFromMinutes(45, 120);
             QuestionText = QuestionText.Replace("[RANDOM_TIME]", RandomStartTime.ToString());
-            m_CorrectTime = RandomEndTime;
-            Clock.Instance.SetTime(RandomStartTime + RandomEndTime);
+            m_CorrectTime = RandomDuration;
+            Clock.Instance.SetTime(RandomStartTime + RandomDuration);
             break;
         }
         case 4: { // times in hours + minutes + break
             ClockTime RandomStartTime = ClockTime.GetRandomWithConstraints(10, 11);
-            ClockTime RandomHoursEndTime = ClockTime.GetRandomTimeSpanFromMinutes(120, 180);
-            ClockTime RandomMinuteEndTime = ClockTime.GetRandomTimeSpanFromMinutes(45, 90);
+            ClockTime RandomWorkDuration = ClockTime.GetRandomTimeSpanFromMinutes(120, 180);
+            ClockTime RandomBreakDuration = ClockTime.GetRandomTimeSpanFromMinutes(45, 90);
             QuestionText = QuestionText.Replace("[RANDOM_TIME]", RandomStartTime.ToString());
-            QuestionText = QuestionText.Replace("[RANDOM_DURATION]", RandomMinuteEndTime.AsMinutes.ToString());
-            m_CorrectTime = RandomHoursEndTime;
+            QuestionText = QuestionText.Replace("[RANDOM_DURATION]", RandomBreakDuration.AsMinutes.ToString());
+            m_CorrectTime = RandomWorkDuration;
             // The clock shows start plus work plus break, while the answer excludes the break,
             // which is given in the text.
-            Clock.Instance.SetTime(RandomStartTime + RandomHoursEndTime + RandomMinuteEndTime);
+            Clock.Instance.SetTime(RandomStartTime + RandomWorkDuration + RandomBreakDuration);
             break;
         }
                 
