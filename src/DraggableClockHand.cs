@@ -34,7 +34,7 @@ public class DraggableClockHand : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 eulerAngles = base.transform.rotation.eulerAngles;
+		Vector3 previousEulerAngles = base.transform.rotation.eulerAngles;
 		Vector3 direction = UICamera.mainCamera.transform.TransformDirection(Vector3.forward);
 		// The plane faces the UI camera through the hand's pivot, so the ray hit lies in the
 		// clock's plane.
@@ -44,11 +44,11 @@ public class DraggableClockHand : MonoBehaviour
 		if (Input.GetMouseButton(0) && m_IsBeingDragged && !m_locked && plane.Raycast(ray, out enter))
 		{
 			Vector3 point = ray.GetPoint(enter);
-			Vector3 rhs = point - base.transform.position;
-			base.transform.up = rhs;
+			Vector3 handDirection = point - base.transform.position;
+			base.transform.up = handDirection;
 			// Only the z turn is kept. It is wrapped into [-180, 180], so a crossing of 12 from
 			// 350° to 10° gives +20, not -340.
-			m_LastFrameRotation = base.transform.rotation.eulerAngles - eulerAngles;
+			m_LastFrameRotation = base.transform.rotation.eulerAngles - previousEulerAngles;
 			m_LastFrameRotation.x = (m_LastFrameRotation.y = 0f);
 			if (m_LastFrameRotation.z > 180f)
 			{
