@@ -79,12 +79,9 @@ public abstract class DraggableObjectDropArea : MonoBehaviour {
 	
 	public Vector3 GetRandomFreePositionForCollider(BoxCollider p_Other) {
 		BoxCollider bc = (BoxCollider)this.collider;
-		Vector3 pos = Vector3.zero;
 		// Picks a point within the middle 75% of this collider's extents on x and y, keeping z at
 		// the area's own depth; the argument is not read.
-		pos = this.transform.position + new Vector3(Random.Range(bc.bounds.extents.x*0.75f, -bc.bounds.extents.x*0.75f), Random.Range(bc.bounds.extents.y*0.75f, -bc.bounds.extents.y*0.75f), 0);
-		
-		return pos;
+		return this.transform.position + new Vector3(Random.Range(bc.bounds.extents.x*0.75f, -bc.bounds.extents.x*0.75f), Random.Range(bc.bounds.extents.y*0.75f, -bc.bounds.extents.y*0.75f), 0);
 	}
 	
 	#endregion
