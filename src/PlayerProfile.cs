@@ -580,7 +580,7 @@ public class PlayerProfile {
 	/// <summary>
 	/// Property for the stored creation date string, in the format set by InitialiseCreateDate.
 	/// </summary>
-	public string GetCreateDate{
+	public string CreateDate{
 		get{return createDate;}
 		set{createDate = value;}
 	}
