@@ -212,11 +212,11 @@ public class BMR2_MapMenu : MapMenu
 			
 			if(isFractionLevel)
 			{
-				string[] fractionLevel = LevelInfo [p_LevelNumber] [1].Split('-');
+				string[] fractionSides = LevelInfo [p_LevelNumber] [1].Split('-');
 
-				if((fractionLevel[0]).Contains("|"))
+				if((fractionSides[0]).Contains("|"))
 				{
-					string[] fraction = fractionLevel[0].Split('|');
+					string[] fraction = fractionSides[0].Split('|');
 					fractionTransform.Find("LeftDecimal").gameObject.SetActive(false);
 					fractionTransform.Find("LeftFraction").gameObject.SetActive(true);
 					fractionTransform.Find("LeftFraction").Find("Top").GetComponent<UILabel>().text = fraction[0];
@@ -226,12 +226,12 @@ public class BMR2_MapMenu : MapMenu
 				{
 					fractionTransform.Find("LeftDecimal").gameObject.SetActive(true);
 					fractionTransform.Find("LeftFraction").gameObject.SetActive(false);
-					fractionTransform.Find("LeftDecimal").GetComponent<UILabel>().text = fractionLevel[0];
+					fractionTransform.Find("LeftDecimal").GetComponent<UILabel>().text = fractionSides[0];
 				}
 				
-				if((fractionLevel[1]).Contains("|"))
+				if((fractionSides[1]).Contains("|"))
 				{
-					string[] fraction = fractionLevel[1].Split('|');
+					string[] fraction = fractionSides[1].Split('|');
 					fractionTransform.Find("RightDecimal").gameObject.SetActive(false);
 					fractionTransform.Find("RightFraction").gameObject.SetActive(true);
 					fractionTransform.Find("RightFraction").Find("Top").GetComponent<UILabel>().text = fraction[0];
@@ -241,7 +241,7 @@ public class BMR2_MapMenu : MapMenu
 				{
 					fractionTransform.Find("RightDecimal").gameObject.SetActive(true);
 					fractionTransform.Find("RightFraction").gameObject.SetActive(false);
-					fractionTransform.Find("RightDecimal").GetComponent<UILabel>().text = fractionLevel[1];
+					fractionTransform.Find("RightDecimal").GetComponent<UILabel>().text = fractionSides[1];
 				}
 				
 				EngineExtensions.FindChildRecursive (normalTransform, "Middle").GetComponent<UILabel> ().text = "-";
