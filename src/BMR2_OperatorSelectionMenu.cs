@@ -82,7 +82,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:PlusMinus");
 
-		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.PlusAndMinus;
+		BMR2_GameManager.Instance.CurrentMapNumber = 0;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
@@ -92,7 +92,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:Multiplication");
 
-		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.Multiplication;
+		BMR2_GameManager.Instance.CurrentMapNumber = 1;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
@@ -102,7 +102,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:Division");
 
-		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.Division;
+		BMR2_GameManager.Instance.CurrentMapNumber = 2;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
@@ -114,7 +114,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 
 		// Map numbers follow OperatorType order: Equation is 4 and Fraction is 3, not the order
 		// the buttons appear in.
-		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.Equation;
+		BMR2_GameManager.Instance.CurrentMapNumber = 4;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
@@ -124,7 +124,7 @@ public class BMR2_OperatorSelectionMenu : IMenu
 	{
 		GA.API.Design.NewEvent("OperatorMenu:Fraction");
 
-		BMR2_GameManager.Instance.CurrentMapNumber = (int)OperatorType.Fraction;
+		BMR2_GameManager.Instance.CurrentMapNumber = 3;
 
 		Framework.SoundManager.Play ("MenuClick");
 		Framework.MenuManager.ActivateMenu ("MapMenu", false);
