@@ -62,7 +62,7 @@ public class BMR2_EndScreenMenu : EndScreenMenu
 		// values kept on BMR2_GameManager, and the per-race carrot reward widgets are hidden.
 		if (Application.loadedLevelName == "menu")
 		{
-			AnimateStars(BMR2_GameManager.Instance.LastRaceStartsAchieved);
+			AnimateStars(BMR2_GameManager.Instance.LastRaceStarsAchieved);
 			SkillPercentageLabel.text = BMR2_GameManager.Instance.LastRaceSkillPercentage.ToString();
 			TotalCarrotsLabel.text = Framework.SaveDataManager.GlobalData.CoinsCount.ToString();
 			GameObject carrotRewardIcon = GameObject.Find("CarrotRewardIcon");

@@ -371,13 +371,13 @@ public class BMR2_GameManager : GameManager {
 
     //"Skill" -related functions
 
-    private int lastRaceStartsAchieved;
-    public int LastRaceStartsAchieved {
+    private int lastRaceStarsAchieved;
+    public int LastRaceStarsAchieved {
         get {
-            return lastRaceStartsAchieved;
+            return lastRaceStarsAchieved;
         }
         set {
-            lastRaceStartsAchieved = value;
+            lastRaceStarsAchieved = value;
         }
     }
     private int lastRaceSkillPercentage;

@@ -450,7 +450,7 @@ public class LevelStatus : MonoBehaviour
 			GameObject.Find("EndScreenMenu").GetComponent<EndScreenMenu>().AnimateStars(starRating);
 
 			BMR2_GameManager.Instance.LastRaceSkillPercentage = percentage;
-			BMR2_GameManager.Instance.LastRaceStartsAchieved = starRating;
+			BMR2_GameManager.Instance.LastRaceStarsAchieved = starRating;
 			BMR2_GameManager.Instance.LastRaceCarrotsCollected = carrotsCollected;
 
 			GA.API.Design.NewEvent("CompletedLevel:Map" + BMR2_GameManager.Instance.CurrentMapNumber + ":Level" + BMR2_GameManager.Instance.CurrentLevelNumber.AddLeadingZero());
